@@ -1,0 +1,4 @@
+namespace FennoVan;
+public partial class Test
+{
+}

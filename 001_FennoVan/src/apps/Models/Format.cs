@@ -1,0 +1,9 @@
+namespace apps.Models
+{
+    public enum Format
+    {
+        Live,
+        OnDemand,
+        QASession
+    }
+}

@@ -1,0 +1,47 @@
+using System.Globalization;
+using apps.Context;
+using apps.Models;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.RazorPages;
+
+namespace apps.Pages;
+
+public class LeadershipModelPage : PageModel
+{
+    private readonly CYTERELApplicationContext _db;
+
+    public LeadershipModelPage(CYTERELApplicationContext db)
+    {
+        _db = db;
+    }
+
+    [BindProperty]
+    public Leadership Leadership { get; set; }
+
+    public IActionResult OnGet()
+    {
+        return Page();
+    }
+
+    public async Task<IActionResult> OnPostAsync()
+    {
+        if (!ModelState.IsValid)
+        {
+            return Page();
+        }
+
+        _db.LeadershipAwards.Add(Leadership);
+        await _db.SaveChangesAsync();
+
+        // Only the exact culture "en" gets the plain redirect. Every other culture name adds
+        // culture=fr to the thank-you URL.
+        if (CultureInfo.CurrentCulture.Name == "en")
+        {
+            return RedirectToPage("./ThankYouGen");
+        }
+
+        return RedirectToPage("./ThankYouGen", new { culture = "fr" });
+
+
+    }
+}
