@@ -1,4 +1,4 @@
-using System;using System.Threading.Tasks;using System.CodeDom.Compiler;using Microsoft.Maui.Layouts;using Microsoft.Maui.Controls.Xaml;using Microsoft.Maui.Controls.Shapes;using Microsoft.Maui.Controls.PlatformConfiguration;using Microsoft.Maui.Graphics;using Microsoft.Maui.Controls.Compatibility;using Microsoft.Maui.Controls.Internals;using Microsoft.Maui.Controls;using Microsoft.Maui;using Microsoft.Maui.Storage;using Microsoft.Maui.Media;using FennoVan.Language;namespace FennoVan;
+using System;using System.Threading.Tasks;using System.CodeDom.Compiler;using Microsoft.Maui.Layouts;using Microsoft.Maui.Controls.Xaml;using Microsoft.Maui.Controls.Shapes;using Microsoft.Maui.Controls.PlatformConfiguration;using Microsoft.Maui.Graphics;using Microsoft.Maui.Controls.Compatibility;using Microsoft.Maui.Controls.Internals;using Microsoft.Maui.Controls;using Microsoft.Maui;using Microsoft.Maui.Storage;using Microsoft.Maui.Media;namespace FennoVan;
 public partial class TPMS : BasePage
 {	private int TireIndex;
 	

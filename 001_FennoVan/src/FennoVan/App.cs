@@ -7,7 +7,6 @@ using Microsoft.Maui.Graphics;
 using System.Reflection;
 using CommunityToolkit.Maui.Converters;
 using System.Diagnostics;
-using CommunityToolkit.Maui.Core.Extensions;
 using System.Threading.Tasks;
 using System;
 using System.Collections.Generic;

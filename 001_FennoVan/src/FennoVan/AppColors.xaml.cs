@@ -1,6 +1,3 @@
-using FennoVan.Library.Controls.DataItems;
-using FennoVan.Library.Controls.Dialogs;
-using CommunityToolkit.Maui.Views;
 
 namespace FennoVan;
 public partial class AppColors : ColorsBase

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Primitives;
 using Microsoft.Maui.Media;
 
 namespace FennoVan

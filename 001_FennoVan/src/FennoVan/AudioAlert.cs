@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using static FennoVan.Communication;
 
 namespace FennoVan;
 

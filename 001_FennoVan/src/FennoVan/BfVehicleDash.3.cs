@@ -6,8 +6,6 @@ using System.Xml.Serialization;
 using Microsoft.Maui.Controls.Shapes;
 using Syncfusion.Maui.Gauges;
 
-using DashXml;
-using Audio;
 
 namespace FennoVan
 {

@@ -1,4 +1,3 @@
-using FennoVan.Resources.Language;
 using Microsoft.Maui.Layouts;
 using System.Runtime.CompilerServices;
 

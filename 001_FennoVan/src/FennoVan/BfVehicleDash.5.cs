@@ -1,11 +1,6 @@
-using CommunityToolkit.Maui.Media;
-using static FennoVan.BfCommonData;
 using static FennoVan.BfVehicleDash.ButtonTypes;
 using static FennoVan.BfVehicleDash.GaugeTypes;
 using static FennoVan.BfVehicleDash.TextTypes;
-using static FennoVan.FennoVanCAL;
-using static FennoVan.BfUtils;
-using static FennoVan.View_CALbuttons;
 
 
 namespace FennoVan

@@ -1,5 +1,3 @@
-using FennoVan.ReportsXml;
-using CommunityToolkit.Maui.Core.Extensions;
 using System;
 using System.Linq;
 using static FennoVan.BfVehicleDash;

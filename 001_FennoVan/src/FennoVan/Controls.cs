@@ -1,5 +1,4 @@
 using System.Globalization;
-using CommunityToolkit.Maui.Layouts;
 using Microsoft.Maui.Layouts;
 
 namespace FennoVan

@@ -1,4 +1,3 @@
-using Serializable;
 
 namespace FennoVan
 {

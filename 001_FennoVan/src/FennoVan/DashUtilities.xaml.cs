@@ -1,5 +1,3 @@
-using FennoVan.Language;
-using FennoVan.XamlControls;
 using System.Collections;
 using static FennoVan.App;
 using static FennoVan.BfVehicleDash;

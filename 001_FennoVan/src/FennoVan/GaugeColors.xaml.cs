@@ -2,7 +2,6 @@ using FennoVan;
 
 namespace FennoVan;
 
-[XamlFilePath("Library\\Pages\\GaugeColors.xaml")]
 public partial class GaugeColors : ColorsBase, IQueryAttributable
 	{
 	/// <summary>

@@ -1,6 +1,3 @@
-using FennoVan.Core.Data.Input;
-using FennoVan.Core.Data.Out;
-using FennoVan.Vehicle;
 using CommunityToolkit.Maui.Storage;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;

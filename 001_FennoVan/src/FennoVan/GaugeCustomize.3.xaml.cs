@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Controls.Shapes;
-using CommunityToolkit.Maui.Layouts;
 
 namespace FennoVan;
 

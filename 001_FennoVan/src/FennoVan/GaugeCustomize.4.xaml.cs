@@ -1,10 +1,7 @@
-using AuxiliaryControls;
-using BfVehicleDash;
 using System.Threading;
 #if Android
 using Microsoft.Maui.Platform;
 #elif iOS
-using CoreGraphics;
 #elif WINDOWS
 #endif
 

@@ -1,11 +1,5 @@
-using FennoVan.Components;
-using FennoVan.Extensions;
-using FennoVan.Library.Code.Props;
-using FennoVan.Library.Controls;
-using FennoVan.Library.Controls.Gauges;
 using Syncfusion.Maui.Gauges;
 using static FennoVan.Helper;
-using static FennoVan.BfListPicker;
 
 
 namespace FennoVan;

@@ -3,7 +3,6 @@ using System.Globalization;
 using Syncfusion.Maui.Gauges;
 namespace FennoVan;
 
-[XamlFilePath("Library\\Pages\\GaugeCustomize.xaml")]
 public partial class GaugeCustomize : BasePage, IQueryAttributable
 {
     #region LeftFrameSpacing

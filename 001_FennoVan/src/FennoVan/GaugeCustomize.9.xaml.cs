@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using NetSwitchLib = FennoVan.Network.NetworkSwitching;
 
 namespace FennoVan;
 

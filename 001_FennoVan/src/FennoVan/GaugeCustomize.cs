@@ -1,5 +1,4 @@
 using System.Globalization;
-using FennoVan.Library.Pages;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Layouts;
 using Syncfusion.Maui.Gauges;

@@ -1,7 +1,6 @@
 using Syncfusion.Maui.Gauges;
 using Microsoft.Maui.Controls.Shapes;
 using CommunityToolkit.Maui.Storage;
-using CommunityToolkit.Maui.Views;
 
 namespace FennoVan;
 
@@ -35,6 +34,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     private int SelectedButtonGaugeIndex = -1;
     private int SelectedGraphicGaugeIndex = -1;
 
+#if GAUGELIST_REPEAT // repeats GaugeList in GaugeCustomize.9.xaml.cs, whose shape the callers use
     private class GaugeList
     {
         public GaugeList(BfVehicleDash.GaugeTypes Type, string Id, string Name, int Index)
@@ -50,6 +50,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         public string Name;
         public int Index;
     }
+#endif
     private List<GaugeList> TextGaugeLists = new List<GaugeList>();
     private List<GaugeList> ButtonGaugeLists = new List<GaugeList>();
     private List<GaugeList> GraphicGaugeLists = new List<GaugeList>();

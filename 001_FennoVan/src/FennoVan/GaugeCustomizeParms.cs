@@ -1,8 +1,4 @@
-using FennoVan.Interfaces;
-using FennoVan.Popup;
-using FennoVan.Utilities;
 using System.Timers;
-using static FennoVan.Utilities.DongleUtils;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Graphics;
 using Syncfusion.Maui.Gauges; 

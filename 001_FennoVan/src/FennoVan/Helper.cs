@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
-using Apps;
 
 namespace FennoVan
 {

@@ -1,6 +1,5 @@
 #region Using Directives
 
-using CommunityToolkit.Maui.Views;
 
 #endregion
 

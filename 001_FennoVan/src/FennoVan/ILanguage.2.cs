@@ -10,7 +10,7 @@ namespace FennoVan
     /// wording. Text between # marks is a placeholder token, not display wording, so other wording
     /// sets must keep each token spelled exactly as it is here, odd spellings included.
     /// </summary>
-    public class ILanguage
+    public partial class ILanguage
     {
         /// <summary>
         /// A file name rather than display text, so it has to name a file that exists under exactly

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Behaviors;
 using Syncfusion.Licensing;
 
 namespace FennoVan;

@@ -1,4 +1,3 @@
-using FennoVan.Language;
 using Microsoft.Maui.Controls;
 using System;
 using System.IO;
