@@ -41,7 +41,9 @@ builder.Services.AddMvc()
 
 // Scoped, so each request gets its own context and options instance.
 builder.Services.AddDbContext<CYTERELApplicationContext>(options =>
-    options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection"))
+    (builder.Configuration["DatabaseProvider"] == "MariaDB"
+        ? options.UseMySql(builder.Configuration.GetConnectionString("DefaultConnection"), serverVersion)
+        : options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection")))
     .LogTo(Console.WriteLine, LogLevel.Information)
     .EnableSensitiveDataLogging()
     .EnableDetailedErrors(),
@@ -50,7 +52,9 @@ builder.Services.AddDbContext<CYTERELApplicationContext>(options =>
     );
 
 builder.Services.AddDbContext<iMISConnectionContext>(options =>
-    options.UseSqlServer(builder.Configuration.GetConnectionString("iMISConnection"))
+    (builder.Configuration["DatabaseProvider"] == "MariaDB"
+        ? options.UseMySql(builder.Configuration.GetConnectionString("iMISConnection"), serverVersion)
+        : options.UseSqlServer(builder.Configuration.GetConnectionString("iMISConnection")))
     .LogTo(Console.WriteLine, LogLevel.Information)
     .EnableSensitiveDataLogging()
     .EnableDetailedErrors(),
@@ -58,7 +62,18 @@ builder.Services.AddDbContext<iMISConnectionContext>(options =>
     ServiceLifetime.Scoped
     );
 
+// The pages' SMTP sends go where the "Smtp" settings say.
+apps.MailSettings.Host = builder.Configuration["Smtp:Host"];
+apps.MailSettings.Port = builder.Configuration.GetValue<int>("Smtp:Port");
+
 var app = builder.Build();
+
+// With "MigrateOnStart" set, the start creates the tables (the MigrateToSQL migration).
+if (app.Configuration.GetValue<bool>("MigrateOnStart"))
+{
+    using var scope = app.Services.CreateScope();
+    scope.ServiceProvider.GetRequiredService<CYTERELApplicationContext>().Database.Migrate();
+}
 
 // Configure the HTTP request pipeline.
 if (!app.Environment.IsDevelopment())

@@ -1,6 +1,7 @@
 using apps.Context;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.RazorPages;
+using System.ComponentModel.DataAnnotations;
 
 namespace apps.Pages
 {
@@ -18,6 +19,15 @@ namespace apps.Pages
 
         [BindProperty]
         public bool ShowMessage { get; set; }
+
+        /// <summary>
+        /// The box the view asks the speaker to tick; an unticked box fails the range and the
+        /// form is shown again with the message beside it.
+        /// </summary>
+        [Required]
+        [BindProperty]
+        [Range(typeof(bool), "true", "true", ErrorMessage = "You must agree to terms.")]
+        public bool IAgreeToTermsConditions { get; set; } = false;
 
         public IActionResult OnGet()
         {

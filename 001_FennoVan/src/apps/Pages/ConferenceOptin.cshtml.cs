@@ -33,7 +33,7 @@ namespace apps.Pages
         /// </summary>
         public async Task<IActionResult> OnPostAsync()
         {
-            if (!ModelState.IsValid || _context.Presentations == null || ConferenceOptin == null)
+            if (!ModelState.IsValid || _context.ConferenceOptins == null || ConferenceOptin == null)
             {
                 return Page();
             }

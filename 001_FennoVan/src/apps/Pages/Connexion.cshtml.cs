@@ -70,7 +70,7 @@ namespace apps.Pages
 
             using(var emailClient = new SmtpClient())
             {
-                emailClient.Connect("smtp.mailrelay.example");
+                emailClient.Connect(MailSettings.Host ?? "smtp.mailrelay.example", MailSettings.Port);
                 emailClient.Send(message);
                 emailClient.Disconnect(true);
 

@@ -152,7 +152,7 @@ public class ContactModel : PageModel
 
             using (var emailClient = new SmtpClient())
             {
-                emailClient.Connect("smtp.mailrelay.example");
+                emailClient.Connect(MailSettings.Host ?? "smtp.mailrelay.example", MailSettings.Port);
                 emailClient.Send(message);
                 emailClient.Disconnect(true);
 

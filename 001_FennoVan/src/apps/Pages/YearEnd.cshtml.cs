@@ -165,7 +165,7 @@ namespace apps.Pages
             SendConfirmation();
             if (CultureInfo.CurrentCulture.Name == "en")
             {
-                return RedirectToPage("/Thankyou", new { str = YearEnd.Meeting });
+                return RedirectToPage("/Thankyou", new { meeting = YearEnd.Meeting });
             }
             else
                 return RedirectToPage("/Merci", new { str = YearEnd.Meeting, cul="fr" });
@@ -258,7 +258,7 @@ namespace apps.Pages
                 // send email
                 using (var smtp = new MailKit.Net.Smtp.SmtpClient())
                 {
-                    smtp.Connect("smtp.mailhost.example", 0, MailKit.Security.SecureSocketOptions.Auto);
+                    smtp.Connect(MailSettings.Host ?? "smtp.mailhost.example", MailSettings.Port, MailKit.Security.SecureSocketOptions.Auto);
                     smtp.Send(message);
                     smtp.Disconnect(true);
                 }
@@ -278,7 +278,7 @@ namespace apps.Pages
             };
             using (var smtp = new MailKit.Net.Smtp.SmtpClient())
             {
-                smtp.Connect("smtp.mailhost.example", 0, MailKit.Security.SecureSocketOptions.Auto);
+                smtp.Connect(MailSettings.Host ?? "smtp.mailhost.example", MailSettings.Port, MailKit.Security.SecureSocketOptions.Auto);
                 smtp.Send(message);
                 smtp.Disconnect(true);
             }

@@ -472,7 +472,7 @@ public class DownloadsModel : PageModel
 		using (var workbook = new XLWorkbook())
 		{
 			var worksheet = workbook.Worksheets.Add("Speakers");
-			var subHeader = worksheet.Range("A1:AS");
+			var subHeader = worksheet.Range("A1:AT1");
 
 			worksheet.Rows(1, 2).AdjustToContents();
 			worksheet.Columns(1, 45).AdjustToContents();

@@ -1,4 +1,3 @@
-using apps.Models.System;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.RazorPages;
 using MimeKit;
@@ -65,9 +64,9 @@ namespace apps.Pages.Conference
 
                 using (var client = new MailKit.Net.Smtp.SmtpClient())
                 {
-                    // Port 0 lets MailKit choose the port from its secure-socket options rather
-                    // than fixing one here.
-                    client.Connect("smtp.mailrelay.example", 0);
+                    // Host and port come from the Smtp settings; port 0 (none set) lets MailKit
+                    // choose the port from its secure-socket options.
+                    client.Connect(MailSettings.Host ?? "smtp.mailrelay.example", MailSettings.Port);
                     client.Send(message);
                     client.Disconnect(true);
 

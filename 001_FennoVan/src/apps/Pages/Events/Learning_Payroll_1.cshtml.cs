@@ -86,8 +86,9 @@ public class Learning_Payroll_1Model : PageModel
             };
 
             using var smtp = new SmtpClient();
-            // Port 0 lets MailKit choose the port from the socket option.
-            smtp.Connect("smtp.mail.example", 0, MailKit.Security.SecureSocketOptions.Auto);
+            // Host and port come from the Smtp settings; port 0 (none set) lets MailKit choose the
+            // port from the socket option.
+            smtp.Connect(MailSettings.Host ?? "smtp.mail.example", MailSettings.Port, MailKit.Security.SecureSocketOptions.Auto);
             smtp.Send(message);
             smtp.Disconnect(true);
             return true;

@@ -1,0 +1,41 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace apps.Models.Conference
+{
+    public class Speaker
+    {
+        [ScaffoldColumn(false)]
+        public int Id { get; set; }
+        public bool IsMember { get; set; }
+        public bool IsRegistered { get; set; }
+        public string Organization { get; set; }
+        public string NumberOfEmployees { get; set; }
+        public string Phone { get; set; }
+        public bool ReadWaiver { get; set; }
+        [ScaffoldColumn(false)]
+        public DateTime CreatedDate { get; set; } = DateTime.Now;
+        [Required]
+        public string SpeakingDate { get; set; }
+        public string CellPhone { get; set; }
+        public string DietaryRequirements { get; set; }
+        public string CyterelNumber { get; set; }
+        [Required]
+        public string FirstName { get; set; }
+        [Required]
+        public string LastName { get; set; }
+        public string BadgeName { get; set; }
+        public string Title { get; set; }
+        public string Address { get; set; }
+        public string City { get; set; }
+        public string Province { get; set; }
+        public string PostalCode { get; set; }
+        [Required]
+        [EmailAddress]
+        public string Email { get; set; }
+        public string EmergencyContactName { get; set; }
+        public string EmergencyContactPhoneNumber { get; set; }
+        public string AccessibilityRequirements { get; set; }
+        public bool FirstCYTERELConference { get; set; }
+        public bool Distribute { get; set; }
+    }
+}

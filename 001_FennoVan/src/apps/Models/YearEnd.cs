@@ -1,0 +1,31 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace apps.Models
+{
+    public class YearEnd
+    {
+        [ScaffoldColumn(false)]
+        public int Id { get; set; }
+        [Required]
+        public string Meeting { get; set; }
+        [Required]
+        public string First { get; set; }
+        [Required]
+        public string Last { get; set; }
+        [Required]
+        public string Email { get; set; }
+        public int? CyterelNumber { get; set; }
+        public string Department { get; set; }
+        public string ManagerName { get; set; }
+        public string StartDate { get; set; }
+        public string EndDate { get; set; }
+        public bool HaveAttendedPreviousSession { get; set; }
+        public bool WouldLikeRecording { get; set; }
+        public bool CanSolicit { get; set; }
+        public bool WillNotShare { get; set; }
+        [ScaffoldColumn(false)]
+        public DateTime CreatedDate { get; set; } = DateTime.Now;
+        [Required]
+        public string VerifyEmail { get; set; }
+    }
+}
