@@ -16,7 +16,7 @@ namespace Android.App
 
 namespace Android.Content
 {
-  public class Context : Java.Lang.Object
+  public partial class Context : Java.Lang.Object
   {
     public const string BluetoothService = "bluetooth";
     public const string SensorService = "sensor";

@@ -6,6 +6,7 @@ public class Adapter
     public const short MaxDataLength = 250;
     public const byte LedBrightnessMin = 1;
     public const byte LedBrightnessMax = 100;
+    public const int SignalStrengthMin = -127;
     public static Connection? Connection;
     public const Int32 DiscoveryTimeoutMin = 5;
     public const Int32 DiscoveryTimeoutMax = 18;

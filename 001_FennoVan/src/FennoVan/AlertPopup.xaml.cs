@@ -37,7 +37,7 @@ public partial class AlertPopup : ContentPage
     private double PageHeight;
     private double TextWidth;
 
-    public TextSizes TextSize = TextSizes.Normal;
+    public TextSizes TextSize = TextSizes.AlertText;
     public bool IsCenterText = false;
 
     public double Duration

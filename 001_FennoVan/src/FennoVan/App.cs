@@ -82,6 +82,14 @@ namespace FennoVan
 			public TimeZoneInfo Info;
 			}
 
+		/// <summary>
+		/// Marker values for data not received.
+		/// </summary>
+		public static class ID
+			{
+			public const int NotSet = -999;
+			}
+
 		public class FileDataContents
 			{
 			public FileDataStatus Status;
@@ -200,6 +208,8 @@ namespace FennoVan
 		/// A non-zero fourth version part marks a beta build and adds " Beta" to Title.
 		/// </summary>
 		public static bool IsBetaVersion { get { return SoftwareVersion[3] > 0; } }
+		public static int[] SWVersion { get { return SoftwareVersion; } }
+		public static bool IsiOS { get { return DeviceInfo.Current.Platform == DevicePlatform.iOS; } }
 		public static Platforms Platform { get { if (DeviceHelper.IsAmazonApp) return Platforms.Amazon; return Platforms.Android; } }
 		public static bool IsLogging { get { return (Logging != null && Logging.IsLogging); } }
 
@@ -643,10 +653,30 @@ namespace FennoVan
 				TimeZones[i].Info = TimeZoneInfo.FindSystemTimeZoneById(TimeZones[i].StandardName);
 			}
 
+		/// <summary>
+		/// Creates the app's services that need neither the settings nor the app folder. Run from
+		/// the Setup page's constructor, before InitializeAppPath.
+		/// </summary>
+		public static void Initialize()
+			{
+			ScreenSize = new BfScreenSize();
+			InitializeTimeZones();
+			GetBuildDate();
+			Network = new Network();
+			Database = new Database();
+			Trip = new Trip();
+			Compass = new Compass();
+			LightSensor = new LightSensor();
+			GPS = new GPS();
+			}
+
 		public static void InitializeAppPath()
 			{
 			AppPath = ExternalStorage.GetPath();
 			Helper.CreateDirectory(AppPath);
+			// The audio player and alerts keep their ringtone folder under the app folder.
+			AudioPlayer = new Audio();
+			Alert = new Alerts();
 			}
 
 		public static void SetLanguage(Languages CurrentLanguage = Languages.English)

@@ -40,7 +40,7 @@ namespace FennoVan
       public Alert()
       {
         // Without saved settings the field defaults stay in place.
-        if (App.Settings.Data.AudioAlert == null)
+        if (App.Settings == null || App.Settings.Data == null || App.Settings.Data.AudioAlert == null)
         {
           return;
         }

@@ -1,7 +1,6 @@
 namespace FennoVan;
 
 using System.Globalization;
-using Audio = App.Audio;
 
 #nullable disable
 

@@ -6,6 +6,11 @@ public partial class BasePage : HomeBase
     public bool IsPageReturning;
     public int VehicleInfoInterval;
 
+    /// <summary>
+    /// The frame side a gauge gets when it has no size yet; GaugeCustomize.xaml pads its boxes by it.
+    /// </summary>
+    public static double BoxFrameSize = 100;
+
     public BasePage()
     {
         Controls.PageTextSize = TextSizes.TextBody;

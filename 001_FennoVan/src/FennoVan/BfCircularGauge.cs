@@ -1053,7 +1053,7 @@ public class BfCircularGauge : Gauge
 			}
 			if (ShowHeading)
 			{
-				ValueLabel.Text = Helper.FormatNumber(Value, UseZeros: true);
+				ValueLabel.Text = Helper.FormatNumber(Value, AddSeparators: false);
 			}
 			else
 			{

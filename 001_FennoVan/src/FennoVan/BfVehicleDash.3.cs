@@ -11,7 +11,7 @@ namespace FennoVan
 {
 	public partial class BfVehicleDash
 	{
-		async Task<bool> ShowAlert(string AlertTitle, string AlertText, Alert Alert)
+		async Task<bool> ShowAlert(string AlertTitle, string AlertText, Audio.Alert Alert)
 		{
 			App.DeviceHelper.ShowNotification(AlertTitle, AlertText);
 			// The system notification gets the plain text, while the dialog adds the tap-for-more

@@ -1,5 +1,6 @@
 using Microsoft.Maui.Layouts;
 using System.Runtime.CompilerServices;
+using static FennoVan.Language;
 
 namespace FennoVan
 {

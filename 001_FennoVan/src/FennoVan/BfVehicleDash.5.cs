@@ -259,6 +259,12 @@ namespace FennoVan
 			SignalStrength,
 			OldReconnect,
 
+			/// <summary>
+			/// The gauge without a type (None), whose values are kept times 100; it shares None's
+			/// value so its ranges and its scale divide alike.
+			/// </summary>
+			Gauge1 = None,
+
 
 
 			/// <summary>

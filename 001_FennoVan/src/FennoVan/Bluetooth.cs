@@ -116,7 +116,7 @@ namespace FennoVan
     /// Waits out TurningOn by polling every 100 ms with no time limit, then checks again. The
     /// connection states also count as on.
     /// </summary>
-    private async Task<bool> IsBluetoothOn()
+    public override async Task<bool> IsBluetoothOn()
     {
       switch (BTAdapter.State)
       {

@@ -127,16 +127,16 @@ namespace FennoVan
                 CheckBoxGrid.Add(MauiCheckBox, 1, 0);
                 CheckBoxGrid.Add(CheckText, 2, 0);
             }
-            Add(CheckBoxGrid, 0, 0);
+            this.Add(CheckBoxGrid, 0, 0);
             // Only rows built with a description get the separator; elsewhere LineSeparator stays
             // null and HideSeparator would throw.
             if (!CheckInRow)
             {
                 RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                Add(CheckDesc, 0, 1);
+                this.Add(CheckDesc, 0, 1);
                 LineSeparator = new LineSeparator();
                 RowDefinitions.Add(new RowDefinition { Height = new GridLength(0, GridUnitType.Auto) });
-                Add(LineSeparator, 0, 2);
+                this.Add(LineSeparator, 0, 2);
             }
         }
 

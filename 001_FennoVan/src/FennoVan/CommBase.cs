@@ -688,7 +688,7 @@ public class CommBase
         return;
 
       // Check if a reboot message.
-      if (App.IsAuthenticated && MessageData[0] == (byte)Service.Code216)
+      if (App.IsAuthenticated && MessageData[0] == (byte)PIDCommands.IsRebooting)
       {
         // Get message.
         RebootReasons RebootReason = (RebootReasons)MessageData[1];

@@ -3509,7 +3509,7 @@ public class CommData
 		{
 			if (OBD2.FaultCount == OBD2.Data.ActiveFaults.Count) return;
 		}
-		await SendPid(BFPIDs.Diagnostics);
+		await SendPid(BFPIDs.ActiveFaults);
 	}
 
 	/// <summary>
@@ -3846,7 +3846,7 @@ public class CommData
 	{
 		IsJ1708Suspended = SuspendJ1708;
 		byte[] Pids = new byte[2];
-		Pids[0] = (byte)PIDCommands.SetJ1708Suspended;
+		Pids[0] = (byte)PIDCommands.SuspendJ1708;
 		Pids[1] = Helper.BooleanToByte(SuspendJ1708);
 		await SendData(Pids);
 
@@ -3898,7 +3898,7 @@ public class CommData
 			Message += " sending data ";
 			byte[] Pids =
 			[
-				(byte)PIDCommands.SetDebugMode,
+				(byte)PIDCommands.SendData,
 				Helper.BooleanToByte(Start)
 			];
 			StartSendingDataErrors = 0;
@@ -4428,7 +4428,7 @@ public class CommData
 			BufferSize++;
 		}
 		byte[] PGNArray = new byte[2 + (2 * BufferSize)];
-		PGNArray[0] = (byte)PIDCommands.SetBAMPGNs;
+		PGNArray[0] = (byte)PIDCommands.FilterBAMPGNs;
 		PGNArray[1] = (byte)BufferSize;
 		byte[] DataBytes;
 		int PGNArrayIndex = 2;
@@ -4462,7 +4462,7 @@ public class CommData
 	public async Task SendBAMSources(byte[] BAMSources)
 	{
 		byte[] PidBytes = new byte[2 + BAMSources.Length];
-		PidBytes[0] = (byte)PIDCommands.BAMSources;
+		PidBytes[0] = (byte)PIDCommands.FilterBAMSources;
 		PidBytes[1] = (byte)BAMSources.Length;
 		for (int Index = 0; Index < BAMSources.Length; Index++)
 		{

@@ -760,7 +760,7 @@ namespace FennoVan
             if (App.IsEnding) { return; }
 
             await App.UpdateGUI(true);
-            App.AudioPlayer.Play(AudioFiles.Fault);
+            App.AudioPlayer.Play(AudioFiles.Fault, 1);
 
             string Message;
 
@@ -1138,11 +1138,11 @@ namespace FennoVan
                 //The Vehicle could have turned on and off very quickly before Data was Connected,
                 //so we need to check if we have Faults on connection.
 
-                if (App.Vehicle.HasActiveFaults) { _ = await App.Navigate(App.Pages.Faults); }
+                if (App.Vehicle.HasActiveFaults) { await App.Navigate(App.Pages.Faults); }
             }
             else if (App.Settings.Data.ShowDashOnStartup)
             {
-                _ = await App.Navigate(App.Pages.DashView);
+                await App.Navigate(App.Pages.DashView);
             }
         }
 
@@ -1157,7 +1157,7 @@ namespace FennoVan
 
             // This alert and the notification happen once per install. The flag is saved before
             // the alert, so an error in the alert or the email does not repeat them.
-            if (Adapter.BuildLocation == BuildLocations.OBMFG_Renton && !App.Settings.Data.CheckedAssemblyTest)
+            if (Adapter.BuildLocation == BuildLocations.SOLRETOR_Renton && !App.Settings.Data.CheckedAssemblyTest)
             {
                 App.Settings.Data.CheckedAssemblyTest = true;
                 App.Settings.IsUpdated = true;
@@ -1165,7 +1165,7 @@ namespace FennoVan
                 string Message;
                 string Notification;
 
-                if (Adapter.TestStatus == TestStatuses.TestNotPerformed)
+                if (Adapter.TestStatus == TestStatuses.NA)
                 {
                     Message = Language.Base.Alert_NoAdapterTest;
                     Notification = "did not go through";

@@ -680,7 +680,7 @@ namespace FennoVan
         {
             // SetControl is called first so that the size and colours applied after it are not
             // replaced.
-            Controls.SetControl(this, "");
+            Controls.SetControl(this, "", Controls.PageTextSize);
             TextSize = Controls.PageTextSize;
             SetColors();
 
@@ -850,7 +850,7 @@ namespace FennoVan
         {
             // The base constructor has already run these steps; they are run again before the bold
             // and centred layout is applied.
-            Controls.SetControl(this, "");
+            Controls.SetControl(this, "", Controls.PageTextSize);
             TextSize = Controls.PageTextSize;
             SetColors();
 

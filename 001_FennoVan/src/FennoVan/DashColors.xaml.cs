@@ -396,77 +396,77 @@ public partial class DashColors : ColorsBase
 
     private void RimColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(RimColor, App.AppColor.GaugeRim);
+        DataColors_Clicked(RimColor, AppColor.GaugeRim);
     }
 
     private void NameColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(NameColor, App.AppColor.GaugeName);
+        DataColors_Clicked(NameColor, AppColor.GaugeName);
     }
 
     private void ValueColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(ValueColor, App.AppColor.GaugeValue);
+        DataColors_Clicked(ValueColor, AppColor.GaugeValue);
     }
 
     private void BordersColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(BordersColor, App.AppColor.GaugeBorders);
+        DataColors_Clicked(BordersColor, AppColor.GaugeBorders);
     }
 
     private void ScaleColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(ScaleColor, App.AppColor.GaugeScale);
+        DataColors_Clicked(ScaleColor, AppColor.GaugeScale);
     }
 
     private void LabelColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(LabelColor, App.AppColor.GaugeLabel);
+        DataColors_Clicked(LabelColor, AppColor.GaugeLabel);
     }
 
     private void TickColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(TickColor, App.AppColor.GaugeTick);
+        DataColors_Clicked(TickColor, AppColor.GaugeTick);
     }
 
     private void KnobColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(KnobColor, App.AppColor.GaugeKnob);
+        DataColors_Clicked(KnobColor, AppColor.GaugeKnob);
     }
 
     private void NeedleColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(NeedleColor, App.AppColor.GaugeNeedle);
+        DataColors_Clicked(NeedleColor, AppColor.GaugeNeedle);
     }
 
     private void GoodColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(GoodColor, App.AppColor.GaugeGood);
+        DataColors_Clicked(GoodColor, AppColor.GaugeGood);
     }
 
     private void WarningColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(WarningColor, App.AppColor.GaugeWarning);
+        DataColors_Clicked(WarningColor, AppColor.GaugeWarning);
     }
 
     private void ValueWarningColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(ValueWarningColor, App.AppColor.GaugeValueWarning);
+        DataColors_Clicked(ValueWarningColor, AppColor.GaugeValueWarning);
     }
 
     private void DangerColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(DangerColor, App.AppColor.GaugeDanger);
+        DataColors_Clicked(DangerColor, AppColor.GaugeDanger);
     }
 
     private void BackgroundColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(BackgroundColor, App.AppColor.DashBackground);
+        DataColors_Clicked(BackgroundColor, AppColor.DashBackground);
     }
 
     private void GaugeBackgroundColor_Clicked(object sender, EventArgs e)
     {
-        DataColors_Clicked(GaugeBackgroundColor, App.AppColor.GaugeBackground);
+        DataColors_Clicked(GaugeBackgroundColor, AppColor.GaugeBackground);
     }
 
     /// <summary>
@@ -474,7 +474,7 @@ public partial class DashColors : ColorsBase
     /// picker entry whose Prefix matches the row's current colour name, highlights it and scrolls
     /// it to the middle.
     /// </summary>
-    private async void DataColors_Clicked(DataColor ColorControl, App.AppColor Colors)
+    private async void DataColors_Clicked(DataColor ColorControl, AppColor Colors)
     {
         ClearDataColor(ColorControl);
 
@@ -535,63 +535,63 @@ public partial class DashColors : ColorsBase
 
         switch(SelectedColor)
         {
-            case App.AppColor.GaugeRim:
+            case AppColor.GaugeRim:
                 ColorPicker_SelectionChanged(RimColor, ref DayNight_RimColorName);
                 break;
 
-            case App.AppColor.GaugeName:
+            case AppColor.GaugeName:
                 ColorPicker_SelectionChanged(NameColor, ref  DayNight_NameColorName);
                 break;
 
-            case App.AppColor.GaugeValue:
+            case AppColor.GaugeValue:
                 ColorPicker_SelectionChanged(ValueColor, ref DayNight_ValueColorName);
                 break;
 
-            case App.AppColor.GaugeBorders:
+            case AppColor.GaugeBorders:
                 ColorPicker_SelectionChanged(BordersColor, ref DayNight_BordersColorName);
                 break;
 
-            case App.AppColor.GaugeScale:
+            case AppColor.GaugeScale:
                 ColorPicker_SelectionChanged(ScaleColor, ref DayNight_ScaleColorName);
                 break;
 
-            case App.AppColor.GaugeLabel:
+            case AppColor.GaugeLabel:
                 ColorPicker_SelectionChanged(LabelColor, ref DayNight_LabelColorName);
                 break;
 
-            case App.AppColor.GaugeTick:
+            case AppColor.GaugeTick:
                 ColorPicker_SelectionChanged(TickColor, ref DayNight_TickColorName);
                 break;
 
-            case App.AppColor.GaugeKnob:
+            case AppColor.GaugeKnob:
                 ColorPicker_SelectionChanged(KnobColor, ref DayNight_KnobColorName);
                 break;
 
-            case App.AppColor.GaugeNeedle:
+            case AppColor.GaugeNeedle:
                 ColorPicker_SelectionChanged(NeedleColor, ref DayNight_NeedleColorName);
                 break;
 
-            case App.AppColor.GaugeGood:
+            case AppColor.GaugeGood:
                 ColorPicker_SelectionChanged(GoodColor, ref DayNight_GoodColorName);
                 break;
 
-            case App.AppColor.GaugeWarning:
+            case AppColor.GaugeWarning:
                 ColorPicker_SelectionChanged(WarningColor, ref DayNight_WarningColorName);
                 break;
 
-            case App.AppColor.GaugeValueWarning:
+            case AppColor.GaugeValueWarning:
                 ColorPicker_SelectionChanged(ValueWarningColor, ref DayNight_ValueWarningColorName);
                 break;
 
-            case App.AppColor.GaugeDanger:
+            case AppColor.GaugeDanger:
                 ColorPicker_SelectionChanged(DangerColor, ref DayNight_DangerColorName);
                 break;
 
-            case App.AppColor.DashBackground:
+            case AppColor.DashBackground:
                 ColorPicker_SelectionChanged(BackgroundColor, ref DayNight_BackgroundColorName);
                 break;
 
-            case App.AppColor.GaugeBackground:
+            case AppColor.GaugeBackground:
                 ColorPicker_SelectionChanged(GaugeBackgroundColor, ref DayNight_GaugeBackgroundColorName);
                 break;
         }

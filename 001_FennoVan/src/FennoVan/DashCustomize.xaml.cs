@@ -886,7 +886,7 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 													"Version: " + App.VehicleDash.Data.Version + Constants.vbCrLf +
 													"Id: " + App.VehicleDash.Data.DashId + Constants.vbCrLf +
 													"Notes:" + Constants.vbCrLf +
-													App.VehicleDash.Data.Notes);
+													App.VehicleDash.Data.Notes, "");
 
 
 			// Attachments
@@ -1076,7 +1076,7 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 								"Version: " + App.VehicleDash.Data.Version + Constants.vbCrLf +
 								"Id: " + App.VehicleDash.Data.DashId + Constants.vbCrLf +
 								"Notes:" + Constants.vbCrLf +
-								App.VehicleDash.Data.Notes);
+								App.VehicleDash.Data.Notes, "");
 
 
 			// Attachments

@@ -521,7 +521,7 @@ public partial class DashGauges : BasePage
       // The previous entry keeps its selection only when the same entry is tapped again. Either
       // way its background goes back to the in-dash colour.
       if (ListItemIndex != PrevItemIndex) PrevListItem.Data.IsSelected = false;
-      PrevListItem.BackgroundColor = Colors.ListItemInDash;
+      PrevListItem.BackgroundColor = App.Colors.ListItemInDash;
 
       PrevListItem = ListItem;
       ZOrderDataList.PrevListItem = ListItem;
@@ -530,7 +530,7 @@ public partial class DashGauges : BasePage
       // While a move is pending the tap picks the drop target, so the selection colour is not
       // shown.
       ListItem.BackgroundColor = (ItemData.IsSelected && !IsMovingGauge ?
-        Colors.ListItemSelected : Colors.ListItemInDash);
+        App.Colors.ListItemSelected : App.Colors.ListItemInDash);
 
       // Tapping the selected entry again to deselect it cancels a pending move.
       if (ItemData.IsSelected == false && ListItemIndex == PrevItemIndex) IsMovingGauge = false;
@@ -785,13 +785,13 @@ public partial class DashGauges : BasePage
       // The last tapped z-order entry becomes the move source. The next tap in the z-order list is
       // the drop point.
       MoveFromItem = ListItem;
-      MoveFromItem.BackgroundColor = Colors.ListItemReorder;
+      MoveFromItem.BackgroundColor = App.Colors.ListItemReorder;
       }
 
     private async Task MoveZOrder()
       {
       IsMovingGauge = false;
-      MoveFromItem.BackgroundColor = Colors.ListItemInDash;
+      MoveFromItem.BackgroundColor = App.Colors.ListItemInDash;
 
       double NewZOrder, PrevZOrder, CurZOrder, DefaultZOrder;
       // These per-kind bases (graphic 1000, text 2000, button 3000) are the lower bound when a
@@ -818,7 +818,7 @@ public partial class DashGauges : BasePage
       if (ListIndex2 == ListIndex3)
         {
         ListItem.Data.IsSelected = false;
-        ListItem.BackgroundColor = Colors.ListItemInDash;
+        ListItem.BackgroundColor = App.Colors.ListItemInDash;
 
         await Alert.ShowQuickInfoMessage(Language.Base.Dash_Gauges_GaugesNotMoved);
         return;

@@ -1,6 +1,7 @@
 using System.Collections;
 using static FennoVan.App;
 using static FennoVan.BfVehicleDash;
+using static FennoVan.Language;
 
 namespace FennoVan;
 
@@ -145,7 +146,7 @@ public partial class DashUtilities : BasePage, IQueryAttributable
 				}
 		}
 		PageHeaderLink.SetProperties(PageTitle, PageText);
-		DashesList.TextColor = Colors.TextInfo;
+		DashesList.TextColor = App.Colors.TextInfo;
 		EmailEntry.SetProperties(Settings.Data.EmailAddress, Base.Dash_Customize_ShareEmail);
 		NotesEditor.SetProperties(Base.Dash_Customize_DashNotes);
 		NotesEditor.IsReadOnly = false;

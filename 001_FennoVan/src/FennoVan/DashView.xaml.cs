@@ -782,7 +782,7 @@ public partial class DashView : BasePage, IQueryAttributable {
 				AddPID(BFPIDs.IntakeTemp);
 				break;
 			case GaugeTypes.OutsideTemp:
-				AddPID(BFPIDs.OutsideTemp);
+				AddPID(BFPIDs.AmbientAirTemp);
 				AddPID(BFPIDs.IntakeTemp);
 				break;
 			case GaugeTypes.ExhaustTemp:
@@ -791,7 +791,7 @@ public partial class DashView : BasePage, IQueryAttributable {
 				}
 				break;
 			case GaugeTypes.DPFIntakePressure:
-				AddPID(BFPIDs.DPFIntakePressure);
+				AddPID(BFPIDs.DPFPressureLoRes);
 				break;
 			case GaugeTypes.TripMeter:
 				AddDistance();
@@ -834,19 +834,19 @@ public partial class DashView : BasePage, IQueryAttributable {
 			case GaugeTypes.TireTemp:
 			case GaugeTypes.TirePressure:
 				if (App.Vehicle.HasTrailerTires) {
-					AddPID(BFPIDs.TPMSTrailer);
+					AddPID(BFPIDs.TrailerPressure);
 				}
 				break;
 		}
 	}
 	private void AddDistance() {
 		AddPID(BFPIDs.Odometer);
-		AddPID(BFPIDs.TripDistance);
+		AddPID(BFPIDs.Distance);
 	}
 	private void AddFuelUsed() {
 		AddPID(BFPIDs.FuelUsed);
 		if (App.Settings.Data.UsesGaseousFuel) {
-			AddPID(BFPIDs.FuelRemaining);
+			AddPID(BFPIDs.GaseousFuelUsed);
 		} else {
 			AddPID(BFPIDs.FuelLevel);
 		}
@@ -2485,13 +2485,13 @@ public partial class DashView : BasePage, IQueryAttributable {
 		if (TakeScreenShot) {
 			return;
 		}
-		_ = await App.Vehicle.CheckFuelTankCapacity();
+		await App.Vehicle.CheckFuelTankCapacity();
 	}
 	private async Task CheckDefTankCapacity() {
 		if (TakeScreenShot) {
 			return;
 		}
-		_ = await App.Vehicle.CheckDefTankCapacity();
+		await App.Vehicle.CheckDefTankCapacity();
 	}
 	
 	private async Task<bool> CheckFuelFillUp() {

@@ -122,7 +122,7 @@ public partial class DataLog : BasePage
         StartStopButton.SetProperties(Language.Base.Logging_StartButton, 40);
         ShowLogsButton.SetProperties(Language.Base.Logging_ShowLogsButton, 40);
 
-        if (App.FennoVanApp != FennoVanApp.SmartTruck)
+        if (App.FennoVanApp != Apps.Trucks)
         {
             TruckNoEntry.IsVisible = false;
         }
@@ -199,7 +199,7 @@ public partial class DataLog : BasePage
         if (App.Settings.Data.LoggingVehicleInfo)
         {
             // SPN & PID Request
-            await App.Vehicle.GetVehicleInfo(IsDataLog: false);
+            await App.Vehicle.GetVehicleInfo(false);
         }
 
         // If logging status changed due to auto logging
@@ -400,7 +400,7 @@ public partial class DataLog : BasePage
                 // Save options
                 SaveData();
 
-                await App.Logging.StopLogging(IsUserStopped: true);
+                await App.Logging.StopLogging(true);
 
                 ShowLogsButton.IsVisible = true;
             }

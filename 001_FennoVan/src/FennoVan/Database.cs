@@ -49,6 +49,15 @@ namespace FennoVan
         {
         }
 
+        /// <summary>
+        /// Checks once at start whether the app's database can be reached; with no connection
+        /// string the app runs without it.
+        /// </summary>
+        public static async Task Initialize()
+        {
+            await Task.Run(() => App.Database.Open());
+        }
+
         public SqlDataReader ReadSQL(SqlConnection DBConnection, string Command)
         {
             try

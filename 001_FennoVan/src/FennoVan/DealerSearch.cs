@@ -201,7 +201,7 @@ namespace FennoVan
                 { Type = TypeNode.InnerText;
                   if (FilterSearch)
                   { switch (App.FennoVanApp)
-                    { case Apps.CarsTrucksSUVs:
+                    { case Apps.Trucks:
                         switch (Type)
                         { case "store":
                           case "car_dealer":

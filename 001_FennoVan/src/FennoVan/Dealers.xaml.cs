@@ -238,7 +238,7 @@ public partial class Dealers : BasePage
 
                 // The brand name is suffixed with the vehicle kind of the running app, e.g. a
                 // brand in the RV trucks app becomes "<brand> Truck".
-                if (App.FennoVanApp == Apps.RVTrucks)
+                if (App.FennoVanApp == Apps.Trucks)
                     VehicleTypes[i] += " Truck";
                 else if (App.FennoVanApp == Apps.Yachts)
                     VehicleTypes[i] += " Yacht";

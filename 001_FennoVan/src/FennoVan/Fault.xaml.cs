@@ -102,7 +102,7 @@ namespace FennoVan
             SaveButton.SetProperties(Language.Base.Faults_SaveButton);
             EmailButton.SetProperties(Language.Base.Faults_EmailButton);
             DeleteButton.SetProperties(Language.Base.Faults_DeleteButton);
-            if (App.FennoVanApp != FennoVanApps.Apps) TruckNoEntry.IsVisible = false;
+            if (App.FennoVanApp != Apps.Apps) TruckNoEntry.IsVisible = false;
         }
 
         public override async Task<bool> ConnectData(bool ForceMonitoring = false, bool ForceShowVehicleVIN = false, bool IsReconnectingData = false, bool IsMoreDataToConnect = true)
@@ -153,7 +153,7 @@ namespace FennoVan
 
         private async Task GetFaultData()
         {
-            const byte PID = (byte)BFPIDs.FaultInfo;
+            const byte PID = (byte)BFPIDs.FreezeFrames;
             try
             {
                 int WaitTime = 500;

@@ -85,11 +85,11 @@ public partial class Faults : BasePage
         int Interval = 1000;
         // Both diagnostic messages are requested every 1000 ms. The J1939 one is sent only when
         // that bus is in use.
-        await App.CommData.SendPid(BFPIDs.DiagnosticMessage19, Interval, RequestTypes.Auto);
+        await App.CommData.SendPid(BFPIDs.ActiveFaults, Interval, RequestTypes.Auto);
         
         if (!J1939.IgnoreBus)
         {
-            await App.CommData.SendPid(BFPIDs.DiagnosticMessage13, Interval, RequestTypes.Auto);
+            await App.CommData.SendPid(BFPIDs.InActiveFaults, Interval, RequestTypes.Auto);
         }
 
         return await DataConnected();
@@ -253,7 +253,7 @@ public partial class Faults : BasePage
             {
                 FaultLampLabel.TextColor = App.Colors.Warning;
             }
-            else if (FaultItem.LampType == LampTypes.MIL)
+            else if (FaultItem.LampType == LampTypes.Malfunction)
             {
                 FaultLampLabel.TextColor = App.Colors.Malfunction;
             }

@@ -172,8 +172,8 @@ public partial class FuelTanks : SettingsPage
         switch (GaugesParameter.GaugeType)
         {
             case BfVehicleDash.GaugeTypes.FuelLevel:
-            case BfVehicleDash.GaugeTypes.FuelConsumption:
-            case BfVehicleDash.GaugeTypes.AvgFuelConsumption:
+            case BfVehicleDash.GaugeTypes.FuelTank1:
+            case BfVehicleDash.GaugeTypes.FuelTank2:
                 PrevVolume = PrevFuelCapacity;
                 NewVolume = App.Settings.Data.FuelCapacity;
                 break;

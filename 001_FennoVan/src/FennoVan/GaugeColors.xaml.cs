@@ -115,7 +115,7 @@ public partial class GaugeColors : ColorsBase, IQueryAttributable
 	//*****************************************
 	public async override Task ShowPage(ContentPage ContentPage, ScrollView? PageScrollView = null, bool ScrollToTop = true)
 		{
-		await base.ShowPage(this);
+		await base.ShowPage(this, null);
 
 		//set page title
 		Title = Language.Base.CustomColors_DashGauge.Replace(DashGaugeToken, GaugeName) + Language.Base.CustomColors_ColorsTitle;

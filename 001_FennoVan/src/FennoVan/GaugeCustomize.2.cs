@@ -746,8 +746,8 @@ namespace FennoVan
         async Task ScrollToBottom()
         {
             // The scroll is requested twice in a row.
-            await PageScrollView.ScrollToBottom(false);
-            await PageScrollView.ScrollToBottom(false);
+            await Controls.ScrollToBottom(PageScrollView, false);
+            await Controls.ScrollToBottom(PageScrollView, false);
         }
 
         #region Show button clicked

@@ -5,6 +5,8 @@ using Microsoft.Maui.Platform;
 #elif WINDOWS
 #endif
 
+using static FennoVan.BfVehicleDash;
+
 namespace FennoVan;
 
 public partial class GaugeCustomize : BasePage, IQueryAttributable

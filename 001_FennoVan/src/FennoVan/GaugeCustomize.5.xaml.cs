@@ -277,7 +277,7 @@ public partial class GaugeCustomize
             // to show; the real night flag is captured before and restored right after Create.
             if (DayImage == "" && NightImage != "")
                 App.VehicleDash.Data.IsNightTime = true;
-            await TextGauge.Create(IsTested: false);
+            await TextGauge.Create();
             App.VehicleDash.Data.IsNightTime = IsNightTime;
             TextGauge.IsBackDrop = IsBackDrop;
             // update gauge display
@@ -304,7 +304,7 @@ public partial class GaugeCustomize
                     break;
                 case BfVehicleDash.GaugeTypes.Direction:
                     TextGauge.Update(App.GPS.Direction((int)App.VehicleDash.GetGaugeData(TextGauge), 
-                        ShowDirection), Tag: true);
+                        ShowDirection), IsChanged: true);
                     break;
                 case BfVehicleDash.GaugeTypes.LocalTime:
                 case BfVehicleDash.GaugeTypes.HomeTime:
@@ -323,7 +323,7 @@ public partial class GaugeCustomize
                         bool IsLocked = TextGauge.IsLocked; bool ShowVisibleAlert = TextGauge.ShowVisibleAlert;
                         TextGauge.IsLocked = true;
                         TextGauge.ShowVisibleAlert = false;
-                        TextGauge.UpdateAlertIcon(true, false, false, false, Tag: true);
+                        TextGauge.UpdateAlertIcon(true, false, false, false, IsChanged: true);
                         TextGauge.IsLocked = IsLocked;
                         TextGauge.ShowVisibleAlert = ShowVisibleAlert;
                     }
@@ -522,7 +522,7 @@ public partial class GaugeCustomize
         // The size handler is attached before Create so size changes made during creation are
         // seen.
         LinearGauge.SizeChanged += GraphicGauge_SizeChanged;
-        LinearGauge.Create(IsTested: false);
+        LinearGauge.Create();
 
         // show gauge display
         RightGaugeLayout.IsVisible = true;

@@ -243,7 +243,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         // The gauge is redrawn only when the point really changed, because the scale depends on
         // it.
-        await ShowGauge(edit_button:false, redraw_gauge:true, straighten_gauge:true);
+        await ShowGauge(false, true, true);
         return true;
     }
 
@@ -290,7 +290,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         EndPoint = EntryValue;
         GaugeEndPointEntry.Text = EndPoint.ToString();
 
-        await ShowGauge(edit_button:false, redraw_gauge:true, straighten_gauge:true);
+        await ShowGauge(false, true, true);
         return true;
     }
     
@@ -308,7 +308,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         StartPoint = EntryValue;
         GaugeStartCounterEntry.Text = StartPoint.ToString();
 
-        await ShowGauge(edit_button:false, redraw_gauge:true, straighten_gauge:true);
+        await ShowGauge(false, true, true);
         return true;
     }
 
@@ -332,7 +332,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         EndPoint = EntryValue;
         GaugeEndCounterEntry.Text = EndPoint.ToString();
 
-        await ShowGauge(edit_button:false, redraw_gauge:true, straighten_gauge:true);
+        await ShowGauge(false, true, true);
         return true;
     }
 

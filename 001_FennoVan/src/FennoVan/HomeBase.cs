@@ -651,7 +651,7 @@ namespace FennoVan
                 // Buffer status is requested only before streaming starts, because the adapter
                 // config response is not processed once data is streaming.
                 App.CheckBufferFull = false;
-                await App.CommData.SendPid(PIDCommands.BufferStatus, false);
+                await App.CommData.SendPid(PIDCommands.GetVariables, false);
             }
 
             //*** get J1939 monitoring faults - do not include if going to repair/drive page ***
@@ -669,8 +669,8 @@ namespace FennoVan
             //*** get sent/received torque if needed ***
             if (App.Settings.Data.ShowTorque && App.Vehicle.MaxTorque == 0)    //*** don't override max torque ***
             {
-                await App.CommData.AddBAMRTS(J1939.Sources.All);
-                await App.CommData.SendPid(BFPIDs.GetJ1939);
+                await App.CommData.AddBAMRTS(J1939.Sources.Global);
+                await App.CommData.SendPid(BFPIDs.MaxTorque);
             }
 
             //*** send special pids ***

@@ -126,18 +126,18 @@ namespace FennoVan
             InitializePid(BFPIDs.IntakePressure, MIDs.Engine, PIDs.ExtendedBoost);
             InitializePid(BFPIDs.CoolantPressure, MIDs.Engine, PIDs.CoolantPressure);
             InitializePid(BFPIDs.CrankcasePressure, MIDs.Engine, PIDs.CrankcasePressure);
-            InitializePid(BFPIDs.Baro, MIDs.Engine, PIDs.BarPressure);
+            InitializePid(BFPIDs.BarPressure, MIDs.Engine, PIDs.BarPressure);
             InitializePid(BFPIDs.OilTemp, MIDs.Engine, PIDs.OilTemp);
-            InitializePid(BFPIDs.IntakeAirTemp, MIDs.Engine, PIDs.IntakeTemp);
-            InitializePid(BFPIDs.IntakeManifoldTemp, MIDs.Engine, PIDs.AirInputTemp);
-            InitializePid(BFPIDs.Exhaust, MIDs.Engine, PIDs.ExhaustTemp);
-            InitializePid(BFPIDs.EngineTemp, MIDs.Engine, PIDs.CoolantTemp);
-            InitializePid(BFPIDs.OutsideAirTemp, MIDs.Engine, PIDs.AmbientAirTemp);
+            InitializePid(BFPIDs.IntakeTemp, MIDs.Engine, PIDs.IntakeTemp);
+            InitializePid(BFPIDs.AirInputTemp, MIDs.Engine, PIDs.AirInputTemp);
+            InitializePid(BFPIDs.ExhaustTemp, MIDs.Engine, PIDs.ExhaustTemp);
+            InitializePid(BFPIDs.CoolantTemp, MIDs.Engine, PIDs.CoolantTemp);
+            InitializePid(BFPIDs.AmbientAirTemp, MIDs.Engine, PIDs.AmbientAirTemp);
             InitializePid(BFPIDs.CoolantLevel, MIDs.Engine, PIDs.CoolantLevel);
-            InitializePid(BFPIDs.EngineVoltage, MIDs.Engine, PIDs.Charging);
-            InitializePid(BFPIDs.OBD2FuelRate, MIDs.Engine, PIDs.FuelRate);
-            InitializePid(BFPIDs.OBD2FuelEcon, MIDs.Engine, PIDs.InstFuelEcon);
-            InitializePid(BFPIDs.AVGFuelEcon, MIDs.Engine, PIDs.AvgFuelEcon);
+            InitializePid(BFPIDs.BatteryVoltage, MIDs.Engine, PIDs.Charging);
+            InitializePid(BFPIDs.FuelRate, MIDs.Engine, PIDs.FuelRate);
+            InitializePid(BFPIDs.InstFuelEcon, MIDs.Engine, PIDs.InstFuelEcon);
+            InitializePid(BFPIDs.AvgFuelEcon, MIDs.Engine, PIDs.AvgFuelEcon);
             InitializePid(BFPIDs.Distance, MIDs.Global, PIDs.Distance);
             InitializePid(BFPIDs.FuelLevel, MIDs.Global, PIDs.FuelLevel);
             InitializePid(BFPIDs.TransTemp, MIDs.Global, PIDs.TransTemp);
@@ -152,7 +152,7 @@ namespace FennoVan
             // Entries marked true are only sent when asked for, rather than being broadcast.
             InitializePid(BFPIDs.MaxSpeed, MIDs.Engine, PIDs.MaxSpeed, true);
             InitializePid(BFPIDs.IdleHours, MIDs.Engine, PIDs.IdleHours, true);
-            InitializePid(BFPIDs.Hours, MIDs.Engine, PIDs.TotalHours, true);
+            InitializePid(BFPIDs.TotalHours, MIDs.Engine, PIDs.TotalHours, true);
             InitializePid(BFPIDs.FuelUsed, MIDs.Engine, PIDs.FuelUsed, true);
             InitializePid(BFPIDs.IdleFuelUsed, MIDs.Engine, PIDs.IdleFuelUsed, true);
 
@@ -164,16 +164,16 @@ namespace FennoVan
             InitializePid(BFPIDs.CabBodyVIN, MIDs.Body, PIDs.VIN, true);
             InitializePid(BFPIDs.CabBodyVIN, MIDs.Instruments, PIDs.VIN, true);
             InitializePid(BFPIDs.CabBodyVIN, MIDs.VehicleManagement, PIDs.VIN, true);
-            InitializePid(BFPIDs.ECUID, MIDs.Engine, PIDs.ComponentId, true);
-            InitializePid(BFPIDs.EngineSWID, MIDs.Engine, PIDs.SoftwareId, true);
+            InitializePid(BFPIDs.EngineId, MIDs.Engine, PIDs.ComponentId, true);
+            InitializePid(BFPIDs.EngineSoftwareId, MIDs.Engine, PIDs.SoftwareId, true);
             InitializePid(BFPIDs.CabBodyECUID, MIDs.Body, PIDs.ComponentId, true);
             InitializePid(BFPIDs.CabBodyECUID, MIDs.Instruments, PIDs.ComponentId, true);
             InitializePid(BFPIDs.CabBodyECUID, MIDs.VehicleManagement, PIDs.ComponentId, true);
             InitializePid(BFPIDs.CabBodySWID, MIDs.Body, PIDs.SoftwareId, true);
             InitializePid(BFPIDs.CabBodySWID, MIDs.Instruments, PIDs.SoftwareId, true);
             InitializePid(BFPIDs.CabBodySWID, MIDs.VehicleManagement, PIDs.SoftwareId, true);
-            InitializePid(BFPIDs.BrakesECUID, MIDs.Brakes, PIDs.ComponentId, true);
-            InitializePid(BFPIDs.BrakesSWID, MIDs.Brakes, PIDs.SoftwareId, true);
+            InitializePid(BFPIDs.BrakesId, MIDs.Brakes, PIDs.ComponentId, true);
+            InitializePid(BFPIDs.BrakesSoftwareId, MIDs.Brakes, PIDs.SoftwareId, true);
 
             InitializePid(BFPIDs.Faults, MIDs.Global, PIDs.Diagnostics);
             InitializePid(BFPIDs.Faults, MIDs.Global, PIDs.FaultLamps);
@@ -925,6 +925,21 @@ namespace FennoVan
                     SourcePackets.Remove(Source);
                 }
             }
+        }
+
+        /// <summary>
+        /// The code character byte of a ClearFault (PID 195) request and its response: the low
+        /// nibble is the FMI, CodeStateSID marks a SID, CodeStateMS a standard (not expanded) code,
+        /// and the top two bits say what to do: EnableReset clears the count of the given code,
+        /// ClearFault clears every code of the module.
+        /// </summary>
+        public enum FaultActions
+        {
+            ResetState = 0x00,
+            CodeStateSID = 0x10,
+            CodeStateMS = 0x20,
+            EnableReset = 0x40,
+            ClearFault = 0x80,
         }
 
         public enum MIDs

@@ -1,3 +1,6 @@
+// Code that reads the language strings as a bare Base (Base.Alert_...) finds Language.Base.
+global using static FennoVan.Language;
+
 namespace FennoVan;
 
 public class Language

@@ -123,7 +123,7 @@ public enum AudioEvents
 
 
 /// <summary>
-/// The values are byte-sized and run without gaps from 0 to 87. NA sits at 255, so new parameters
+/// The values are byte-sized and run without gaps from 0 to 109. NA sits at 255, so new parameters
 /// must take numbers below it and stay within a byte.
 /// </summary>
 public enum BFPIDs : byte
@@ -216,6 +216,42 @@ public enum BFPIDs : byte
     MaxTorque = 85,
     AirInputTemp = 86,
     Horsepower = 87,
+    ClutchTemp = 88,
+    Selectspeed = 89,
+    CurrentGear = 90,
+    RequestedGear = 91,
+    RetLevel = 92,
+    EngOilLevel = 93,
+    DesiredRPM = 94,
+    ResumeRPM = 95,
+    CCSet = 96,
+    CCEnabled = 97,
+    SetRPM = 98,
+    LPH = 99,
+    IntakeVisDiff = 100,
+    CabPassMessages = 101,
+    CabWarningMessages = 102,
+    DisplayLightFlash = 103,
+    WaitToStart = 104,
+    IntakeHeaterCtrl = 105,
+    DefTempCtrl = 106,
+    DPFDist = 107,
+    MaxRange = 108,
+    GetUserPids = 109,
+    // Other names callers use for the members above.
+    PctLoad = EngineLoad,
+    Throttle = AccPedalPos,
+    CruiseSpeed = CruiseControl,
+    ParkBrakeSwitch = ParkingBrake,
+    BrakeAppPressure = BrakeAirPressure,
+    TransSelectedGear = Transmission2,
+    CabBodyECUID = VehicleId,
+    CabBodySWID = VehicleSoftwareId,
+    Faults = ActiveFaults,
+    Faults2 = InActiveFaults,
+    DPFSootPercent = DPFSootAsh,
+    Speedometer = Speed,
+    MaxRPM = RPM,
     NA = 255
 }
 
@@ -579,6 +615,7 @@ public enum PIDCommands : byte
     SetNotificationsOnOff = 200,
     ArbId = 201,
     GetStats = 202,
+    BUS_STATS = GetStats,
     NotUsed_1 = 203,
     NotUsed_2 = 204,
     NotUsed_3 = 205,

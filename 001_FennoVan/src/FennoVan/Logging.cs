@@ -152,14 +152,14 @@ namespace FennoVan
 				// Initialize Logging PIDs
 				InitializePid(PID.RPM, Language.Base.Logging_RPM, BFPIDs.RPM);
 				InitializePid(PID.Speed, Language.Base.Logging_Speed, BFPIDs.Speed);
-				InitializePid(PID.AccPedPos, Language.Base.Logging_AccPedPos, BFPIDs.AccPedPos);
+				InitializePid(PID.AccPedPos, Language.Base.Logging_AccPedPos, BFPIDs.AccPedalPos);
 				InitializePid(PID.ThrottlePos, Language.Base.Logging_ThrottlePos, BFPIDs.ThrottlePos);
 				InitializePid(PID.Distance, Language.Base.Logging_Distance, BFPIDs.Distance);
 				InitializePid(PID.Odometer, Language.Base.Logging_Odometer, BFPIDs.Odometer, true);
 				InitializePid(PID.TotalHours, Language.Base.Logging_TotalHours, BFPIDs.TotalHours);
 				InitializePid(PID.IdleHours, Language.Base.Logging_IdleHours, BFPIDs.IdleHours);
 				InitializePid(PID.PctLoad, Language.Base.Logging_PctLoad, BFPIDs.PctLoad);
-				InitializePid(PID.PctTorque, Language.Base.Logging_PctTorque, BFPIDs.PctTorque);
+				InitializePid(PID.PctTorque, Language.Base.Logging_PctTorque, BFPIDs.EngineTorque);
 				InitializePid(PID.TorqueMode, Language.Base.Logging_TorqueMode, BFPIDs.TorqueMode);
 				InitializePid(PID.IntakePressure, Language.Base.Logging_IntakePressure, BFPIDs.IntakePressure);
 				InitializePid(PID.IntakeTemp, Language.Base.Logging_IntakeTemp, BFPIDs.IntakeTemp);
@@ -177,7 +177,7 @@ namespace FennoVan
 				if(App.Settings.Data.UsesGaseousFuel)
 					InitializePid(PID.LoResFuelUsed, Language.Base.Logging_FuelUsed, BFPIDs.GaseousFuelUsed);
 				else
-					InitializePid(PID.LoResFuelUsed, Language.Base.Logging_FuelUsed, BFPIDs.LoResFuelUsed);
+					InitializePid(PID.LoResFuelUsed, Language.Base.Logging_FuelUsed, BFPIDs.FuelUsed);
 				InitializePid(PID.HiResFuelUsed, Language.Base.Logging_HiResFuelUsed, BFPIDs.HiResFuelUsed, true);
 				InitializePid(PID.IdleFuelUsed, Language.Base.Logging_IdleFuelUsed, BFPIDs.IdleFuelUsed);
 				InitializePid(PID.OilPressure, Language.Base.Logging_OilPressure, BFPIDs.OilPressure);
@@ -190,9 +190,9 @@ namespace FennoVan
 				InitializePid(PID.ExhaustBrake, Language.Base.Logging_ExhaustBrake, BFPIDs.ExhaustBrake);
 				InitializePid(PID.FanState, Language.Base.Logging_FanState, BFPIDs.FanState, true);
 				InitializePid(PID.FanSpeed, Language.Base.Logging_FanSpeed, BFPIDs.FanSpeed, true);
-				InitializePid(PID.BatteryPotential, Language.Base.Logging_BatteryPotential, BFPIDs.BatteryPotential, true);
-				InitializePid(PID.CruiseControl, Language.Base.Logging_CruiseControl, BFPIDs.CruiseSwitch);
-				InitializePid(PID.Transmission1, Language.Base.Logging_Transmission1, BFPIDs.TransShiftInProcess);
+				InitializePid(PID.BatteryPotential, Language.Base.Logging_BatteryPotential, BFPIDs.BatteryVoltage, true);
+				InitializePid(PID.CruiseControl, Language.Base.Logging_CruiseControl, BFPIDs.CruiseControl);
+				InitializePid(PID.Transmission1, Language.Base.Logging_Transmission1, BFPIDs.Transmission1);
 				InitializePid(PID.Transmission2, Language.Base.Logging_Transmission2, BFPIDs.TransSelectedGear);
 				InitializePid(PID.DefTemp, Language.Base.Logging_DefTemp, BFPIDs.DefTemp);
 				InitializePid(PID.DefUsed, Language.Base.Logging_DefUsed, BFPIDs.DefUsed);
@@ -236,7 +236,7 @@ namespace FennoVan
 			// Each logged item is one bit of the LoggingPIDs setting, with the bit number equal to
 			// the PID value. For example, Index 5 (Distance) tests mask 32. All 50 indexes fit in
 			// the 64-bit value.
-			return (App.Settings.Data.LoggingPIDs & ((long)1 << Index)) != 0;
+			return (App.Settings.Data.LoggingPIDs & ((ulong)1 << Index)) != 0;
 		}
 
 		public string GetDescription(PID Pid)

@@ -231,7 +231,7 @@ public partial class Settings2 : SettingsPage
 
         App.SetAppPicker(ChangeAppPicker);
 
-        if (App.FennoVanApp == Apps.FennoVan)
+        if (App.FennoVanApp == Apps.Trucks)
         {
             ChangeAppPicker.SelectedIndex = 0;
         }
@@ -661,11 +661,11 @@ public partial class Settings2 : SettingsPage
         {
             if (App.Settings.Data.IgnoreCANFiltering)
             {
-                await App.CommData.SendPid(PIDCommands.PGN_FILTER_OFF, false);
+                await App.CommData.SendPid(PIDCommands.StopCANFiltering, false);
             }
             else
             {
-                await App.CommData.SendPid(PIDCommands.PGN_FILTER_ON, false);
+                await App.CommData.SendPid(PIDCommands.RestartCANFiltering, false);
             }
         }
     }

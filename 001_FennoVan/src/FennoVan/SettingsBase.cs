@@ -275,7 +275,7 @@ namespace FennoVan
 
 			tempPath += ".xml";
 			bool IsChanged = !Helper.FilesEqual(FilePath, tempPath);
-			Helper.DeleteFile(tempPath, ShowError: false);
+			Helper.DeleteFile(tempPath, false);
 
 			return IsChanged;
 		}

@@ -214,6 +214,8 @@ public partial class Setup : HomeBase
 
          EventLog.Open ();
 
+         App.DeviceHelper.Initialize ();   // device identity is mirrored into the settings
+
          if (EventLog.ErrorMessage != "")
             EventLog.LogMessage ("StartApp - " + EventLog.ErrorMessage, null, true, false, true);
 
@@ -256,6 +258,7 @@ public partial class Setup : HomeBase
          InitializingAppSelect.TextColor = Colors.Black;
 
          Adapter.Initialize ();
+         Adapter.Connection = new Connection ();
 
          App.Vehicle = new Vehicle ();         // initialize and load default vehicle so finish decoding.
          App.Vehicle.Initialize ();
@@ -273,6 +276,8 @@ public partial class Setup : HomeBase
 
          if (!await RequestPermissions ())
             return;
+
+         await App.GPS.RestartGPS ();
 
          // convert old usersettings to new userNamePassword
          if ((App.Settings.Data.UserName != "") || (App.Settings.Data.Password != ""))
@@ -296,6 +301,8 @@ public partial class Setup : HomeBase
          {
             throw new Exception ("Setup GetFaultDescriptions Exception=" + ex.Message);
          }
+
+         App.CheckVersion ();
 
          // A changed build version turns on the what's-new display and stores the current version.
          // Only the stored array's length is copied.
@@ -382,7 +389,7 @@ public partial class Setup : HomeBase
    /// </summary>
    public class BluetoothPermission : Microsoft.Maui.ApplicationModel.Permissions.BasePlatformPermission
    {
-      public override (string androidPermission, bool isRuntime) []? RequiredPermissions
+      public virtual (string androidPermission, bool isRuntime) []? RequiredPermissions
       {
          get => new List<(string androidPermission, bool isRuntime)>
          {
@@ -402,13 +409,13 @@ public partial class Setup : HomeBase
    // returns true if already granted, else returns false and requests permission
       if (!await App.DeviceHelper.CheckNotificationPermission (false))
       {
-         string Message = Language.Base.Setup_PermissionNeeds + Language.Base.Setup_PermissionNotifications;
+         string Message = Language.Base.Startup_PermissionNeeds + Language.Base.Startup_PermissionNotifications;
 
          await Alert.ShowAlert (Title, Message);
 
          if (!await App.DeviceHelper.CheckNotificationPermission (true))
          {
-            await Alert.ShowAlert (Language.Base.Setup_PermissionNotificationsDenied);
+            await Alert.ShowAlert (Language.Base.Startup_PermissionNotificationsDenied);
          }
       }
    }
@@ -423,13 +430,13 @@ public partial class Setup : HomeBase
 
       if (!await CheckPermission <Permissions.StorageWrite> ())
       {
-         string Message = Language.Base.Setup_PermissionNeeds + Language.Base.Setup_PermissionStorage;
+         string Message = Language.Base.Startup_PermissionNeeds + Language.Base.Startup_PermissionStorage;
 
          await Alert.ShowAlert (Title, Message);
 
          if (!await CheckPermission <Permissions.StorageWrite> (true))
          {
-            await Alert.ShowAlert (Language.Base.Setup_PermissionDenied);
+            await Alert.ShowAlert (Language.Base.Startup_PermissionDenied);
 
             await App.KillApplication ();
 
@@ -447,7 +454,7 @@ public partial class Setup : HomeBase
    {
       if (!await App.DeviceHelper.CheckWriteSettingsPermission (false))
       {
-         string Message = Language.Base.Setup_PermissionNeeds + Language.Base.Setup_PermissionWriteSettings;
+         string Message = Language.Base.Startup_PermissionNeeds + Language.Base.Startup_PermissionWriteSettings;
 
          await Alert.ShowAlert (Title, Message);
 
@@ -465,13 +472,13 @@ public partial class Setup : HomeBase
 
       if (!await CheckPermission <BluetoothPermission> ())
       {
-         string Message = Language.Base.Setup_PermissionNeeds + Language.Base.Setup_PermissionBluetooth;
+         string Message = Language.Base.Startup_PermissionNeeds + Language.Base.Startup_PermissionConnect;
 
          await Alert.ShowAlert (Title, Message);
 
          if (!await CheckPermission <BluetoothPermission> (true))
          {
-            await Alert.ShowAlert (Language.Base.Setup_PermissionDenied);
+            await Alert.ShowAlert (Language.Base.Startup_PermissionDenied);
 
             await App.KillApplication ();
 

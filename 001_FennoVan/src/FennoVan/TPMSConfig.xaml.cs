@@ -210,7 +210,7 @@ public partial class TPMSConfig : SettingsPage
         i = Axle - 1;
 
         NofTiresEntry.SetProperties(App.Settings.Data.TPMSAxles[i].Tires, " " + Axle.ToString());
-        TrailerCheckBox.SetProperties(App.Settings.Data.TPMSAxles[i].IsTrailer);
+        TrailerCheckBox.IsChecked = App.Settings.Data.TPMSAxles[i].IsTrailer;
         TrailerCheckBox.IsEnabled = (App.Settings.Data.TPMSAxles[i].Tires > 0);
 
         // The arrays are filled here. EditPage, NofTires_Edit and Trailer_Edit index them by axle

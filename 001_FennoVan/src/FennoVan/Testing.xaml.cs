@@ -167,7 +167,7 @@ namespace FennoVan
                 {
                     // No popup and first-time load, since the result comes from the adapter's own
                     // test status.
-                    await ConnectData(AllowPopup: false, Since: false, OnlyPGNs: false, FirstTime: true);
+                    await ConnectData(false, false, false, true);
                     StatusLabel.Text = Status_Connected;
                     SetConnectButton();
                     await TestAdapter();
@@ -213,12 +213,12 @@ namespace FennoVan
             StatusLabel.Text = Status_Testing;
             // The adapter's data is cleared before the command so stale values are not taken as
             // test results; the receive buffer is kept.
-            await App.CommData.ClearAdapterData(CheckDevice: true, ClearRXBuffer: false);
+            await App.CommData.ClearAdapterData(true, false);
             // A false result means the command never reached the adapter, so the link is dropped
             // and Bluetooth restarted rather than leaving a half-started test connected.
             if (!(await App.CommData.SendSyncPid(PIDCommands.AssemblyTest)))
             {
-                App.Alert.ShowAlert(Test_Title, Test_CommandFailed, useMessageBox: App.IsiOS);
+                App.Alert.ShowAlert(Test_Title, Test_CommandFailed);
                 await DisconnectAdapter();
                 await App.RestartBluetooth();
             }
@@ -239,7 +239,7 @@ namespace FennoVan
                 return;
             }
             // Scrolls to the end of the instructions so the alert lines up with the last steps.
-            await Controls.ScrollToBottom(Scrollview, AutoScroll: false);
+            await Controls.ScrollToBottom(Scrollview, false);
             TestStatus = Status;
             // Any status without a matching message, including NA, shows this text.
             string StatusMessage = "Unknown Status...";
@@ -253,7 +253,7 @@ namespace FennoVan
                 StatusMessage = TesterJ1939_Failed;
             else if (Status == TestStatuses.TesterJ1708Failed)
                 StatusMessage = TesterJ1708_Failed;
-            await Alert.ShowAlert(Test_Title, StatusMessage, Preferred: "", TTS: false);
+            await Alert.ShowAlert(Test_Title, StatusMessage, "", false);
         }
 
         private async Task DisconnectAdapter()
@@ -289,7 +289,7 @@ namespace FennoVan
             //
             StatusLabel.Text = Status_Disconnected;
             SetConnectButton();
-            await Controls.ScrollToTop(Scrollview, AutoScroll: false);
+            await Controls.ScrollToTop(Scrollview, false);
         }
 
         private async void ConnectButton_Clicked(object sender, EventArgs e)

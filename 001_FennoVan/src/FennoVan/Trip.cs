@@ -938,7 +938,7 @@ namespace FennoVan
 
         public void DeleteTrip(string TripName)
         {
-            if (!Helper.DeleteFile(TripFolderPath, TripName + ".xml", UseDeleteToRecycleBin: true))
+            if (!Helper.DeleteFile(TripFolderPath, TripName + ".xml", true))
                 EventLog.LogMessage("Trip DeleteTrip - Failed to Delete ", AllowTimer: false);
         }
 
@@ -1380,11 +1380,11 @@ namespace FennoVan
             string MessageBody = Language.Base.Trip_Trip + ":\t\t" + Helper.FormatStringNA(TripName) + "\r\n\r\n" +
                 Notes +
                 "----- " + Language.Base.Trip_Start + " -----\r\n\r\n" +
-                Language.Base.Date + ":\t\t" + Helper.FormatDate(Data.StartDate, RightNow: true) + " (" + Language.Base.HomeTime + ")\r\n" +
+                Language.Base.Date + ":\t\t" + Helper.FormatDate(Data.StartDate, true) + " (" + Language.Base.HomeTime + ")\r\n" +
                 Language.Base.Trip_Location + ":\t" + Helper.FormatStringNA(StartCity) + ", " + Helper.FormatStringNA(StartState) + ", " + Helper.FormatStringNA(StartCountry) + "\r\n" +
                 Language.Base.Trip_Odometer + ":\t" + Helper.FormatNumber(Data.StartOdometer, 1, true) + Helper.GetUM(UnitOfMeasures.Distance) + "\r\n\r\n" +
                 "----- " + Language.Base.Trip_End + " -----\r\n\r\n" +
-                Language.Base.Date + ":\t\t" + Helper.FormatDate(Data.EndDate, RightNow: true) + " (" + Language.Base.HomeTime + ")\r\n" +
+                Language.Base.Date + ":\t\t" + Helper.FormatDate(Data.EndDate, true) + " (" + Language.Base.HomeTime + ")\r\n" +
                 Language.Base.Trip_Location + ":\t" + Helper.FormatStringNA(EndCity) + ", " + Helper.FormatStringNA(EndState) + ", " + Helper.FormatStringNA(EndCountry) + "\r\n" +
                 Language.Base.Trip_Odometer + ":\t" + Helper.FormatNumber(Data.EndOdometer, 1, true) + Helper.GetUM(UnitOfMeasures.Distance) + "\r\n\r\n" +
                 "----- " + Language.Base.Trip_Totals + " -----\r\n\r\n" +
@@ -1530,13 +1530,13 @@ namespace FennoVan
             // Name, truck number and notes are quoted, so commas inside them stay in one field.
             // The other text fields are not quoted.
             TripRow = "\"" + Data.Name + "\"," + Data.VIN + "," + TruckNo +
-                Helper.FormatDate(Data.StartDate, "MM/dd/yyyy HH:mm:ss", RightNow: true) + "," +
+                Helper.FormatDate(Data.StartDate, "MM/dd/yyyy HH:mm:ss", true) + "," +
                 Data.StartCity + "," + Data.StartState + "," + Data.StartCountry + "," +
                 App.GPS.ToString(Data.StartLatitude, -1) + "," + App.GPS.ToString(Data.StartLongitude, -1) + "," +
                 FormatNumber(Data.StartOdometer, 1) + "," + FormatNumber(Data.StartTotalHours, 1) + "," +
                 FormatNumber(Data.StartIdleHours, 1) + "," + FormatNumber(Data.StartFuelUsed, 1) + "," +
                 FormatNumber(Data.StartIdleFuelUsed, 1) + "," + FormatNumber(Data.StartDefUsed, 1) + "," +
-                Helper.FormatDate(Data.EndDate, "MM/dd/yyyy HH:mm:ss", RightNow: true) + "," +
+                Helper.FormatDate(Data.EndDate, "MM/dd/yyyy HH:mm:ss", true) + "," +
                 Data.EndCity + "," + Data.EndState + "," + Data.EndCountry + "," +
                 App.GPS.ToString(Data.EndLatitude, -1) + "," + App.GPS.ToString(Data.EndLongitude, -1) + "," +
                 FormatNumber(Data.EndOdometer, 1) + "," + FormatNumber(Data.EndTotalHours, 1) + "," +

@@ -291,7 +291,7 @@ namespace FennoVan
             ClearButtons();
 
             // The truck number entry is shown only in one app variant.
-            if (App.FennoVanApp != FennoVanApp.LorriTro) { TruckNoEntry.IsVisible = false; }
+            if (App.FennoVanApp != FennoVanApps.Logbook) { TruckNoEntry.IsVisible = false; }
 
             // VIN is shown when vehicle data is read or a real VIN is known. "NA" counts as
             // unknown.

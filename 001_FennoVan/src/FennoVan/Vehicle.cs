@@ -1,6 +1,6 @@
 using Syncfusion.Maui.Gauges;
 using System.Text.Json.Serialization;
-using static FennoVan.Models.VehicleData;
+using static FennoVan.VehicleData;
 namespace FennoVan;
 
 /// <summary>
@@ -934,7 +934,7 @@ public class Vehicle
 			Demo_EngineSoftwareId = "NA";
 		}
 
-		if (App.FennoVanApp == Apps.Mobile)
+		if (App.FennoVanApp == Apps.Trucks)
 		{
 			Demo_CabBodyVIN = "1FUJBBCK37PX18496";
 			Demo_CabBodyMake = "Freightliner";
@@ -1088,7 +1088,7 @@ public class Vehicle
 		J1939.Data.RegenInhibitSwitch = Demo_RegenInhibitSwitch;
 
 		// The mobile app shows larger lifetime counters in demo mode than the motorhome app.
-		if (App.FennoVanApp == Apps.Mobile)
+		if (App.FennoVanApp == Apps.Trucks)
 		{
 			J1939.Data.LoResDistance += 1000000;
 			J1939.Data.LoResOdometer += 1000000;
@@ -1143,7 +1143,7 @@ public class Vehicle
 			int TireNo = 0;
 			int TireInAxleNo = 0;
 
-			J1939.Data.Tires = new Models.VehicleData.TireClass[TPMSTires];
+			J1939.Data.Tires = new VehicleData.TireClass[TPMSTires];
 
 			for (int index = 0; index < J1939.Data.Tires.Length; index++)
 			{
@@ -3504,7 +3504,7 @@ public class Vehicle
 		{
 			return true;
 		}
-		else if (Tires[TireNo].PressureLevel == TirePressureLevels.Extreme || Tires[TireNo].PressureLevel == TirePressureLevels.ExtremeUnder)
+		else if (Tires[TireNo].PressureLevel == TirePressureLevels.ExtremeOver || Tires[TireNo].PressureLevel == TirePressureLevels.ExtremeUnder)
 		{
 			return true;
 		}
@@ -3576,7 +3576,7 @@ public class Vehicle
 				{
 					return Index;
 				}
-				else if (Tires[Index].PressureLevel == TirePressureLevels.Over || Tires[Index].PressureLevel == TirePressureLevels.Under || Tires[Index].PressureLevel == TirePressureLevels.Extreme || Tires[Index].PressureLevel == TirePressureLevels.ExtremeUnder || Tires[Index].PressureLevel == TirePressureLevels.AcrossAxle || Tires[Index].PressureLevel == TirePressureLevels.Error)
+				else if (Tires[Index].PressureLevel == TirePressureLevels.Over || Tires[Index].PressureLevel == TirePressureLevels.Under || Tires[Index].PressureLevel == TirePressureLevels.ExtremeOver || Tires[Index].PressureLevel == TirePressureLevels.ExtremeUnder || Tires[Index].PressureLevel == TirePressureLevels.AcrossAxle || Tires[Index].PressureLevel == TirePressureLevels.Error)
 				{
 					return Index;
 				}
