@@ -131,11 +131,11 @@ public partial class TPMS : BasePage
 		if(!App.Settings.Data.TPMSEnabled)
 			return true;
 
-		await App.CommData.SendPid(BFPIDs.PIDTPMSFront);
+		await App.CommData.SendPid(BFPIDs.TirePressure);
 		
 		// The trailer PID is requested only when trailer tires exist.
 		if(App.Vehicle.HasTrailerTires)
-			await App.CommData.SendPid(BFPIDs.PIDTrailerTPMS);
+			await App.CommData.SendPid(BFPIDs.TrailerPressure);
 		
 		return await DataConnected();
 	} //End Sub ConnectData
@@ -265,7 +265,7 @@ public partial class TPMS : BasePage
 		if(TireStatus == TireStatuses.Leaking)
 			StatusText.TextColor = App.Colors.DataCritical;
 
-		if(TirePressureLevel == TirePressureLevels.ExtremeUnder || TirePressureLevel == TirePressureLevels.Low)
+		if(TirePressureLevel == TirePressureLevels.ExtremeUnder || TirePressureLevel == TirePressureLevels.ExtremeOver)
 		{
 			PressureText.TextColor = App.Colors.DataCritical;
 			PressureLevelText.TextColor = App.Colors.DataCritical;
@@ -280,7 +280,7 @@ public partial class TPMS : BasePage
 		if(TireStatus == TireStatuses.Error)
 			StatusText.TextColor = App.Colors.DataWarning;
 
-		if(TireSensorStatus == TireSensorStatuses.None)
+		if(TireSensorStatus == TireSensorStatuses.Off)
 			SensorStatusText.TextColor = App.Colors.DataWarning;
 
 		if(TireTemperatureStatus == TireTemperatureStatuses.Error)
