@@ -17,7 +17,7 @@ public sealed class Phone
     static readonly MethodInfo sendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);
     static readonly Size screen = new(HostDisplay.Main.Width / HostDisplay.Main.Density, HostDisplay.Main.Height / HostDisplay.Main.Density);
 
-    readonly UiThread ui = new();
+    readonly UiThread ui = UiThread.Install();
     readonly List<Dialog> dialogs = [];
     readonly HashSet<object> failed = [];
     Window window;
@@ -79,15 +79,9 @@ public sealed class Phone
     public static int Run(Func<MauiApp> createApp, Assembly app, TextReader input)
     {
         var phone = current = new Phone();
-        DispatcherProvider.SetCurrent(phone.ui);
-        typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
-            .Invoke(null, [(Func<bool>)(() => phone.ui.IsCurrent), (Action<Action>)(action => phone.ui.Dispatch(action))]);
         Essentials.Install(app);
         Console.WriteLine($"FennoVan host: data folder {HostOptions.DataFolder}; {Commands}");
-        if (createApp == null)
-            Console.WriteLine("The app's start (FennoVan.MauiProgram.CreateMauiApp) is not in the build yet: there is no page to show.");
-        else
-            phone.ui.Invoke(() => phone.Start(createApp));
+        phone.ui.Invoke(() => phone.Start(createApp));
         phone.Settle();
         while (true)
         {

@@ -20,6 +20,16 @@ public sealed class UiThread : IDispatcher, IDispatcherProvider
         thread.Start();
     }
 
+    /// <summary>Starts a UI thread and makes it MAUI's dispatcher and MainThread's main thread.</summary>
+    public static UiThread Install()
+    {
+        var ui = new UiThread();
+        DispatcherProvider.SetCurrent(ui);
+        typeof(MainThread).GetMethod("SetCustomImplementation", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .Invoke(null, [(Func<bool>)(() => ui.IsCurrent), (Action<Action>)(action => ui.Dispatch(action))]);
+        return ui;
+    }
+
     public bool IsCurrent => Thread.CurrentThread == thread;
     public bool IsDispatchRequired => !IsCurrent;
     public IDispatcher GetForCurrentThread() => IsCurrent ? this : null;
