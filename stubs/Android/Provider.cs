@@ -4,13 +4,40 @@
 
 namespace Android.Content
 {
-  /// <summary>The phone's store of system settings, read and written by name.</summary>
+  /// <summary>
+  /// The phone's store of system settings, read and written by name. Like the phone's, it outlasts
+  /// the app: it is kept in the file phone-settings.txt of the folder FENNOVAN_DATA names.
+  /// </summary>
   public class ContentResolver : Java.Lang.Object
   {
+    private const string CanWriteName = "can_write_settings";
+
     internal readonly Dictionary<string, int> Values = new Dictionary<string, int>();
 
+    private static string FilePath =>
+      Environment.GetEnvironmentVariable("FENNOVAN_DATA") is string folder ? Path.Combine(folder, "phone-settings.txt") : null;
+
+    internal ContentResolver()
+    {
+      if (FilePath is string path && File.Exists(path))
+        foreach (string line in File.ReadAllLines(path))
+          if (line.Split('=') is [string name, string value] && int.TryParse(value, out int number))
+            Values[name] = number;
+    }
+
     /// <summary>Set once the user has allowed this app to modify system settings.</summary>
-    internal bool CanWriteSettings;
+    internal bool CanWriteSettings
+    {
+      get { lock (Values) return Values.GetValueOrDefault(CanWriteName) == 1; }
+      set { lock (Values) Values[CanWriteName] = value ? 1 : 0; Save(); }
+    }
+
+    internal void Save()
+    {
+      if (FilePath is string path)
+        lock (Values)
+          File.WriteAllLines(path, Values.Select(pair => pair.Key + "=" + pair.Value));
+    }
   }
 
   [Flags]
@@ -73,6 +100,7 @@ namespace Android.Provider
           throw new UnauthorizedAccessException("Not allowed to modify system settings");
         lock (resolver.Values)
           resolver.Values[name] = value;
+        resolver.Save();
         return true;
       }
     }

@@ -37,7 +37,11 @@ sealed class HandlerFactory(IServiceProvider app) : IMauiHandlersFactory
 }
 
 /// <summary>The handler of the window, the application and any other element that is not a view.</summary>
-public sealed class HostElementHandler() : ElementHandler<IElement, object>(new PropertyMapper<IElement, IElementHandler>())
+public sealed class HostElementHandler() : ElementHandler<IElement, object>(new PropertyMapper<IElement, IElementHandler>
+{
+    // A window given another page shows it at once.
+    [nameof(IWindow.Content)] = (handler, element) => Phone.RequestLayout(),
+})
 {
     protected override object CreatePlatformElement() => new object();
 }
@@ -45,7 +49,11 @@ public sealed class HostElementHandler() : ElementHandler<IElement, object>(new 
 /// <summary>The handler of every view: its platform view is a plain object; it measures text.</summary>
 public sealed class HostViewHandler() : ViewHandler<IView, object>(Properties, Commands)
 {
-    static readonly PropertyMapper<IView, IViewHandler> Properties = new();
+    static readonly PropertyMapper<IView, IViewHandler> Properties = new()
+    {
+        // A Shell that navigates shows its new page at once.
+        [nameof(Shell.CurrentItem)] = (handler, view) => Phone.RequestLayout(),
+    };
     static readonly CommandMapper<IView, IViewHandler> Commands = new()
     {
         ["InvalidateMeasure"] = (handler, view, args) => Phone.RequestLayout(),

@@ -4,7 +4,7 @@ namespace FennoVan;
 /// The app's first page: connects and disconnects the adapter, shows the connection and vehicle
 /// status, and leads to the faults. The other pages are reached from its navigation bar.
 /// </summary>
-public partial class Home : HomeBase
+public partial class Home : BasePage
 {
 	public View FaultsButton => FaultsAppButton;
 

@@ -228,10 +228,10 @@ namespace FennoVan
 
 			// Fuel and DEF
 			public FuelTankTypes FuelTankType = FuelTankTypes.Single;
-			public double FuelCapacity = 0;
-			public double PrimaryFuelCapacity = 0;
+			public double FuelCapacity = 100;
+			public double PrimaryFuelCapacity = 100;
 			public double SecondaryFuelCapacity = 0;
-			public double DefCapacity = 0;
+			public double DefCapacity = 10;
 			public double FuelEconDistance = 10;
 			public double FuelUsedOffset = 0;
 			public double FuelUsedOffsetPct = 0;

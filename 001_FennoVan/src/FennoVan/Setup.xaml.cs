@@ -292,6 +292,9 @@ public partial class Setup : HomeBase
 
          await EventLog.CheckAutoSend ();
 
+         // The default alert sound is copied where the alerts look for it.
+         await Helper.CopyAudioAlert ();
+
          // load fault descriptions
          try
          {
@@ -657,6 +660,12 @@ public partial class Setup : HomeBase
        // NOTE - parameterless constructor required for Page
        // Shell passes navigation parameters by calling a parameterless constructor on the ContentPage. 
 
+         // The Shell takes over the window already open on the chosen page, so no other page
+         // appears on the way.
+         App.NavigateAppPage = Page;
+         AppShell Shell = new AppShell ();
+         await Shell.GoToAsync (App.PageRoute (Page));
+         Window.Page = Shell;
          await App.Navigate (Page);
       }
       catch (Exception ex)

@@ -11,7 +11,8 @@ public partial class StartApp : Application
     }
     protected override Window CreateWindow(IActivationState? ActivationState)
     {
-        var Window = new Window(new AppShell())
+        // Setup initializes the app first, then hands the window to the Shell.
+        var Window = new Window(new Setup())
         {
         };
         Window.Created += OnCreated;
