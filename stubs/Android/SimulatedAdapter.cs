@@ -423,7 +423,7 @@ internal sealed class Link
       case 158: // FilterBAMPGNs: count, then 16-bit PGNs passed as BAM transfers.
         BamPgns = Enumerable.Range(0, Math.Min(p[1], (p.Length - 2) / 2)).Select(i => p[2 + 2 * i] << 8 | p[3 + 2 * i]).ToList();
         break;
-      case 159: // FilterBAMSources: count, then the sources passed as BAM transfers.
+      case 159: // FilterBAMSources: count, then the sources whose BAM transfers are filtered out.
         BamSources = p.Skip(2).Take(p[1]).Select(b => (int)b).ToList();
         break;
       default:
@@ -506,7 +506,7 @@ internal sealed class Link
               SendPgn(item.Source, item.Id, data);
             }
           }
-          else if ((BamPgns.Count == 0 || BamPgns.Contains(item.Id)) && (BamSources.Count == 0 || BamSources.Contains(item.Source)))
+          else if ((BamPgns.Count == 0 || BamPgns.Contains(item.Id)) && !BamSources.Contains(item.Source))
           {
             Subscription announce = Matching('P', item.Source, TP_CM_BAM, 0).FirstOrDefault();
             if (announce != null && Matching('P', item.Source, TP_DT_BAM, 0).Any() && announce.Due(item, data, now)) SendBam(item.Source, item.Id, data);

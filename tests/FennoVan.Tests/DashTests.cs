@@ -22,6 +22,7 @@ public class DashTests
         {
             if (!IsStarted)
             {
+                Environment.SetEnvironmentVariable("FENNOVAN_DATA", HostRun.NewDataFolder());
                 App.InitializeAppPath();
                 App.Settings = new SettingsXml();
                 await App.Settings.Initialize();

@@ -22,6 +22,7 @@ public class VehicleDataTests
         {
             if (IsStarted) return;
             FennoVanHost.UiThread.Install();
+            Environment.SetEnvironmentVariable("FENNOVAN_DATA", HostRun.NewDataFolder());
             App.InitializeAppPath();
             App.Settings = new SettingsXml();
             await App.Settings.Initialize();
@@ -29,6 +30,7 @@ public class VehicleDataTests
             App.Settings.Data.Metric = true;
             App.Settings.Data.QueueAdapterData = false;
             App.Settings.Data.IgnoreJ1708Filtering = true;
+            App.Settings.Data.IgnoreOBD2 = false;
             Adapter.Initialize();
             App.Vehicle = new Vehicle();
             App.Vehicle.Initialize();

@@ -177,7 +177,7 @@ namespace FennoVan
 			// Data buses
 			public bool IgnoreJ1939 = false;
 			public bool IgnoreJ1708 = false;
-			public bool IgnoreOBD2 = false;
+			public bool IgnoreOBD2 = true;
 			public bool IgnoreCANFiltering = false;
 			public bool IgnoreJ1708Filtering = false;
 			public bool RequestJ1708Odometer = false;
