@@ -3,6 +3,7 @@ using Xunit;
 namespace FennoVan.Tests;
 
 /// <summary>The app's start on the phone's stand-in: Setup, the app selection, the EULA, Home.</summary>
+[Collection("Host")]
 public class StartTests
 {
     [Fact]
