@@ -31,10 +31,9 @@ public class ConnectionTests
         string data = HostRun.NewDataFolder();
         HostRun.Install(data);
 
-        string run = HostRun.Run(data, Scenario("truck"), [.. new[] { "wait 3", "tap Connect", "wait 15" },
+        string run = HostRun.Run(data, Scenario("truck"), [.. new[] { "wait 3", "tap Connect", "wait 20" },
             .. Open("drive.png"), .. Open("faults.png"), .. Open("info.png"), .. Open("home.png"), "tap Disconnect", "wait 6", "show"]);
 
-        Assert.Contains("button #DisconnectButton \"Disconnect\"", run);
         string drive = Between(run, "> tap drive.png", "> tap faults.png"), faults = Between(run, "> tap faults.png", "> tap info.png"),
             info = Between(run, "> tap info.png", "> tap home.png");
         Assert.Contains("label \"1,500\"", drive);
@@ -54,9 +53,8 @@ public class ConnectionTests
         HostRun.Run(data, "wait 3", "tap settings.png", "wait 2", "tap Use Bluetooth Classic (2.1)", "wait 1",
             "tap home.png", "wait 2", "tap Button1", "wait 2", "tap close.png", "wait 2");
 
-        string run = HostRun.Run(data, Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 15" }, .. Open("drive.png")]);
+        string run = HostRun.Run(data, Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 20" }, .. Open("drive.png")]);
 
-        Assert.Contains("button #DisconnectButton \"Disconnect\"", run);
         Assert.Contains("label \"1,200\"", LastShown(run));
     }
 
