@@ -59,6 +59,15 @@ public sealed class HostViewHandler() : ViewHandler<IView, object>(Properties, C
         ["InvalidateMeasure"] = (handler, view, args) => Phone.RequestLayout(),
         ["Focus"] = (handler, view, args) => (args as FocusRequest)?.TrySetResult(Phone.SetFocus(view, true)),
         ["Unfocus"] = (handler, view, args) => Phone.SetFocus(view, false),
+        // A scroll view scrolls as far as its content allows and reports that it has finished.
+        ["RequestScrollTo"] = (handler, view, args) =>
+        {
+            if (view is not IScrollView scroll || args is not ScrollToRequest request)
+                return;
+            scroll.HorizontalOffset = Math.Clamp(request.HorizontalOffset, 0, Math.Max(0, scroll.ContentSize.Width - view.Frame.Width));
+            scroll.VerticalOffset = Math.Clamp(request.VerticalOffset, 0, Math.Max(0, scroll.ContentSize.Height - view.Frame.Height));
+            scroll.ScrollFinished();
+        },
     };
 
     protected override object CreatePlatformView() => new object();

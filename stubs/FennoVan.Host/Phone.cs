@@ -272,6 +272,8 @@ public sealed class Phone
         Layout();
         var page = ShownPage();
         Console.WriteLine($"== {(string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title)} ==");
+        if (page.BackgroundColor != null)
+            Console.WriteLine("  background " + page.BackgroundColor.ToArgbHex());
         if (page is Shell)
             Console.WriteLine("  (the shell shows no page)");
         foreach (var element in Visible(page))
@@ -339,7 +341,7 @@ public sealed class Phone
         var element = Find(key, _ => true);
         if (element == null)
             Console.WriteLine($"[host] nothing shown is called \"{key}\"");
-        else if (element is VisualElement { IsEnabled: false })
+        else if (element is IButton or Switch or CheckBox && element is VisualElement { IsEnabled: false })
             Console.WriteLine($"[host] \"{key}\" is disabled");
         else if (element is IButton button)
         {
@@ -353,11 +355,15 @@ public sealed class Phone
             box.IsChecked = !box.IsChecked;
         else
         {
-            // A touch goes to the innermost view under the finger that takes taps.
+            // A touch goes to the innermost view under the finger that takes taps; a disabled
+            // label inside it doesn't stop the touch, a disabled view that takes it does.
             for (var target = element; target is not null and not Page; target = target.Parent)
                 if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => t.NumberOfTapsRequired <= 1) is TapGestureRecognizer recognizer)
                 {
-                    sendTapped.Invoke(recognizer, [view, null]);
+                    if (!view.IsEnabled)
+                        Console.WriteLine($"[host] \"{key}\" is disabled");
+                    else
+                        sendTapped.Invoke(recognizer, [view, null]);
                     return;
                 }
             Console.WriteLine($"[host] tapping \"{key}\" does nothing");
