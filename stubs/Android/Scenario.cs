@@ -23,10 +23,11 @@
 //   transfer (TP.CM/TP.DT to global).
 // - dm1: an active fault of source src. Each source with faults broadcasts DM1 (lamp status byte,
 //   0xFF, then per fault SPN low byte, SPN middle byte, SPN bits 16-18 << 5 | FMI, occurrence count)
-//   and DM2 (the previously active faults) every 1000 ms. A DM11 request moves the source's active
-//   faults to DM2; a DM3 request clears DM2.
+//   and DM2 (the previously active faults, with the lamps they lit) every 1000 ms. A DM11 request
+//   moves the source's active faults to DM2; a DM3 request clears DM2.
 // - tire: TPMS PGN 65268 from src: axle << 4 | number, pressure / 4, temperature (+273) / 0.03125
-//   as a little-endian 16-bit value, and the status bytes not available (FF).
+//   as a little-endian 16-bit value, the sensor status on (a sensor that reports is on) and the
+//   other statuses not available.
 // - pid: a J1708 parameter of module mid. obd: an OBD-II reply frame of module src; an OBD mode 4
 //   request turns mode 03 and 07 replies into "no fault codes".
 using System.Globalization;
@@ -140,7 +141,7 @@ internal sealed class Scenario
         byte position = (byte)(Number("axle", 0) << 4 | Number("number", 0) & 0x0F);
         byte pressure = (byte)Math.Clamp(Math.Round(double.Parse(keys["pressure"], CultureInfo.InvariantCulture) / 4), 0, 250);
         int temperature = (int)Math.Round((double.Parse(keys["temp"], CultureInfo.InvariantCulture) + 273) / 0.03125);
-        Items.Add(new BusItem('P', Number("src", 51), TPMS, 0, interval, new byte[] { position, pressure, (byte)temperature, (byte)(temperature >> 8), 0xFF, 0xFF, 0xFF, 0xFF }));
+        Items.Add(new BusItem('P', Number("src", 51), TPMS, 0, interval, new byte[] { position, pressure, (byte)temperature, (byte)(temperature >> 8), 0xFD, 0xFF, 0xFF, 0xFF }));
         break;
       default:
         throw new FormatException("unknown item '" + item + "'");
@@ -199,15 +200,15 @@ internal sealed class Scenario
   {
     foreach (KeyValuePair<int, (BusItem Active, BusItem Previous)> source in FaultMessages)
     {
-      source.Value.Active.Data = DiagnosticMessage(Faults.Where(f => f.Source == source.Key && f.Active).ToList(), true);
-      source.Value.Previous.Data = DiagnosticMessage(Faults.Where(f => f.Source == source.Key && !f.Active).ToList(), false);
+      source.Value.Active.Data = DiagnosticMessage(Faults.Where(f => f.Source == source.Key && f.Active).ToList());
+      source.Value.Previous.Data = DiagnosticMessage(Faults.Where(f => f.Source == source.Key && !f.Active).ToList());
     }
   }
 
-  /// <summary>DM1/DM2 data: lamp status, lamp flash (FF), then four bytes a fault; all zero for none.</summary>
-  private static byte[] DiagnosticMessage(List<Fault> faults, bool active)
+  /// <summary>DM1/DM2 data: the lamps of the message's faults, lamp flash (FF), then four bytes a fault; all zero for none.</summary>
+  private static byte[] DiagnosticMessage(List<Fault> faults)
   {
-    List<byte> data = new List<byte> { (byte)(active ? faults.Aggregate(0, (lamps, f) => lamps | f.Lamp) : 0), 0xFF };
+    List<byte> data = new List<byte> { (byte)faults.Aggregate(0, (lamps, f) => lamps | f.Lamp), 0xFF };
     if (faults.Count == 0) data.AddRange(new byte[] { 0, 0, 0, 0 });
     foreach (Fault f in faults)
     {

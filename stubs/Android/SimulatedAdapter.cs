@@ -122,7 +122,10 @@ public sealed class SimulatedAdapter
 /// <summary>One open link to the adapter: parses the app's frames, answers them, streams bus data.</summary>
 internal sealed class Link
 {
-  private const int HeartbeatMs = 1000;
+  // The adapter's heartbeat period. After a link comes up the app shows "Connected" for a second and
+  // then clears its queues; the period is longer than that second, so the heartbeat that starts the
+  // app's version exchange comes after the clear.
+  private const int HeartbeatMs = 2000;
   private const int TP_CM_BAM = 60671, TP_DT_BAM = 60415, DM3 = 65228, DM11 = 65235;
   private const byte RequestOnceOnly = 1, RequestOnChange = 3;
   private static readonly byte[] Prefix = Encoding.ASCII.GetBytes("+DBEG"), Suffix = Encoding.ASCII.GetBytes("+DEND");
