@@ -73,4 +73,88 @@ public class ConnectionTests
         Assert.DoesNotContain("button #DisconnectButton", secured);
         Assert.Contains("button #ConnectButton \"Connect\"", LastShown(secured));
     }
+
+    // Connects on the truck scenario and leaves the page the app may have moved to.
+    static readonly string[] ConnectTruck = ["wait 3", "tap Connect", "wait 20", "tap repair.png", "wait 3", "tap Button1", "wait 2"];
+
+    // What each "show" printed, in order.
+    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
+
+    [Fact]
+    public void RepairAndDashGaugesShowDecodedValues()
+    {
+        string data = HostRun.NewDataFolder();
+        HostRun.Install(data);
+
+        // The dash's notices are answered as they come (up to three on a first visit).
+        string[] shown = Shown(HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, "show",
+            "tap dash.png", "wait 3", "tap Button1", "wait 2", "tap Button1", "wait 3", "tap Button1", "wait 5", "show"]));
+
+        Assert.Contains("label \"194°F\"", shown[0]);
+        Assert.Contains("label #_ValueLabel \"1500 rpm\"", shown[1]);
+        Assert.Contains("label #_ValueLabel \"194°F\"", shown[1]);
+    }
+
+    [Fact]
+    public void AFaultOpensItsDetailAndIsResetThenCleared()
+    {
+        string data = HostRun.NewDataFolder();
+        HostRun.Install(data);
+
+        string[] shown = Shown(HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, .. Open("faults.png"),
+            "tap 100-1", "wait 3", "show",
+            "tap back_arrow.png", "wait 3", "tap Reset Faults", "wait 2", "tap Button1", "wait 2", "tap Button1", "wait 5", "show",
+            "tap InActive Faults", "wait 2", "tap Button1", "wait 5", "show",
+            "tap Clear Faults", "wait 2", "tap Button1", "wait 5", "show"]));
+
+        Assert.Contains("label \"Data valid but below normal range - most severe\"", shown[1]);
+        Assert.Contains("label \"3\"", Between(shown[1], "#OccurrenceText", "#LampText"));
+        Assert.DoesNotContain("100-1", shown[2]);
+        Assert.Contains("label \"100-1\"", shown[3]);
+        Assert.Contains("label \"110-0\"", shown[3]);
+        Assert.DoesNotContain("100-1", shown[4]);
+        Assert.Contains("button #InActiveButton \"Active Faults\"", shown[4]);
+    }
+
+    [Fact]
+    public void SignalStrengthShowsTheAdaptersRssiWhileConnected()
+    {
+        string data = HostRun.NewDataFolder();
+        HostRun.Install(data);
+
+        // RSSI -60 dBm on the -100..-40 scale of an uncalibrated adapter.
+        string run = HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, "tap settings.png", "wait 3", "tap Signal Strength", "wait 2",
+            "tap Button1", "wait 2", "tap Show Signal Strength", "wait 3", "show"]);
+
+        Assert.Contains("label #_ValueLabel \"67 (Good)\"", LastShown(run));
+    }
+
+    [Fact]
+    public void TpmsShowsTheTyreOnceConfiguredAndTheAppRestarted()
+    {
+        string data = HostRun.NewDataFolder();
+        HostRun.Install(data);
+        HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap TPMS Configuration", "wait 3", "tap Button1", "wait 1",
+            "tap TPMS Vendor", "wait 1", "tap None", "wait 1", "tap Pressure Pro", "wait 1", "type 0 4", "wait 1",
+            "tap Enable TPMS", "wait 1", "tap Button1", "wait 1", "tap home.png", "wait 2", "tap Button1", "wait 3");
+
+        string run = HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, .. Open("tpms.png")]);
+
+        // 760 kPa and 30 C from the scenario, shown in the app's default imperial units.
+        Assert.Contains("label \"110 psi\"", LastShown(run));
+        Assert.Contains("label \"86°F\"", LastShown(run));
+    }
+
+    [Fact]
+    public void NightModeFollowsTheLightSensor()
+    {
+        string data = HostRun.NewDataFolder();
+        HostRun.Install(data);
+
+        string run = HostRun.Run(data, ["--lux", "2"], "wait 3", "tap settings.png", "wait 3", "show",
+            "tap Night Mode", "wait 1", "tap Light Sensor", "wait 6", "show");
+
+        Assert.Contains("background #FFFFFF", Shown(run)[0]);
+        Assert.Contains("background #000000", Shown(run)[1]);
+    }
 }
