@@ -341,7 +341,7 @@ public sealed class Phone
         var element = Find(key, _ => true);
         if (element == null)
             Console.WriteLine($"[host] nothing shown is called \"{key}\"");
-        else if (element is IButton or Switch or CheckBox && element is VisualElement { IsEnabled: false })
+        else if (element is VisualElement { IsEnabled: false } and (IButton or Switch or CheckBox))
             Console.WriteLine($"[host] \"{key}\" is disabled");
         else if (element is IButton button)
         {

@@ -22,14 +22,13 @@ public class ConnectionTests
         return output[start..output.IndexOf(to, start)];
     }
 
-    // What the phone showed after the last "show".
-    static string LastShown(string output) => output[output.LastIndexOf("> show")..];
+    // What each "show" printed, in order.
+    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
 
     [Fact]
     public void LowEnergyConnectBringsLiveValuesFaultsAndVinThenDisconnects()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         string run = HostRun.Run(data, Scenario("truck"), [.. new[] { "wait 3", "tap Connect", "wait 20" },
             .. Open("drive.png"), .. Open("faults.png"), .. Open("info.png"), .. Open("home.png"), "tap Disconnect", "wait 6", "show"]);
@@ -42,49 +41,43 @@ public class ConnectionTests
         Assert.Contains("label \"Engine Oil Pressure\"", faults);
         Assert.Contains("label \"110-0\"", faults);
         Assert.Contains("label \"1FUJGLDR12LM12345\"", info);
-        Assert.Contains("button #ConnectButton \"Connect\"", LastShown(run));
+        Assert.Contains("button #ConnectButton \"Connect\"", Shown(run)[^1]);
     }
 
     [Fact]
     public void ClassicBluetoothConnectsWhenTheSettingIsOn()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
         HostRun.Run(data, "wait 3", "tap settings.png", "wait 2", "tap Use Bluetooth Classic (2.1)", "wait 1",
             "tap home.png", "wait 2", "tap Button1", "wait 2", "tap close.png", "wait 2");
 
         string run = HostRun.Run(data, Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 20" }, .. Open("drive.png")]);
 
-        Assert.Contains("label \"1,200\"", LastShown(run));
+        Assert.Contains("label \"1,200\"", Shown(run)[^1]);
     }
 
     [Fact]
     public void AnIncompatibleOrSecuredAdapterIsNotConnected()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         string incompatible = HostRun.Run(data, Scenario("incompatible"), "wait 3", "tap Connect", "wait 10", "show");
-        Assert.Contains("not compatible with this version of the App", LastShown(incompatible));
+        Assert.Contains("not compatible with this version of the App", Shown(incompatible)[^1]);
 
         // The adapter refuses the app's (empty) credentials: sign-in never completes, and the
         // user's Disconnect ends the attempt.
         string secured = HostRun.Run(data, Scenario("secured"), "wait 3", "tap Connect", "wait 10", "tap Disconnect", "wait 5", "show");
         Assert.DoesNotContain("button #DisconnectButton", secured);
-        Assert.Contains("button #ConnectButton \"Connect\"", LastShown(secured));
+        Assert.Contains("button #ConnectButton \"Connect\"", Shown(secured)[^1]);
     }
 
     // Connects on the truck scenario and leaves the page the app may have moved to.
     static readonly string[] ConnectTruck = ["wait 3", "tap Connect", "wait 20", "tap repair.png", "wait 3", "tap Button1", "wait 2"];
 
-    // What each "show" printed, in order.
-    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
-
     [Fact]
     public void RepairAndDashGaugesShowDecodedValues()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         // The dash's notices are answered as they come (up to three on a first visit).
         string[] shown = Shown(HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, "show",
@@ -98,8 +91,7 @@ public class ConnectionTests
     [Fact]
     public void AFaultOpensItsDetailAndIsResetThenCleared()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         string[] shown = Shown(HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, .. Open("faults.png"),
             "tap 100-1", "wait 3", "show",
@@ -119,21 +111,19 @@ public class ConnectionTests
     [Fact]
     public void SignalStrengthShowsTheAdaptersRssiWhileConnected()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         // RSSI -60 dBm on the -100..-40 scale of an uncalibrated adapter.
         string run = HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, "tap settings.png", "wait 3", "tap Signal Strength", "wait 2",
             "tap Button1", "wait 2", "tap Show Signal Strength", "wait 3", "show"]);
 
-        Assert.Contains("label #_ValueLabel \"67 (Good)\"", LastShown(run));
+        Assert.Contains("label #_ValueLabel \"67 (Good)\"", Shown(run)[^1]);
     }
 
     [Fact]
     public void TpmsShowsTheTyreOnceConfiguredAndTheAppRestarted()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
         HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap TPMS Configuration", "wait 3", "tap Button1", "wait 1",
             "tap TPMS Vendor", "wait 1", "tap None", "wait 1", "tap Pressure Pro", "wait 1", "type 0 4", "wait 1",
             "tap Enable TPMS", "wait 1", "tap Button1", "wait 1", "tap home.png", "wait 2", "tap Button1", "wait 3");
@@ -141,15 +131,14 @@ public class ConnectionTests
         string run = HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, .. Open("tpms.png")]);
 
         // 760 kPa and 30 C from the scenario, shown in the app's default imperial units.
-        Assert.Contains("label \"110 psi\"", LastShown(run));
-        Assert.Contains("label \"86°F\"", LastShown(run));
+        Assert.Contains("label \"110 psi\"", Shown(run)[^1]);
+        Assert.Contains("label \"86°F\"", Shown(run)[^1]);
     }
 
     [Fact]
     public void NightModeFollowsTheLightSensor()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         string run = HostRun.Run(data, ["--lux", "2"], "wait 3", "tap settings.png", "wait 3", "show",
             "tap Night Mode", "wait 1", "tap Light Sensor", "wait 6", "show");

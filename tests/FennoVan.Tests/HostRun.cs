@@ -51,4 +51,12 @@ static class HostRun
     /// accepted for good, then the app's own Close.</summary>
     public static string Install(string data) =>
         Run(data, "tap Trucks", "tap OK", "wait 1", "tap AgreeCheckBox", "tap DoNotShowEULACheckBox", "tap AcceptButton", "wait 3", "tap close.png", "wait 2");
+
+    /// <summary>A new data folder where a user has installed the app (see Install).</summary>
+    public static string Installed()
+    {
+        string data = NewDataFolder();
+        Install(data);
+        return data;
+    }
 }

@@ -37,8 +37,7 @@ public class StartTests
     [Fact]
     public void HomesNavigationBarAndSettingsOpenTheirPages()
     {
-        string data = HostRun.NewDataFolder();
-        HostRun.Install(data);
+        string data = HostRun.Installed();
 
         // Each page may first show a one-time notice, answered with its first button.
         string[] Open(string control) => [$"tap {control}", "wait 2", "tap Button1", "wait 1"];
