@@ -13,8 +13,11 @@ namespace FennoVan
   { public static List<SearchResult> SearchResults  = new List<SearchResult>();
     static double AirDistance;
     static double RoadDistance;
-    const string SearchPlaceHTML = "https://maps.googleapis.com/maps/api/place/";
-    const string SearchDirectionsHTML = "https://maps.googleapis.com/maps/api/directions/";
+    // The device (here the host) may name a local stand-in for these web services in FENNOVAN_PLACES
+    // (a base URL such as http://127.0.0.1:5091/); otherwise the URLs stay Google's.
+    const string PlacesVariable = "FENNOVAN_PLACES";
+    static readonly string SearchPlaceHTML = LocalHTML("place/") ?? "https://maps.googleapis.com/maps/api/place/";
+    static readonly string SearchDirectionsHTML = LocalHTML("directions/") ?? "https://maps.googleapis.com/maps/api/directions/";
     const string SearchAnywhere = "search";
     const string SearchNearBy = "nearbysearch";
     const string SearchText = "textsearch";
@@ -42,6 +45,15 @@ namespace FennoVan
     public static int MaxDealers;
     public static int NofOrderedDealers;
     public static string[] DealerNames = new string[0];
+    
+    //***************************************************************************
+    static string LocalHTML(string Service)
+    { string Places = Environment.GetEnvironmentVariable(PlacesVariable);
+      if (string.IsNullOrWhiteSpace(Places))
+      { return null;
+      }
+      return Places.Trim().TrimEnd('/') + "/" + Service;
+    }
     
     //***************************************************************************
     public static async Task<bool> GetDealerNames()

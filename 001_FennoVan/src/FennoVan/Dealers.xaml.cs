@@ -449,12 +449,13 @@ public partial class Dealers : BasePage
     /// </summary>
     async void Dealer_Clicked(object sender, EventArgs e)
     {
-        // Index comes from the XAML Index attribute, so it is the row position 0 to 19.
+        // Index comes from the XAML Index attribute, so it is the row position 0 to 19; DealerIndexes
+        // turns it into the search result that row shows.
         DataText ClickedText = (DataText)sender;
 
         DealersParms Parms = new()
         {
-            DealerIndex = ClickedText.Index
+            DealerIndex = DealerIndexes[ClickedText.Index]
         };
 
         await App.Navigate(App.Pages.Dealer, "Dealer", Parms);
