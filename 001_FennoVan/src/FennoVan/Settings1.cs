@@ -1913,6 +1913,13 @@ namespace FennoVan
 
 		private async void DealerOrder_Clicked(object sender, EventArgs e)
 		{
+			// The order page lists the dealer names, so they load first; a failed lookup stays here.
+			if (!await DealerSearch.GetDealerNames())
+			{
+				await Alert.ShowAlert(Language.Base.Settings_DealerSearch, Language.Base.Settings_DealerSearchError);
+				await App.EnablePage();
+				return;
+			}
 			await App.Navigate(App.Pages.DealerOrder);
 		}
 
