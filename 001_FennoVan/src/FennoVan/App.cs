@@ -674,6 +674,8 @@ namespace FennoVan
 			{
 			AppPath = ExternalStorage.GetPath();
 			Helper.CreateDirectory(AppPath);
+			// The app's database as the device names it (the host's --database); unset, the app runs without it.
+			ConnectionString = Environment.GetEnvironmentVariable("FENNOVAN_DATABASE") ?? "";
 			// The audio player and alerts keep their ringtone folder under the app folder.
 			AudioPlayer = new Audio();
 			Alert = new Alerts();
