@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Installs and starts what the Razor Pages site (001_FennoVan/src/apps) needs on this machine:
 # MariaDB with the databases and user its development settings name, and a mail catcher on
-# 127.0.0.1:2525 that writes each message it receives into the Maildir /tmp/site-mail (new/).
+# 127.0.0.1:2525 that writes each message it receives into the Maildir /tmp/site-mail (new/); the
+# app's mail, through the servers its database names, goes there too.
 # Safe to run again: installed packages, a running server and existing databases are kept.
 set -euo pipefail
 
@@ -33,8 +34,17 @@ SQL
 
 if ! answers 2525; then
     mkdir -p "$MAIL_DIR"/tmp "$MAIL_DIR"/new "$MAIL_DIR"/cur
-    setsid nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$MAIL_DIR" \
-        >/tmp/site-mail.log 2>&1 </dev/null &
+    # The app's mail client always logs in, so the catcher offers AUTH without TLS and takes any
+    # login; the site sends without one.
+    setsid nohup /usr/bin/python3 -c '
+import sys
+from aiosmtpd.controller import UnthreadedController
+from aiosmtpd.handlers import Mailbox
+from aiosmtpd.smtp import AuthResult
+catcher = UnthreadedController(Mailbox(sys.argv[1]), hostname="127.0.0.1", port=2525,
+    auth_require_tls=False, authenticator=lambda *_: AuthResult(success=True))
+catcher.begin()
+catcher.loop.run_forever()' "$MAIL_DIR" >/tmp/site-mail.log 2>&1 </dev/null &
     for _ in $(seq 30); do answers 2525 && break; sleep 1; done
     answers 2525 || { cat /tmp/site-mail.log; exit 1; }
 fi
