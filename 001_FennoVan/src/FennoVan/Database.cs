@@ -144,7 +144,8 @@ namespace FennoVan
             {
                 IsAvailable = false;
 
-                var message = "Database OpenDatabase - with Connection String '" + App.ConnectionString.Replace(App.DecryptedPassword, App.EncryptedPassword) + "'.";
+                // With no password of its own to hide (DecryptedPassword empty), the string is logged as set.
+                var message = "Database OpenDatabase - with Connection String '" + (App.DecryptedPassword == "" ? App.ConnectionString : App.ConnectionString.Replace(App.DecryptedPassword, App.EncryptedPassword)) + "'.";
                 bool NoMethodTrace = false;
                 bool NoInnerMessage = false;
 
