@@ -462,9 +462,10 @@ namespace FennoVan
             var FileInfo = new System.IO.FileInfo(AttachmentFile);
             string FileName = FileInfo.Name;
             Helper.CopyFile(FileInfo.DirectoryName, FileName, AttachmentPath, Name);
+            // CopyFile makes no copy of an empty file (a new install's event log), which goes out empty.
             MimePart Attachment = new MimePart
             {
-                Content = new MimeContent(Helper.GetInputStream(AttachmentPath, Name)),
+                Content = new MimeContent(Helper.GetInputStream(AttachmentPath, Name) ?? new System.IO.MemoryStream()),
                 ContentDisposition = new ContentDisposition(ContentDisposition.Attachment),
                 ContentTransferEncoding = ContentEncoding.Base64,
                 FileName = FileName
