@@ -1,4 +1,5 @@
 using apps.Context;
+using apps.Data;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Localization;
 using Microsoft.Extensions.Hosting;
@@ -62,13 +63,24 @@ builder.Services.AddDbContext<iMISConnectionContext>(options =>
     ServiceLifetime.Scoped
     );
 
+builder.Services.AddDbContext<ApplicationDbContext>(options =>
+    (builder.Configuration["DatabaseProvider"] == "MariaDB"
+        ? options.UseMySql(builder.Configuration.GetConnectionString("DefaultConnection"), serverVersion)
+        : options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection")))
+    .LogTo(Console.WriteLine, LogLevel.Information)
+    .EnableSensitiveDataLogging()
+    .EnableDetailedErrors(),
+    ServiceLifetime.Scoped,
+    ServiceLifetime.Scoped
+    );
+
 // The pages' SMTP sends go where the "Smtp" settings say.
 apps.MailSettings.Host = builder.Configuration["Smtp:Host"];
 apps.MailSettings.Port = builder.Configuration.GetValue<int>("Smtp:Port");
 
 var app = builder.Build();
 
-// With "MigrateOnStart" set, the start creates the tables (the MigrateToSQL migration).
+// With "MigrateOnStart" set, the start creates the tables (the MigrateToSQL and AddEvaluations migrations).
 if (app.Configuration.GetValue<bool>("MigrateOnStart"))
 {
     using var scope = app.Services.CreateScope();

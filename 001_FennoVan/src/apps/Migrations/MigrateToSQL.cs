@@ -60,7 +60,7 @@ namespace apps.Migrations
             Table(migrationBuilder, "VirtualPD", "Title! Description Format:int StartDate:date? Link");
         }
 
-        private static void Table(MigrationBuilder migrationBuilder, string name, string columns)
+        internal static void Table(MigrationBuilder migrationBuilder, string name, string columns)
         {
             var table = new CreateTableOperation
             {
@@ -79,7 +79,7 @@ namespace apps.Migrations
                 {
                     Name = parts[0].TrimEnd('!'),
                     Table = name,
-                    ClrType = type.TrimEnd('?') switch { "bool" => typeof(bool), "int" => typeof(int), "date" => typeof(DateTime), _ => typeof(string) },
+                    ClrType = type.TrimEnd('?') switch { "bool" => typeof(bool), "int" => typeof(int), "double" => typeof(double), "date" => typeof(DateTime), _ => typeof(string) },
                     IsNullable = type == "string" ? !parts[0].EndsWith('!') : type.EndsWith('?')
                 });
             }

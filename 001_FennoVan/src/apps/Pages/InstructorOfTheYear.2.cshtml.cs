@@ -7,24 +7,15 @@ using System.Linq;
 
 namespace apps.Pages
 {
-    public class InstructorOfTheYearModel : PageModel
+    public partial class InstructorOfTheYearModel : PageModel
     {
-        private readonly ApplicationDbContext _context;
-
-        public InstructorOfTheYearModel(ApplicationDbContext context)
-        {
-            _context = context;
-        }
-
-        public void OnGet()
-        {
-        }
+        private readonly ApplicationDbContext _users;
 
         public IActionResult OnPostExport()
         {
             // Feedback questions and scores without a numeric value stay out of the average;
             // sorting and the top-ten cut run in the query, and equal averages have no set order.
-            var instructors = _context.Users
+            var instructors = _users.Users
                 .Where(u => u.Roles.Contains("Instructor"))
                 .Select(u => new
                 {

@@ -1,18 +1,20 @@
 using System.Globalization;
 using apps.Context;
+using apps.Data;
 using apps.Models;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.RazorPages;
 
 namespace apps.Pages
 {
-    public class InstructorOfTheYearModel : PageModel
+    public partial class InstructorOfTheYearModel : PageModel
     {
         private readonly CYTERELApplicationContext _context;
 
-        public InstructorOfTheYearModel(CYTERELApplicationContext context)
+        public InstructorOfTheYearModel(CYTERELApplicationContext context, ApplicationDbContext users)
         {
             _context = context;
+            _users = users;
         }
 
 
