@@ -43,4 +43,10 @@ public class SitePagesTests : IClassFixture<SiteFixture>
         Assert.Equal(new[] { "Rank Full Name Average Score", $"1 Bob{site.Run} 5.00", $"2 Ann{site.Run} 3.50", $"3 Dee{site.Run} 2.00" },
             workbook.Worksheet(1).RowsUsed().Select(r => string.Join(" ", r.Cells(1, 3).Select(c => c.GetString()))));
     }
+
+    [Fact]
+    public async Task CallForPresentations_links_to_its_terms_page()
+    {
+        Assert.Contains("<a href=\"/CallForPresentationTermsConditions\">Terms and Conditions</a>", await client.GetStringAsync("/CallForPresentations"));
+    }
 }
