@@ -49,4 +49,13 @@ public class SitePagesTests : IClassFixture<SiteFixture>
     {
         Assert.Contains("<a href=\"/CallForPresentationTermsConditions\">Terms and Conditions</a>", await client.GetStringAsync("/CallForPresentations"));
     }
+
+    [Fact]
+    public async Task Downloads_tables_leave_out_columns_marked_not_to_show()
+    {
+        var page = await client.GetStringAsync("/Admin/Downloads");
+
+        Assert.Contains("<th>Meeting</th>", page);
+        Assert.DoesNotContain("<th>Id</th>", page);
+    }
 }
