@@ -2,6 +2,7 @@
 // window and lifecycle events), lays the shown page out on the phone's screen, shows it as text and
 // turns typed commands into the touches, typing and dialog answers a user would give.
 using System.Reflection;
+using HarmonyLib;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
@@ -80,6 +81,10 @@ public sealed class Phone
     {
         var phone = current = new Phone();
         Essentials.Install(app);
+        new Harmony("FennoVan.Host.Phone").Patch(typeof(Page).GetMethod("SendAppearing", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+            prefix: new HarmonyMethod(typeof(Phone).GetMethod(nameof(Appearing), BindingFlags.Static | BindingFlags.NonPublic)),
+            finalizer: new HarmonyMethod(typeof(Phone).GetMethod(nameof(Appeared), BindingFlags.Static | BindingFlags.NonPublic)));
+        phone.ui.Busy = phone.Loading;
         Console.WriteLine($"FennoVan host: data folder {HostOptions.DataFolder}; {Commands}");
         phone.ui.Invoke(() => phone.Start(createApp));
         phone.Settle();
@@ -117,6 +122,23 @@ public sealed class Phone
             phone.Settle();
         }
     }
+
+    // What a page's appearing starts (the app's async OnAppearing and what it awaits) runs for that page.
+    static void Appearing(Page __instance, out object __state)
+    {
+        __state = UiThread.Cause.Value;
+        UiThread.Cause.Value = __instance;
+    }
+
+    static Exception Appeared(object __state, Exception __exception)
+    {
+        UiThread.Cause.Value = __state;
+        return __exception;
+    }
+
+    // The user waits while the shown page loads (until what its appearing started has ended), unless
+    // the app is waiting for the user's answer.
+    bool Loading() => window?.Page != null && dialogs.Count == 0 && lineRequest == null && ui.IsRunning(ShownPage());
 
     void Settle()
     {

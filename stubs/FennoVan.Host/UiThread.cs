@@ -11,8 +11,15 @@ public sealed class UiThread : IDispatcher, IDispatcherProvider
     readonly PriorityQueue<Action, (DateTime Due, long Order)> delayed = new();
     readonly Thread thread;
     long order;
-    bool working;
+    bool working, busy;
     DateTime lastWork = DateTime.UtcNow;
+    readonly Dictionary<object, int> running = [];
+
+    /// <summary>What the async void methods started now run for (a page appearing), so that their end can be awaited.</summary>
+    public static readonly AsyncLocal<object> Cause = new();
+
+    /// <summary>Asked on the UI thread after each piece of work: whether the user still waits for the app.</summary>
+    public Func<bool> Busy;
 
     public UiThread()
     {
@@ -60,15 +67,42 @@ public sealed class UiThread : IDispatcher, IDispatcherProvider
         done.Wait();
     }
 
-    /// <summary>Waits until the queue has been quiet for a while (the app has settled), or the limit passes.</summary>
-    public void WaitIdle(int quietMs = 150, int limitMs = 2000)
+    /// <summary>Whether async void methods started for the cause (see Cause) are still running.</summary>
+    public bool IsRunning(object cause)
+    {
+        lock (gate) return cause != null && running.ContainsKey(cause);
+    }
+
+    void Count(int change)
+    {
+        if (Cause.Value is not object cause)
+            return;
+        lock (gate)
+        {
+            int count = running.GetValueOrDefault(cause) + change;
+            if (count > 0) running[cause] = count;
+            else running.Remove(cause);
+        }
+    }
+
+    /// <summary>Waits until the app has settled (not busy, then the queue quiet for a while; an app that
+    /// keeps polling gets restMs), or the limit passes.</summary>
+    public void WaitIdle(int quietMs = 150, int restMs = 2000, int limitMs = 15000)
     {
         var limit = DateTime.UtcNow.AddMilliseconds(limitMs);
+        var rest = DateTime.MaxValue;
         while (DateTime.UtcNow < limit)
         {
             lock (gate)
-                if (ready.Count == 0 && !working && (DateTime.UtcNow - lastWork).TotalMilliseconds >= quietMs)
+            {
+                var now = DateTime.UtcNow;
+                if (busy)
+                    rest = DateTime.MaxValue;
+                else if (rest == DateTime.MaxValue)
+                    rest = now.AddMilliseconds(restMs);
+                else if (now >= rest || ready.Count == 0 && !working && (now - lastWork).TotalMilliseconds >= quietMs)
                     return;
+            }
             Thread.Sleep(10);
         }
     }
@@ -98,7 +132,10 @@ public sealed class UiThread : IDispatcher, IDispatcherProvider
             }
             try { next(); }
             catch (Exception ex) { Phone.Report("unhandled exception on the UI thread", ex); }
-            lock (gate) lastWork = DateTime.UtcNow;
+            bool waiting = false;
+            try { waiting = Busy?.Invoke() == true; }
+            catch (Exception ex) { Phone.Report("host", ex); }
+            lock (gate) { lastWork = DateTime.UtcNow; busy = waiting; }
         }
     }
 
@@ -113,6 +150,10 @@ public sealed class UiThread : IDispatcher, IDispatcherProvider
         }
 
         public override SynchronizationContext CreateCopy() => this;
+
+        // An async void method starts and ends (its awaits run on the UI thread meanwhile).
+        public override void OperationStarted() => ui.Count(1);
+        public override void OperationCompleted() => ui.Count(-1);
     }
 
     sealed class Timer(UiThread ui) : IDispatcherTimer
