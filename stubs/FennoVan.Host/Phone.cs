@@ -257,12 +257,23 @@ public sealed class Phone
 
     static string NameOf(Element element) => string.IsNullOrEmpty(element.StyleId) ? null : element.StyleId;
 
+    // An unnamed entry is known by its nearest named parent (the app's entry controls wrap one).
+    static string ParentName(Element element)
+    {
+        if (element is not InputView || NameOf(element) != null)
+            return null;
+        for (var parent = element.Parent; parent is not null and not Page; parent = parent.Parent)
+            if (NameOf(parent) is string name)
+                return name;
+        return null;
+    }
+
     static bool HasTap(Element element) =>
         element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired <= 1);
 
     static string Describe(Element element)
     {
-        string name = NameOf(element) is string n ? " #" + n : "";
+        string name = NameOf(element) is string n ? " #" + n : ParentName(element) is string p ? " in #" + p : "";
         string off = element is VisualElement { IsEnabled: false } ? " (disabled)" : "";
         string tap = HasTap(element) ? " (tap)" : "";
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", "\\n") + "\"";
@@ -343,7 +354,7 @@ public sealed class Phone
     {
         var candidates = Visible(ShownPage()).Where(e => kind(e) && Describe(e) != null).ToList();
         IEnumerable<string> Keys(Element e) => [NameOf(e), TextOf(e), (e as Button)?.Text, (e as InputView)?.Placeholder, (e as Picker)?.Title,
-            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source)];
+            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source), ParentName(e)];
         return candidates.FirstOrDefault(e => Keys(e).Contains(key))
             ?? candidates.FirstOrDefault(e => Keys(e).Contains(key, StringComparer.OrdinalIgnoreCase));
     }
