@@ -67,7 +67,7 @@ public sealed class Phone
         return true;
     }
 
-    /// <summary>The next line the user types goes to the caller (a file picker's path), not to the commands.</summary>
+    /// <summary>What the user types next as `type prompt <text>` goes to the caller (a file picker's path); back cancels (an empty line).</summary>
     public static Task<string> ReadLine(string prompt)
     {
         var request = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -93,13 +93,6 @@ public sealed class Phone
             string line = input.ReadLine();
             if (Console.IsInputRedirected && line != null)
                 Console.WriteLine("> " + line);
-            if (phone.lineRequest is TaskCompletionSource<string> request && line != null)
-            {
-                phone.lineRequest = null;
-                request.TrySetResult(line);
-                phone.Settle();
-                continue;
-            }
             string[] parts = (line ?? "quit").Trim().Split(' ', 2, StringSplitOptions.TrimEntries);
             string verb = parts[0].ToLowerInvariant(), rest = parts.Length > 1 ? parts[1] : "";
             if (verb == "")
@@ -339,6 +332,11 @@ public sealed class Phone
             Console.WriteLine("[host] a dialog is open: answer it first (or back)");
             return;
         }
+        if (lineRequest != null && dialogs.Count == 0 && (verb is "tap" or "pick" || verb == "type" && !IsPrompt(rest, "prompt")))
+        {
+            Console.WriteLine("[host] the file picker is open: type prompt <path> (or back)");
+            return;
+        }
         switch (verb)
         {
             case "tap": Tap(rest); break;
@@ -403,17 +401,26 @@ public sealed class Phone
         }
     }
 
+    static bool IsPrompt(string text, string key) =>
+        !string.IsNullOrEmpty(key) && (text == key || text.StartsWith(key + " ", StringComparison.OrdinalIgnoreCase));
+
     void Type(string text)
     {
         if (dialogs.LastOrDefault() is Dialog { Kind: "prompt" } prompt)
         {
             foreach (string key in new[] { prompt.Placeholder, "prompt" })
-                if (!string.IsNullOrEmpty(key) && (text == key || text.StartsWith(key + " ", StringComparison.OrdinalIgnoreCase)))
+                if (IsPrompt(text, key))
                 {
                     prompt.Text = text[key.Length..].Trim();
                     return;
                 }
             Console.WriteLine("[host] a prompt is open: type prompt <text>");
+            return;
+        }
+        if (lineRequest is TaskCompletionSource<string> request)
+        {
+            lineRequest = null;
+            request.TrySetResult(text["prompt".Length..].Trim());
             return;
         }
         var (element, value) = FindLeading(text, e => e is Entry or Editor, true);
@@ -459,6 +466,11 @@ public sealed class Phone
         {
             dialogs.Remove(dialog);
             dialog.Answer(null);
+        }
+        else if (lineRequest is TaskCompletionSource<string> request)
+        {
+            lineRequest = null;
+            request.TrySetResult("");
         }
         else if (((IWindow)window).BackButtonClicked())
             return;
