@@ -2,6 +2,7 @@
 // window and lifecycle events), lays the shown page out on the phone's screen, shows it as text and
 // turns typed commands into the touches, typing and dialog answers a user would give.
 using System.Reflection;
+using HarmonyLib;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
@@ -66,7 +67,7 @@ public sealed class Phone
         return true;
     }
 
-    /// <summary>The next line the user types goes to the caller (a file picker's path), not to the commands.</summary>
+    /// <summary>What the user types next as `type prompt <text>` goes to the caller (a file picker's path); back cancels (an empty line).</summary>
     public static Task<string> ReadLine(string prompt)
     {
         var request = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -80,6 +81,10 @@ public sealed class Phone
     {
         var phone = current = new Phone();
         Essentials.Install(app);
+        new Harmony("FennoVan.Host.Phone").Patch(typeof(Page).GetMethod("SendAppearing", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+            prefix: new HarmonyMethod(typeof(Phone).GetMethod(nameof(Appearing), BindingFlags.Static | BindingFlags.NonPublic)),
+            finalizer: new HarmonyMethod(typeof(Phone).GetMethod(nameof(Appeared), BindingFlags.Static | BindingFlags.NonPublic)));
+        phone.ui.Busy = phone.Loading;
         Console.WriteLine($"FennoVan host: data folder {HostOptions.DataFolder}; {Commands}");
         phone.ui.Invoke(() => phone.Start(createApp));
         phone.Settle();
@@ -88,13 +93,6 @@ public sealed class Phone
             string line = input.ReadLine();
             if (Console.IsInputRedirected && line != null)
                 Console.WriteLine("> " + line);
-            if (phone.lineRequest is TaskCompletionSource<string> request && line != null)
-            {
-                phone.lineRequest = null;
-                request.TrySetResult(line);
-                phone.Settle();
-                continue;
-            }
             string[] parts = (line ?? "quit").Trim().Split(' ', 2, StringSplitOptions.TrimEntries);
             string verb = parts[0].ToLowerInvariant(), rest = parts.Length > 1 ? parts[1] : "";
             if (verb == "")
@@ -117,6 +115,23 @@ public sealed class Phone
             phone.Settle();
         }
     }
+
+    // What a page's appearing starts (the app's async OnAppearing and what it awaits) runs for that page.
+    static void Appearing(Page __instance, out object __state)
+    {
+        __state = UiThread.Cause.Value;
+        UiThread.Cause.Value = __instance;
+    }
+
+    static Exception Appeared(object __state, Exception __exception)
+    {
+        UiThread.Cause.Value = __state;
+        return __exception;
+    }
+
+    // The user waits while the shown page loads (until what its appearing started has ended), unless
+    // the app is waiting for the user's answer.
+    bool Loading() => window?.Page != null && dialogs.Count == 0 && lineRequest == null && ui.IsRunning(ShownPage());
 
     void Settle()
     {
@@ -235,12 +250,23 @@ public sealed class Phone
 
     static string NameOf(Element element) => string.IsNullOrEmpty(element.StyleId) ? null : element.StyleId;
 
+    // An unnamed entry is known by its nearest named parent (the app's entry controls wrap one).
+    static string ParentName(Element element)
+    {
+        if (element is not InputView || NameOf(element) != null)
+            return null;
+        for (var parent = element.Parent; parent is not null and not Page; parent = parent.Parent)
+            if (NameOf(parent) is string name)
+                return name;
+        return null;
+    }
+
     static bool HasTap(Element element) =>
         element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired <= 1);
 
     static string Describe(Element element)
     {
-        string name = NameOf(element) is string n ? " #" + n : "";
+        string name = NameOf(element) is string n ? " #" + n : ParentName(element) is string p ? " in #" + p : "";
         string off = element is VisualElement { IsEnabled: false } ? " (disabled)" : "";
         string tap = HasTap(element) ? " (tap)" : "";
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", "\\n") + "\"";
@@ -306,6 +332,11 @@ public sealed class Phone
             Console.WriteLine("[host] a dialog is open: answer it first (or back)");
             return;
         }
+        if (lineRequest != null && dialogs.Count == 0 && (verb is "tap" or "pick" || verb == "type" && !IsPrompt(rest, "prompt")))
+        {
+            Console.WriteLine("[host] the file picker is open: type prompt <path> (or back)");
+            return;
+        }
         switch (verb)
         {
             case "tap": Tap(rest); break;
@@ -321,7 +352,7 @@ public sealed class Phone
     {
         var candidates = Visible(ShownPage()).Where(e => kind(e) && Describe(e) != null).ToList();
         IEnumerable<string> Keys(Element e) => [NameOf(e), TextOf(e), (e as Button)?.Text, (e as InputView)?.Placeholder, (e as Picker)?.Title,
-            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source)];
+            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source), ParentName(e)];
         return candidates.FirstOrDefault(e => Keys(e).Contains(key))
             ?? candidates.FirstOrDefault(e => Keys(e).Contains(key, StringComparer.OrdinalIgnoreCase));
     }
@@ -370,17 +401,26 @@ public sealed class Phone
         }
     }
 
+    static bool IsPrompt(string text, string key) =>
+        !string.IsNullOrEmpty(key) && (text == key || text.StartsWith(key + " ", StringComparison.OrdinalIgnoreCase));
+
     void Type(string text)
     {
         if (dialogs.LastOrDefault() is Dialog { Kind: "prompt" } prompt)
         {
             foreach (string key in new[] { prompt.Placeholder, "prompt" })
-                if (!string.IsNullOrEmpty(key) && (text == key || text.StartsWith(key + " ", StringComparison.OrdinalIgnoreCase)))
+                if (IsPrompt(text, key))
                 {
                     prompt.Text = text[key.Length..].Trim();
                     return;
                 }
             Console.WriteLine("[host] a prompt is open: type prompt <text>");
+            return;
+        }
+        if (lineRequest is TaskCompletionSource<string> request)
+        {
+            lineRequest = null;
+            request.TrySetResult(text["prompt".Length..].Trim());
             return;
         }
         var (element, value) = FindLeading(text, e => e is Entry or Editor, true);
@@ -426,6 +466,11 @@ public sealed class Phone
         {
             dialogs.Remove(dialog);
             dialog.Answer(null);
+        }
+        else if (lineRequest is TaskCompletionSource<string> request)
+        {
+            lineRequest = null;
+            request.TrySetResult("");
         }
         else if (((IWindow)window).BackButtonClicked())
             return;
