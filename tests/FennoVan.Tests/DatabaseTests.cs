@@ -52,10 +52,10 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
 
     static HashSet<string> Mail() => [.. Directory.Exists(MailFolder) ? Directory.GetFiles(MailFolder) : []];
 
-    // The messages that reached the catcher since "before", by their subject line.
-    static Dictionary<string, string> MailSince(HashSet<string> before) =>
-        Directory.GetFiles(MailFolder).Where(f => !before.Contains(f)).Select(File.ReadAllText)
-            .ToDictionary(m => m.Split('\n').First(l => l.StartsWith("Subject: "))[9..].Trim(), m => m);
+    // The messages that reached the catcher since "before".
+    static string[] MailSince(HashSet<string> before) => [.. Directory.GetFiles(MailFolder).Where(f => !before.Contains(f)).Select(File.ReadAllText)];
+
+    static string Message(string[] mail, string subject) => mail.First(m => m.Contains("\nSubject: " + subject));
 
     [Fact]
     public void SupportMailVersionNoticeAndRefusedRegistrationComeThroughTheDatabase()
@@ -73,18 +73,55 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
 
         Assert.Contains("Email was sent", shown[0]);
         var mail = MailSince(before);
-        string log = mail["FennoVan for Trucks Send the Event Log"];
+        string log = Message(mail, "FennoVan for Trucks Send the Event Log");
         Assert.Contains("To: FennoVan Support <support@fennovan.example>", log);
         Assert.Contains("From: FennoVan NoReply <noreply@fennovan.example>", log);
         Assert.Contains("filename=EventLog.txt", log);
         Assert.Contains("filename=Settings.xml", log);
-        Assert.Contains("Fault Code: \t97-0", mail.First(m => m.Key.StartsWith("Fault Demo ")).Value);
+        Assert.Contains("Fault Code: \t97-0", Message(mail, "Fault Demo "));
         // The data file's app version 1.1.0 is newer than the app's 1.0.0.
         Assert.Contains("There is a new version of the FennoVan Apps (1.1.0).", shown[1]);
         Assert.Contains("label \" (1.1.0 is Available)\"", shown[2]);
         // Registration always refuses: the notice, and the adapter is not kept connected.
         Assert.Contains("Your Adapter is not registered.", shown[3]);
         Assert.Contains("button #ConnectButton \"Connect\"", shown[4]);
+    }
+
+    [Fact]
+    public void ADashIsUploadedListedDownloadedSharedAndRemoved()
+    {
+        var before = Mail();
+        string data = HostRun.NewDataFolder();
+
+        // Saved as Highway and uploaded; the saved copy is deleted before it is downloaded again.
+        string[] shown = Shown(HostRun.Run(data, database, [.. Install,
+            "tap dash_customize.png", "tap Got It", "tap SaveDashLink", "type FileNameEntry Highway",
+            "type NotesEditor Gauges for the highway", "tap SaveButton", "tap OK", "back",
+            "tap UploadDashLink", "tap OK", "tap OK", "wait 3", "show", "tap OK", "wait 8",
+            "tap LoadDashLink", "tap Highway", "tap DeleteButton", "tap Yes", "show", "tap OK", "back",
+            "tap DownloadLink", "wait 3", "show", "tap StreamImageSource", "tap OK", "wait 2", "show", "tap OK", "back",
+            "tap ShareDashLink", "tap Highway", "type EmailEntry friend@example.com", "tap ShareButton", "wait 8", "show", "tap OK", "back",
+            "tap RemoveDashLink", "tap Yes", "wait 8", "show", "tap OK", "tap DownloadLink", "wait 3", "show"]));
+
+        Assert.Contains("Your custom dash has been uploaded.", shown[0]);
+        Assert.Contains("Your custom dash has been deleted.", shown[1]);
+        // The repository's list: the dash's name, notes and screenshot.
+        Assert.Contains("label \"Highway\"", shown[2]);
+        Assert.Contains("label \"Gauges for the highway\"", shown[2]);
+        Assert.Contains("image StreamImageSource (tap)", shown[2]);
+        Assert.Contains("The 'Highway' custom dash has been downloaded.", shown[3]);
+        Assert.True(File.Exists(Path.Combine(data, "Dashes", "Highway.xml")));
+        Assert.Contains("Your custom dash has been sent.", shown[4]);
+        Assert.Contains("Your custom dash has been removed.", shown[5]);
+        Assert.Contains("The FennoVan Dash Repository is not available.", shown[6]);
+        var mail = MailSince(before);
+        string upload = Message(mail, "FennoVan for Trucks Repository Dash - Uploading Highway");
+        Assert.Contains("filename=Dash.xml", upload);
+        Assert.Contains("filename=ScreenShot.png", upload);
+        string share = Message(mail, "FennoVan Apps Shared Custom Dash");
+        Assert.Contains("To: friend@example.com", share);
+        Assert.Contains("filename=Highway.xml", share);
+        Assert.Contains("To: FennoVan Support <support@fennovan.example>", Message(mail, "FennoVan for Trucks Repository Dash - Removing Highway"));
     }
 
     [Fact]
