@@ -264,9 +264,23 @@ public sealed class Phone
     static bool HasTap(Element element) =>
         element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired <= 1);
 
-    static string Describe(Element element)
+    static string KindOf(Element element) => element switch { Label => "label", Image => "image", _ => element.GetType().Name.ToLowerInvariant() };
+
+    // A shown view that takes taps but has no name, text or image is known by its kind and number on
+    // the page, in tree order: "grid 2".
+    static Dictionary<Element, int> Numbers(IEnumerable<Element> shown)
     {
-        string name = NameOf(element) is string n ? " #" + n : ParentName(element) is string p ? " in #" + p : "";
+        var numbers = new Dictionary<Element, int>();
+        var counts = new Dictionary<string, int>();
+        foreach (var element in shown)
+            if (HasTap(element) && NameOf(element) == null && string.IsNullOrEmpty(TextOf(element)) && (element as Image)?.Source == null)
+                numbers[element] = counts[KindOf(element)] = counts.GetValueOrDefault(KindOf(element)) + 1;
+        return numbers;
+    }
+
+    static string Describe(Element element, int number = 0)
+    {
+        string name = NameOf(element) is string n ? " #" + n : ParentName(element) is string p ? " in #" + p : number > 0 ? " " + number : "";
         string off = element is VisualElement { IsEnabled: false } ? " (disabled)" : "";
         string tap = HasTap(element) ? " (tap)" : "";
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", "\\n") + "\"";
@@ -302,8 +316,10 @@ public sealed class Phone
             Console.WriteLine("  background " + page.BackgroundColor.ToArgbHex());
         if (page is Shell)
             Console.WriteLine("  (the shell shows no page)");
-        foreach (var element in Visible(page))
-            if (Describe(element) is string line)
+        var shown = Visible(page).ToList();
+        var numbers = Numbers(shown);
+        foreach (var element in shown)
+            if (Describe(element, numbers.GetValueOrDefault(element)) is string line)
                 Console.WriteLine("  " + line);
         if (dialogs.LastOrDefault() is Dialog dialog)
         {
@@ -350,9 +366,11 @@ public sealed class Phone
 
     Element Find(string key, Func<Element, bool> kind)
     {
-        var candidates = Visible(ShownPage()).Where(e => kind(e) && Describe(e) != null).ToList();
+        var shown = Visible(ShownPage()).ToList();
+        var numbers = Numbers(shown);
+        var candidates = shown.Where(e => kind(e) && Describe(e) != null).ToList();
         IEnumerable<string> Keys(Element e) => [NameOf(e), TextOf(e), (e as Button)?.Text, (e as InputView)?.Placeholder, (e as Picker)?.Title,
-            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source), ParentName(e)];
+            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source), ParentName(e), numbers.TryGetValue(e, out int n) ? KindOf(e) + " " + n : null];
         return candidates.FirstOrDefault(e => Keys(e).Contains(key))
             ?? candidates.FirstOrDefault(e => Keys(e).Contains(key, StringComparer.OrdinalIgnoreCase));
     }
