@@ -24,6 +24,8 @@ public sealed class Phone
     Window window;
     IMauiContext context;
     IView focused;
+    object command;
+    Page commandPage;
     volatile bool layoutRequested;
     volatile TaskCompletionSource<string> lineRequest;
     string linePrompt;
@@ -111,7 +113,7 @@ public sealed class Phone
                     Console.WriteLine("[host] wait <seconds>");
             }
             else if (verb != "show")
-                phone.ui.Invoke(() => phone.Command(verb, rest));
+                phone.ui.Invoke(() => phone.Given(verb, rest));
             phone.Settle();
         }
     }
@@ -129,9 +131,20 @@ public sealed class Phone
         return __exception;
     }
 
-    // The user waits while the shown page loads (until what its appearing started has ended), unless
-    // the app is waiting for the user's answer.
-    bool Loading() => window?.Page != null && dialogs.Count == 0 && lineRequest == null && ui.IsRunning(ShownPage());
+    // The user waits while the shown page loads (until what its appearing started has ended) and while
+    // what the last command started still runs on the page it was given on, unless the app is waiting
+    // for the user's answer.
+    bool Loading() => window?.Page != null && dialogs.Count == 0 && lineRequest == null
+        && (ui.IsRunning(ShownPage()) || ui.IsRunning(command) && ShownPage() == commandPage);
+
+    void Given(string verb, string rest)
+    {
+        command = new object();
+        commandPage = window?.Page == null ? null : ShownPage();
+        UiThread.Cause.Value = command;
+        try { Command(verb, rest); }
+        finally { UiThread.Cause.Value = null; }
+    }
 
     void Settle()
     {
