@@ -12,7 +12,7 @@ namespace FennoVanHost;
 
 public sealed class Phone
 {
-    public const string Commands = "commands: tap <text or name>, type <entry> <text>, pick <picker> <item>, back, show, wait <seconds>, answer <button>, quit";
+    public const string Commands = "commands: tap <text or name>, doubletap <text or name>, type <entry> <text>, type prompt <text>, pick <picker> <item>, back, show, wait <seconds>, answer <button>, quit";
 
     static Phone current;
     static readonly MethodInfo sendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -274,8 +274,8 @@ public sealed class Phone
         return null;
     }
 
-    static bool HasTap(Element element) =>
-        element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired <= 1);
+    static bool HasTap(Element element, int taps = 1) =>
+        element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => Math.Max(t.NumberOfTapsRequired, 1) == taps);
 
     static string KindOf(Element element) => element switch { Label => "label", Image => "image", _ => element.GetType().Name.ToLowerInvariant() };
 
@@ -286,7 +286,7 @@ public sealed class Phone
         var numbers = new Dictionary<Element, int>();
         var counts = new Dictionary<string, int>();
         foreach (var element in shown)
-            if (HasTap(element) && NameOf(element) == null && string.IsNullOrEmpty(TextOf(element)) && (element as Image)?.Source == null)
+            if ((HasTap(element) || HasTap(element, 2)) && NameOf(element) == null && string.IsNullOrEmpty(TextOf(element)) && (element as Image)?.Source == null)
                 numbers[element] = counts[KindOf(element)] = counts.GetValueOrDefault(KindOf(element)) + 1;
         return numbers;
     }
@@ -295,7 +295,7 @@ public sealed class Phone
     {
         string name = NameOf(element) is string n ? " #" + n : ParentName(element) is string p ? " in #" + p : number > 0 ? " " + number : "";
         string off = element is VisualElement { IsEnabled: false } ? " (disabled)" : "";
-        string tap = HasTap(element) ? " (tap)" : "";
+        string tap = (HasTap(element), HasTap(element, 2)) switch { (true, true) => " (tap, double tap)", (true, _) => " (tap)", (_, true) => " (double tap)", _ => "" };
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", "\\n") + "\"";
         static string Hint(string placeholder) => string.IsNullOrEmpty(placeholder) ? "" : " placeholder " + Quote(placeholder);
         return element switch
@@ -356,12 +356,12 @@ public sealed class Phone
             Console.WriteLine("[host] there is no page");
             return;
         }
-        if (dialogs.LastOrDefault() is Dialog open && (verb is "tap" or "pick" || verb == "type" && open.Kind != "prompt"))
+        if (dialogs.LastOrDefault() is Dialog open && (verb is "tap" or "doubletap" or "pick" || verb == "type" && open.Kind != "prompt"))
         {
             Console.WriteLine("[host] a dialog is open: answer it first (or back)");
             return;
         }
-        if (lineRequest != null && dialogs.Count == 0 && (verb is "tap" or "pick" || verb == "type" && !IsPrompt(rest, "prompt")))
+        if (lineRequest != null && dialogs.Count == 0 && (verb is "tap" or "doubletap" or "pick" || verb == "type" && !IsPrompt(rest, "prompt")))
         {
             Console.WriteLine("[host] the file picker is open: type prompt <path> (or back)");
             return;
@@ -369,6 +369,7 @@ public sealed class Phone
         switch (verb)
         {
             case "tap": Tap(rest); break;
+            case "doubletap": DoubleTap(rest); break;
             case "type": Type(rest); break;
             case "pick": Pick(rest); break;
             case "back": Back(); break;
@@ -416,20 +417,31 @@ public sealed class Phone
         else if (element is CheckBox box)
             box.IsChecked = !box.IsChecked;
         else
-        {
-            // A touch goes to the innermost view under the finger that takes taps; a disabled
-            // label inside it doesn't stop the touch, a disabled view that takes it does.
-            for (var target = element; target is not null and not Page; target = target.Parent)
-                if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => t.NumberOfTapsRequired <= 1) is TapGestureRecognizer recognizer)
-                {
-                    if (!view.IsEnabled)
-                        Console.WriteLine($"[host] \"{key}\" is disabled");
-                    else
-                        sendTapped.Invoke(recognizer, [view, null]);
-                    return;
-                }
-            Console.WriteLine($"[host] tapping \"{key}\" does nothing");
-        }
+            Touch(element, key, 1);
+    }
+
+    void DoubleTap(string key)
+    {
+        if (Find(key, _ => true) is Element element)
+            Touch(element, key, 2);
+        else
+            Console.WriteLine($"[host] nothing shown is called \"{key}\"");
+    }
+
+    // A touch goes to the innermost view under the finger that takes that many taps; a disabled
+    // label inside it doesn't stop the touch, a disabled view that takes it does.
+    static void Touch(Element element, string key, int taps)
+    {
+        for (var target = element; target is not null and not Page; target = target.Parent)
+            if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => Math.Max(t.NumberOfTapsRequired, 1) == taps) is TapGestureRecognizer recognizer)
+            {
+                if (!view.IsEnabled)
+                    Console.WriteLine($"[host] \"{key}\" is disabled");
+                else
+                    sendTapped.Invoke(recognizer, [view, null]);
+                return;
+            }
+        Console.WriteLine($"[host] {(taps == 2 ? "double-tapping" : "tapping")} \"{key}\" does nothing");
     }
 
     static bool IsPrompt(string text, string key) =>
