@@ -256,6 +256,9 @@ public sealed class Phone
         Label label => label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text,
         InputView input => string.IsNullOrEmpty(input.Text) ? input.Placeholder : input.Text,
         Picker picker => picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : picker.Title,
+        // A row of labels (a hyperlink: text, link, text) reads as one line of text.
+        StackLayout { Orientation: StackOrientation.Horizontal, Children.Count: > 0 } row when row.Children.All(c => c is Label) =>
+            string.Concat(row.Children.OfType<Label>().Where(l => l.IsVisible).Select(TextOf)),
         _ => null,
     };
 
@@ -310,6 +313,7 @@ public sealed class Phone
             Picker picker => $"picker{name}{(string.IsNullOrEmpty(picker.Title) ? "" : " " + Quote(picker.Title))} " +
                 $"{Quote(picker.SelectedIndex >= 0 ? TextOf(picker) : "")} of {string.Join(" | ", picker.Items)}{off}",
             Image image when tap != "" => $"image{name} {SourceOf(image.Source)}{tap}",
+            StackLayout row when tap != "" && TextOf(row) != null => $"{KindOf(row)}{name} {Quote(TextOf(row))}{tap}",
             View view when tap != "" => $"{view.GetType().Name.ToLowerInvariant()}{name}{tap}",
             _ => null,
         };
