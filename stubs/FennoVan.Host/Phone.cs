@@ -2,6 +2,7 @@
 // window and lifecycle events), lays the shown page out on the phone's screen, shows it as text and
 // turns typed commands into the touches, typing and dialog answers a user would give.
 using System.Reflection;
+using HarmonyLib;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
@@ -11,7 +12,7 @@ namespace FennoVanHost;
 
 public sealed class Phone
 {
-    public const string Commands = "commands: tap <text or name>, type <entry> <text>, pick <picker> <item>, back, show, wait <seconds>, answer <button>, quit";
+    public const string Commands = "commands: tap <text or name>, doubletap <text or name>, type <entry> <text>, type prompt <text>, pick <picker> <item>, back, show, wait <seconds>, answer <button>, quit";
 
     static Phone current;
     static readonly MethodInfo sendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -23,6 +24,8 @@ public sealed class Phone
     Window window;
     IMauiContext context;
     IView focused;
+    object command;
+    Page commandPage;
     volatile bool layoutRequested;
     volatile TaskCompletionSource<string> lineRequest;
     string linePrompt;
@@ -66,7 +69,7 @@ public sealed class Phone
         return true;
     }
 
-    /// <summary>The next line the user types goes to the caller (a file picker's path), not to the commands.</summary>
+    /// <summary>What the user types next as `type prompt <text>` goes to the caller (a file picker's path); back cancels (an empty line).</summary>
     public static Task<string> ReadLine(string prompt)
     {
         var request = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -80,6 +83,10 @@ public sealed class Phone
     {
         var phone = current = new Phone();
         Essentials.Install(app);
+        new Harmony("FennoVan.Host.Phone").Patch(typeof(Page).GetMethod("SendAppearing", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+            prefix: new HarmonyMethod(typeof(Phone).GetMethod(nameof(Appearing), BindingFlags.Static | BindingFlags.NonPublic)),
+            finalizer: new HarmonyMethod(typeof(Phone).GetMethod(nameof(Appeared), BindingFlags.Static | BindingFlags.NonPublic)));
+        phone.ui.Busy = phone.Loading;
         Console.WriteLine($"FennoVan host: data folder {HostOptions.DataFolder}; {Commands}");
         phone.ui.Invoke(() => phone.Start(createApp));
         phone.Settle();
@@ -88,13 +95,6 @@ public sealed class Phone
             string line = input.ReadLine();
             if (Console.IsInputRedirected && line != null)
                 Console.WriteLine("> " + line);
-            if (phone.lineRequest is TaskCompletionSource<string> request && line != null)
-            {
-                phone.lineRequest = null;
-                request.TrySetResult(line);
-                phone.Settle();
-                continue;
-            }
             string[] parts = (line ?? "quit").Trim().Split(' ', 2, StringSplitOptions.TrimEntries);
             string verb = parts[0].ToLowerInvariant(), rest = parts.Length > 1 ? parts[1] : "";
             if (verb == "")
@@ -113,9 +113,37 @@ public sealed class Phone
                     Console.WriteLine("[host] wait <seconds>");
             }
             else if (verb != "show")
-                phone.ui.Invoke(() => phone.Command(verb, rest));
+                phone.ui.Invoke(() => phone.Given(verb, rest));
             phone.Settle();
         }
+    }
+
+    // What a page's appearing starts (the app's async OnAppearing and what it awaits) runs for that page.
+    static void Appearing(Page __instance, out object __state)
+    {
+        __state = UiThread.Cause.Value;
+        UiThread.Cause.Value = __instance;
+    }
+
+    static Exception Appeared(object __state, Exception __exception)
+    {
+        UiThread.Cause.Value = __state;
+        return __exception;
+    }
+
+    // The user waits while the shown page loads (until what its appearing started has ended) and while
+    // what the last command started still runs on the page it was given on, unless the app is waiting
+    // for the user's answer.
+    bool Loading() => window?.Page != null && dialogs.Count == 0 && lineRequest == null
+        && (ui.IsRunning(ShownPage()) || ui.IsRunning(command) && ShownPage() == commandPage);
+
+    void Given(string verb, string rest)
+    {
+        command = new object();
+        commandPage = window?.Page == null ? null : ShownPage();
+        UiThread.Cause.Value = command;
+        try { Command(verb, rest); }
+        finally { UiThread.Cause.Value = null; }
     }
 
     void Settle()
@@ -228,6 +256,9 @@ public sealed class Phone
         Label label => label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text,
         InputView input => string.IsNullOrEmpty(input.Text) ? input.Placeholder : input.Text,
         Picker picker => picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : picker.Title,
+        // A row of labels (a hyperlink: text, link, text) reads as one line of text.
+        StackLayout { Orientation: StackOrientation.Horizontal, Children.Count: > 0 } row when row.Children.All(c => c is Label) =>
+            string.Concat(row.Children.OfType<Label>().Where(l => l.IsVisible).Select(TextOf)),
         _ => null,
     };
 
@@ -235,14 +266,39 @@ public sealed class Phone
 
     static string NameOf(Element element) => string.IsNullOrEmpty(element.StyleId) ? null : element.StyleId;
 
-    static bool HasTap(Element element) =>
-        element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired <= 1);
-
-    static string Describe(Element element)
+    // An unnamed entry is known by its nearest named parent (the app's entry controls wrap one).
+    static string ParentName(Element element)
     {
-        string name = NameOf(element) is string n ? " #" + n : "";
+        if (element is not InputView || NameOf(element) != null)
+            return null;
+        for (var parent = element.Parent; parent is not null and not Page; parent = parent.Parent)
+            if (NameOf(parent) is string name)
+                return name;
+        return null;
+    }
+
+    static bool HasTap(Element element, int taps = 1) =>
+        element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => Math.Max(t.NumberOfTapsRequired, 1) == taps);
+
+    static string KindOf(Element element) => element switch { Label => "label", Image => "image", _ => element.GetType().Name.ToLowerInvariant() };
+
+    // A shown view that takes taps but has no name, text or image is known by its kind and number on
+    // the page, in tree order: "grid 2".
+    static Dictionary<Element, int> Numbers(IEnumerable<Element> shown)
+    {
+        var numbers = new Dictionary<Element, int>();
+        var counts = new Dictionary<string, int>();
+        foreach (var element in shown)
+            if ((HasTap(element) || HasTap(element, 2)) && NameOf(element) == null && string.IsNullOrEmpty(TextOf(element)) && (element as Image)?.Source == null)
+                numbers[element] = counts[KindOf(element)] = counts.GetValueOrDefault(KindOf(element)) + 1;
+        return numbers;
+    }
+
+    static string Describe(Element element, int number = 0)
+    {
+        string name = NameOf(element) is string n ? " #" + n : ParentName(element) is string p ? " in #" + p : number > 0 ? " " + number : "";
         string off = element is VisualElement { IsEnabled: false } ? " (disabled)" : "";
-        string tap = HasTap(element) ? " (tap)" : "";
+        string tap = (HasTap(element), HasTap(element, 2)) switch { (true, true) => " (tap, double tap)", (true, _) => " (tap)", (_, true) => " (double tap)", _ => "" };
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", "\\n") + "\"";
         static string Hint(string placeholder) => string.IsNullOrEmpty(placeholder) ? "" : " placeholder " + Quote(placeholder);
         return element switch
@@ -257,6 +313,7 @@ public sealed class Phone
             Picker picker => $"picker{name}{(string.IsNullOrEmpty(picker.Title) ? "" : " " + Quote(picker.Title))} " +
                 $"{Quote(picker.SelectedIndex >= 0 ? TextOf(picker) : "")} of {string.Join(" | ", picker.Items)}{off}",
             Image image when tap != "" => $"image{name} {SourceOf(image.Source)}{tap}",
+            StackLayout row when tap != "" && TextOf(row) != null => $"{KindOf(row)}{name} {Quote(TextOf(row))}{tap}",
             View view when tap != "" => $"{view.GetType().Name.ToLowerInvariant()}{name}{tap}",
             _ => null,
         };
@@ -276,8 +333,10 @@ public sealed class Phone
             Console.WriteLine("  background " + page.BackgroundColor.ToArgbHex());
         if (page is Shell)
             Console.WriteLine("  (the shell shows no page)");
-        foreach (var element in Visible(page))
-            if (Describe(element) is string line)
+        var shown = Visible(page).ToList();
+        var numbers = Numbers(shown);
+        foreach (var element in shown)
+            if (Describe(element, numbers.GetValueOrDefault(element)) is string line)
                 Console.WriteLine("  " + line);
         if (dialogs.LastOrDefault() is Dialog dialog)
         {
@@ -301,14 +360,20 @@ public sealed class Phone
             Console.WriteLine("[host] there is no page");
             return;
         }
-        if (dialogs.LastOrDefault() is Dialog open && (verb is "tap" or "pick" || verb == "type" && open.Kind != "prompt"))
+        if (dialogs.LastOrDefault() is Dialog open && (verb is "tap" or "doubletap" or "pick" || verb == "type" && open.Kind != "prompt"))
         {
             Console.WriteLine("[host] a dialog is open: answer it first (or back)");
+            return;
+        }
+        if (lineRequest != null && dialogs.Count == 0 && (verb is "tap" or "doubletap" or "pick" || verb == "type" && !IsPrompt(rest, "prompt")))
+        {
+            Console.WriteLine("[host] the file picker is open: type prompt <path> (or back)");
             return;
         }
         switch (verb)
         {
             case "tap": Tap(rest); break;
+            case "doubletap": DoubleTap(rest); break;
             case "type": Type(rest); break;
             case "pick": Pick(rest); break;
             case "back": Back(); break;
@@ -319,9 +384,11 @@ public sealed class Phone
 
     Element Find(string key, Func<Element, bool> kind)
     {
-        var candidates = Visible(ShownPage()).Where(e => kind(e) && Describe(e) != null).ToList();
+        var shown = Visible(ShownPage()).ToList();
+        var numbers = Numbers(shown);
+        var candidates = shown.Where(e => kind(e) && Describe(e) != null).ToList();
         IEnumerable<string> Keys(Element e) => [NameOf(e), TextOf(e), (e as Button)?.Text, (e as InputView)?.Placeholder, (e as Picker)?.Title,
-            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source)];
+            SourceOf((e as Image)?.Source ?? (e as ImageButton)?.Source), ParentName(e), numbers.TryGetValue(e, out int n) ? KindOf(e) + " " + n : null];
         return candidates.FirstOrDefault(e => Keys(e).Contains(key))
             ?? candidates.FirstOrDefault(e => Keys(e).Contains(key, StringComparer.OrdinalIgnoreCase));
     }
@@ -354,33 +421,53 @@ public sealed class Phone
         else if (element is CheckBox box)
             box.IsChecked = !box.IsChecked;
         else
-        {
-            // A touch goes to the innermost view under the finger that takes taps; a disabled
-            // label inside it doesn't stop the touch, a disabled view that takes it does.
-            for (var target = element; target is not null and not Page; target = target.Parent)
-                if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => t.NumberOfTapsRequired <= 1) is TapGestureRecognizer recognizer)
-                {
-                    if (!view.IsEnabled)
-                        Console.WriteLine($"[host] \"{key}\" is disabled");
-                    else
-                        sendTapped.Invoke(recognizer, [view, null]);
-                    return;
-                }
-            Console.WriteLine($"[host] tapping \"{key}\" does nothing");
-        }
+            Touch(element, key, 1);
     }
+
+    void DoubleTap(string key)
+    {
+        if (Find(key, _ => true) is Element element)
+            Touch(element, key, 2);
+        else
+            Console.WriteLine($"[host] nothing shown is called \"{key}\"");
+    }
+
+    // A touch goes to the innermost view under the finger that takes that many taps; a disabled
+    // label inside it doesn't stop the touch, a disabled view that takes it does.
+    static void Touch(Element element, string key, int taps)
+    {
+        for (var target = element; target is not null and not Page; target = target.Parent)
+            if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => Math.Max(t.NumberOfTapsRequired, 1) == taps) is TapGestureRecognizer recognizer)
+            {
+                if (!view.IsEnabled)
+                    Console.WriteLine($"[host] \"{key}\" is disabled");
+                else
+                    sendTapped.Invoke(recognizer, [view, null]);
+                return;
+            }
+        Console.WriteLine($"[host] {(taps == 2 ? "double-tapping" : "tapping")} \"{key}\" does nothing");
+    }
+
+    static bool IsPrompt(string text, string key) =>
+        !string.IsNullOrEmpty(key) && (text == key || text.StartsWith(key + " ", StringComparison.OrdinalIgnoreCase));
 
     void Type(string text)
     {
         if (dialogs.LastOrDefault() is Dialog { Kind: "prompt" } prompt)
         {
             foreach (string key in new[] { prompt.Placeholder, "prompt" })
-                if (!string.IsNullOrEmpty(key) && (text == key || text.StartsWith(key + " ", StringComparison.OrdinalIgnoreCase)))
+                if (IsPrompt(text, key))
                 {
                     prompt.Text = text[key.Length..].Trim();
                     return;
                 }
             Console.WriteLine("[host] a prompt is open: type prompt <text>");
+            return;
+        }
+        if (lineRequest is TaskCompletionSource<string> request)
+        {
+            lineRequest = null;
+            request.TrySetResult(text["prompt".Length..].Trim());
             return;
         }
         var (element, value) = FindLeading(text, e => e is Entry or Editor, true);
@@ -426,6 +513,11 @@ public sealed class Phone
         {
             dialogs.Remove(dialog);
             dialog.Answer(null);
+        }
+        else if (lineRequest is TaskCompletionSource<string> request)
+        {
+            lineRequest = null;
+            request.TrySetResult("");
         }
         else if (((IWindow)window).BackButtonClicked())
             return;
