@@ -158,11 +158,13 @@ sealed class Procedures
         return 1;
     }
 
-    // Index 0 is the app's empty slot; the app's dealers follow in the data file's order.
+    // Index 0 is the app's empty slot, named None: Dealer Search Order shows it in empty slots and
+    // lists it first in its picker, whose index is the dealer index (the picker skips an empty name,
+    // which would shift every pick by one); the app's dealers follow in the data file's order.
     string[] Dealers(Dictionary<string, object> p)
     {
         int app = (int)Number(p, "Application");
-        return ["", .. staff.Dealers.Where(d => d.App == app).Select(d => d.Name)];
+        return ["None", .. staff.Dealers.Where(d => d.App == app).Select(d => d.Name)];
     }
 
     void GetEmailServers(Reply reply)
