@@ -3,9 +3,11 @@
 // HTTP server on 127.0.0.1 that answers from a file of places (format at the top of Places.cs).
 // The app is pointed at it with FENNOVAN_PLACES=http://127.0.0.1:<port>/ (host option --places).
 //
-//     FennoVan.Places <places file> [port]        (port 5091 when not given)
+//     FennoVan.Places <places file> [port]        (port 5091 when not given; 0 takes a free port,
+//                                                  which the first line printed names)
 using System.Globalization;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Xml.Linq;
 using FennoVanPlaces;
@@ -17,6 +19,13 @@ if (args.Length < 1 || args.Length > 2)
 }
 List<Place> places = Places.Load(args[0]);
 int port = args.Length > 1 ? int.Parse(args[1], CultureInfo.InvariantCulture) : 5091;
+if (port == 0)
+{
+    var free = new TcpListener(IPAddress.Loopback, 0);
+    free.Start();
+    port = ((IPEndPoint)free.LocalEndpoint).Port;
+    free.Stop();
+}
 
 var listener = new HttpListener();
 listener.Prefixes.Add($"http://127.0.0.1:{port}/");
