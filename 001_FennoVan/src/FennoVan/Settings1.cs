@@ -1120,7 +1120,7 @@ namespace FennoVan
 		}
 
 		/// <summary>
-		/// Zero hands the timeout back to the app, which averages it over connections; any other
+		/// Zero hands the timeout back to the app, which averages it over connections; a changed
 		/// value is the user's and is kept. A low value only warns.
 		/// </summary>
 		private async Task<bool> DiscoveryTimeout_Edit()
@@ -1137,7 +1137,7 @@ namespace FennoVan
 
 			DiscoveryTimeoutLink.EntryText = DataInt.ToString();
 
-			if (App.Settings.Data.DiscoveryTimeout == DataInt && (!IsUserTimeout || App.Settings.Data.IsUserDiscoveryTimeout))
+			if (App.Settings.Data.DiscoveryTimeout == DataInt && (IsUserTimeout || !App.Settings.Data.IsUserDiscoveryTimeout))
 				return true;
 
 			if (DataInt < Adapter.DiscoveryTimeoutMin)
@@ -1170,7 +1170,7 @@ namespace FennoVan
 
 			ConnectionTimeoutLink.EntryText = DataInt.ToString();
 
-			if (App.Settings.Data.ConnectionTimeout == DataInt && (!IsUserTimeout || App.Settings.Data.IsUserConnectionTimeout))
+			if (App.Settings.Data.ConnectionTimeout == DataInt && (IsUserTimeout || !App.Settings.Data.IsUserConnectionTimeout))
 				return true;
 
 			if (DataInt < Adapter.ConnectionTimeoutMin)

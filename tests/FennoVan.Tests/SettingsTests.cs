@@ -1,0 +1,64 @@
+using Xunit;
+
+namespace FennoVan.Tests;
+
+/// <summary>
+/// Settings, dash and adapter jobs on the host: two shared runs, one on the Settings pages and one
+/// across a restart (Auto Connect, Simple Dash, Backup and Restore), whose connection to the
+/// simulated truck (tests/FennoVan.Tests/Scenarios) then serves the adapter's pages.
+/// </summary>
+[Collection("Host")]
+public class SettingsTests
+{
+    static readonly string Truck = Path.Combine(AppContext.BaseDirectory, "Scenarios", "truck.txt");
+
+    // What each "show" printed, in order.
+    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
+
+    // Settings left unchanged, Hide Descriptions, Dealer Search Order with no app database, then
+    // System's Assembly Test password prompt; the app's Close saves the settings.
+    static readonly Lazy<(string Data, string[] Shown)> SettingsRun = new(() =>
+    {
+        string data = HostRun.Installed();
+        string run = HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap home.png", "wait 3", "show",
+            "tap settings.png", "wait 3", "tap Hide Descriptions", "wait 4", "show",
+            "tap Dealer Search Order", "wait 3", "show", "tap Button1", "wait 1",
+            "tap System", "wait 2", "tap Button1", "wait 3", "tap Assembly Test", "wait 4", "show",
+            "tap Button2", "wait 2", "tap close.png", "wait 2");
+        return (data, Shown(run));
+    });
+
+    // First run: Simple Dash, Auto Connect and Keep Screen On, a backup, Keep Screen On off again,
+    // then the backed-up Settings.xml restored (the app closes). Second run, on the truck: Home
+    // (the app may have moved on to the faults it found, with a notice), Customize Dash,
+    // Settings, Test the Adapter (declined) and Adapter Memory.
+    static readonly Lazy<(string Data, string[] Before, string[] After)> RestartRun = new(() =>
+    {
+        string data = HostRun.Installed();
+        string before = HostRun.Run(data, "wait 3", "tap dash_customize.png", "wait 3", "tap Button1", "wait 2",
+            "tap ShowSimpleDashCheckBox", "wait 2", "tap Button1", "wait 2",
+            "tap settings.png", "wait 3", "tap Auto Connect", "tap Keep Screen On", "tap home.png", "wait 2", "tap Button1", "wait 2",
+            "tap settings.png", "wait 3", "tap Backup / Restore", "wait 2", "tap Backup Files", "wait 2",
+            "tap Button1", "wait 3", "tap Button1", "wait 2", "tap Button1", "wait 2", "show", "tap Button1", "wait 2",
+            "tap Keep Screen On", "tap Restore Files", "wait 2", "tap Button1", Path.Combine(data, "Downloads", "Settings.xml"),
+            "wait 2", "show", "tap Button1", "wait 4");
+        string after = HostRun.Run(data, ["--scenario", Truck], "wait 25",
+            "tap Button1", "wait 2", "tap home.png", "wait 3", "tap Button1", "wait 2", "show",
+            "tap dash_customize.png", "wait 3", "tap Button1", "wait 2", "show",
+            "tap settings.png", "wait 3", "show", "tap Test the Adapter", "wait 2", "show", "tap Button2", "wait 2",
+            "tap System", "wait 3", "tap Adapter Memory", "wait 2", "show");
+        return (data, Shown(before), Shown(after));
+    });
+
+    [Fact]
+    public void LeavingSettingsUnchangedAsksNothingAndLeavesTheTimeoutsTheAppsOwn()
+    {
+        var (data, shown) = SettingsRun.Value;
+
+        Assert.Contains("== FennoVan for Trucks - Home ==", shown[0]);
+        Assert.DoesNotContain("Settings have changed", shown[0]);
+        string settings = File.ReadAllText(Path.Combine(data, "Settings.xml"));
+        Assert.Contains("<IsUserDiscoveryTimeout>false</IsUserDiscoveryTimeout>", settings);
+        Assert.Contains("<IsUserConnectionTimeout>false</IsUserConnectionTimeout>", settings);
+    }
+}
