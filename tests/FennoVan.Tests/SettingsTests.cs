@@ -61,4 +61,14 @@ public class SettingsTests
         Assert.Contains("<IsUserDiscoveryTimeout>false</IsUserDiscoveryTimeout>", settings);
         Assert.Contains("<IsUserConnectionTimeout>false</IsUserConnectionTimeout>", settings);
     }
+
+    [Fact]
+    public void HideDescriptionsRebuildsTheSettingsPageAtOnce()
+    {
+        var (data, shown) = SettingsRun.Value;
+
+        Assert.Contains("label \"Hide Descriptions\"", shown[1]);
+        Assert.DoesNotContain("Show all data as metric.", shown[1]);
+        Assert.DoesNotContain("Do not show the descriptions", shown[1]);
+    }
 }
