@@ -71,4 +71,13 @@ public class SettingsTests
         Assert.DoesNotContain("Show all data as metric.", shown[1]);
         Assert.DoesNotContain("Do not show the descriptions", shown[1]);
     }
+
+    [Fact]
+    public void DealerSearchOrderAlertsWhenTheDealerNamesCannotBeLoaded()
+    {
+        var (data, shown) = SettingsRun.Value;
+
+        Assert.Contains("label \"Unable to retrieve Dealer Names. This may be caused by no available network.\"", shown[2]);
+        Assert.DoesNotContain("serious error", shown[2]);
+    }
 }

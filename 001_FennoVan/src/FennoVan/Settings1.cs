@@ -1913,6 +1913,14 @@ namespace FennoVan
 
 		private async void DealerOrder_Clicked(object sender, EventArgs e)
 		{
+			// Dealer names must load before the page lists them. A failed lookup stays on this page.
+			if (!await DealerSearch.GetDealerNames())
+			{
+				await Alert.ShowAlert(Language.Base.Settings_DealerSearch, Language.Base.Settings_DealerSearchError);
+				await App.EnablePage();
+				return;
+			}
+
 			await App.Navigate(App.Pages.DealerOrder);
 		}
 
