@@ -80,4 +80,13 @@ public class SettingsTests
         Assert.Contains("label \"Unable to retrieve Dealer Names. This may be caused by no available network.\"", shown[2]);
         Assert.DoesNotContain("serious error", shown[2]);
     }
+
+    [Fact]
+    public void APasswordPromptWaitsForTheAnswer()
+    {
+        var (data, shown) = SettingsRun.Value;
+
+        Assert.Contains("label \"Please enter the Assembly Test password\"", shown[3]);
+        Assert.Contains("button #Button2 \"Cancel\"", shown[3]);
+    }
 }

@@ -1,5 +1,6 @@
 // Stand-in for CommunityToolkit.Maui.Core (soft keyboard extensions): only the members this app
-// calls. There is one soft keyboard; it shows when asked and stays until hidden.
+// calls. There is one soft keyboard; it shows when asked, or while a text input holds the focus as
+// on a phone, and otherwise stays until hidden.
 namespace CommunityToolkit.Maui.Core.Platform;
 
 public static class KeyboardExtensions
@@ -22,6 +23,6 @@ public static class KeyboardExtensions
 
 	public static bool IsSoftKeyboardShowing(this ITextInput targetView)
 	{
-		return IsShowing;
+		return IsShowing || targetView is IView { IsFocused: true };
 	}
 }
