@@ -89,4 +89,13 @@ public class SettingsTests
         Assert.Contains("label \"Please enter the Assembly Test password\"", shown[3]);
         Assert.Contains("button #Button2 \"Cancel\"", shown[3]);
     }
+
+    [Fact]
+    public void SimpleDashStaysOnAfterARestart()
+    {
+        var (data, before, after) = RestartRun.Value;
+
+        Assert.Contains("<IsAbsoluteLayout>false</IsAbsoluteLayout>", File.ReadAllText(Path.Combine(data, "Dashes", "Current", "Dash.xml")));
+        Assert.Contains("#ShowSimpleDashCheckBox (tap)\n  label \"\"\n  checkbox on", after[1]);
+    }
 }

@@ -112,7 +112,12 @@ namespace FennoVan
 
             // Layout
             public bool IsAbsoluteLayout = true;
-            public bool IsSimpleDash = false;
+            /// <summary>
+            /// The same layout named from the other side: a simple dash stacks its gauges instead
+            /// of placing them.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public bool IsSimpleDash { get => !IsAbsoluteLayout; set => IsAbsoluteLayout = !value; }
             public bool IsCentered = true;
             public bool FullScreen = false;
             public bool LockOrientation = false;
