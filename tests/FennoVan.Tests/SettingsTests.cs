@@ -98,4 +98,13 @@ public class SettingsTests
         Assert.Contains("<IsAbsoluteLayout>false</IsAbsoluteLayout>", File.ReadAllText(Path.Combine(data, "Dashes", "Current", "Dash.xml")));
         Assert.Contains("#ShowSimpleDashCheckBox (tap)\n  label \"\"\n  checkbox on", after[1]);
     }
+
+    [Fact]
+    public void AutoConnectConnectsAtStart()
+    {
+        var (data, before, after) = RestartRun.Value;
+
+        Assert.Contains("== FennoVan for Trucks - Home ==", after[0]);
+        Assert.Contains("button #DisconnectButton \"Disconnect\"", after[0]);
+    }
 }

@@ -8,6 +8,8 @@ public partial class Home : BasePage
 {
 	public View FaultsButton => FaultsAppButton;
 
+	private static bool IsAutoConnectChecked;
+
 	public Home()
 	{
 		InitializeComponent();
@@ -26,6 +28,22 @@ public partial class Home : BasePage
 			ShowDisconnectButton();
 		else
 			ShowConnectButton();
+	}
+
+	/// <summary>
+	/// Auto Connect starts the connection, as the Connect button does, on Home's first showing
+	/// after the app starts.
+	/// </summary>
+	public override async Task OnStartup(bool IgnoreAlerts = false)
+	{
+		await base.OnStartup(IgnoreAlerts);
+
+		if (IsAutoConnectChecked)
+			return;
+
+		IsAutoConnectChecked = true;
+		if (App.Settings.Data.AutoConnect && !App.IsConnected)
+			ConnectButton_Clicked(ConnectButton, EventArgs.Empty);
 	}
 
 	public override async Task<bool> UpdateGUI(bool IsFirstTime = false)
