@@ -107,4 +107,14 @@ public class SettingsTests
         Assert.Contains("== FennoVan for Trucks - Home ==", after[0]);
         Assert.Contains("button #DisconnectButton \"Disconnect\"", after[0]);
     }
+
+    [Fact]
+    public void BackupFilesSavesIntoDownloads()
+    {
+        var (data, before, after) = RestartRun.Value;
+
+        Assert.Contains("label \"Your Backup is Complete.\"", before[0]);
+        foreach (string file in new[] { "Settings.xml", "Colors.xml", "Dash.xml" })
+            Assert.True(File.Exists(Path.Combine(data, "Downloads", file)), file);
+    }
 }

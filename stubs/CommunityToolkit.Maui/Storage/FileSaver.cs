@@ -1,6 +1,6 @@
 // Stand-in for CommunityToolkit.Maui (file save dialog): only the members this app calls. With no
-// dialog to choose a place, the file goes into the app's data folder: FENNOVAN_DATA if set, else
-// ./FennoVanData.
+// dialog to choose a place, the file goes where a phone's saver puts it by default: the Downloads
+// folder of the app's data folder (FENNOVAN_DATA if set, else ./FennoVanData).
 namespace CommunityToolkit.Maui.Storage;
 
 public sealed class FileSaver
@@ -14,6 +14,7 @@ public sealed class FileSaver
 			string Folder = Environment.GetEnvironmentVariable("FENNOVAN_DATA");
 			if (string.IsNullOrEmpty(Folder))
 				Folder = "FennoVanData";
+			Folder = Path.Combine(Folder, "Downloads");
 			Directory.CreateDirectory(Folder);
 			string FilePath = Path.GetFullPath(Path.Combine(Folder, Path.GetFileName(fileName)));
 			using (var Output = File.Create(FilePath))
