@@ -117,4 +117,13 @@ public class SettingsTests
         foreach (string file in new[] { "Settings.xml", "Colors.xml", "Dash.xml" })
             Assert.True(File.Exists(Path.Combine(data, "Downloads", file)), file);
     }
+
+    [Fact]
+    public void RestoredSettingsSurviveTheClose()
+    {
+        var (data, before, after) = RestartRun.Value;
+
+        Assert.Contains("label \"Restoring App Settings requires the App to close. You can re-open the App after it's been closed.\"", before[1]);
+        Assert.Contains("label \"Keep Screen On\" (tap)\n  checkbox on", after[2]);
+    }
 }

@@ -2661,9 +2661,6 @@ namespace FennoVan
 				{
 					await Alert.ShowAlert(Language.Base.Settings_BackupRestoreTitle, Language.Base.Settings_Restore_CloseApp);
 
-					// The restored files must not be overwritten by the settings in memory.
-					App.Settings.AllowRestore = false;
-
 					await CloseApp();
 					return;
 				}
@@ -2690,6 +2687,10 @@ namespace FennoVan
 			}
 
 			Helper.WriteFileBytes(AppFile.FolderPath, AppFile.FileFullName, File.DataArray, true);
+
+			// The close saves the settings in memory, so they are read back from the restored file.
+			if (AppFile == App.Settings)
+				await App.Settings.Initialize();
 
 			return true;
 		}
