@@ -379,8 +379,9 @@ internal sealed class Link
         }
         Send(new byte[] { 177 }.Concat(fw.Select(v => (byte)v)).Concat(Encode(new[] { "FirmYear", "FirmMonth", "FirmDay", "Is41Board", "BuildYear", "BuildMonth", "BuildDay", "-", "-", "-", "BuildLocation", "TestStatus" })).ToArray());
         return;
-      case 206: // GetVariables
+      case 206: // GetVariables; firmware 4.0 and later then reports the buses it carries unasked.
         Reply(206, Device.IsV41 ? Get41 : Device.IsV4 ? Get4 : Get3);
+        if (Device.IsV4) { Handle(new byte[] { 1 }); Handle(new byte[] { 7 }); }
         return;
       case 207: // SetVariables; before 4.0 the adapter answers with its variables.
         Decode(Device.IsV41 ? Set41 : Device.IsV4 ? Set4 : Set3, p);

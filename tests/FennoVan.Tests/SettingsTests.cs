@@ -126,4 +126,13 @@ public class SettingsTests
         Assert.Contains("label \"Restoring App Settings requires the App to close. You can re-open the App after it's been closed.\"", before[1]);
         Assert.Contains("label \"Keep Screen On\" (tap)\n  checkbox on", after[2]);
     }
+
+    [Fact]
+    public void TestTheAdapterRunsWithTheKeyOnFromTheAdaptersBusReport()
+    {
+        var (data, before, after) = RestartRun.Value;
+
+        Assert.Contains("Are you sure you want to test the Adapter?", after[3]);
+        Assert.DoesNotContain("ignition", after[3]);
+    }
 }
