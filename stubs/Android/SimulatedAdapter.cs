@@ -391,6 +391,11 @@ internal sealed class Link
           return;
         }
         break;
+      case 202: // GetStats: the PGNs requested, then the memory their entries take (32-bit); an entry
+                // holds its request's fields: 11 bytes for a PGN, 7 for a PID, 8 for an OBD PID.
+        int used = Subscriptions.Sum(s => s.Kind == 'P' ? 11 : s.Kind == 'J' ? 7 : 8);
+        Send(202, (byte)Subscriptions.Count(s => s.Kind == 'P'), (byte)(used >> 24), (byte)(used >> 16), (byte)(used >> 8), (byte)used);
+        return;
       case 211: // ResetFactorySettings
         Device.ResetVariables();
         break;

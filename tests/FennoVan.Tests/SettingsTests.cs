@@ -135,4 +135,12 @@ public class SettingsTests
         Assert.Contains("Are you sure you want to test the Adapter?", after[3]);
         Assert.DoesNotContain("ignition", after[3]);
     }
+
+    [Fact]
+    public void AdapterMemoryShowsWhatTheAdapterHolds()
+    {
+        var (data, before, after) = RestartRun.Value;
+
+        Assert.Matches("entry \"Adapter Memory \\([1-9][0-9]*\\)\"", after[4]);
+    }
 }
