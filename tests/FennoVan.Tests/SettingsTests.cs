@@ -40,7 +40,7 @@ public class SettingsTests
             "tap settings.png", "wait 3", "tap Auto Connect", "tap Keep Screen On", "tap home.png", "wait 2", "tap Button1", "wait 2",
             "tap settings.png", "wait 3", "tap Backup / Restore", "wait 2", "tap Backup Files", "wait 2",
             "tap Button1", "wait 3", "tap Button1", "wait 2", "tap Button1", "wait 2", "show", "tap Button1", "wait 2",
-            "tap Keep Screen On", "tap Restore Files", "wait 2", "tap Button1", Path.Combine(data, "Downloads", "Settings.xml"),
+            "tap Keep Screen On", "tap Restore Files", "wait 2", "tap Button1", "type prompt " + Path.Combine(data, "Downloads", "Settings.xml"),
             "wait 2", "show", "tap Button1", "wait 4");
         string after = HostRun.Run(data, ["--scenario", Truck], "wait 25",
             "tap Button1", "wait 2", "tap home.png", "wait 3", "tap Button1", "wait 2", "show",
@@ -141,6 +141,6 @@ public class SettingsTests
     {
         var (data, before, after) = RestartRun.Value;
 
-        Assert.Matches("entry \"Adapter Memory \\([1-9][0-9]*\\)\"", after[4]);
+        Assert.Matches("entry in #AdapterMemoryLink \"Adapter Memory \\([1-9][0-9]*\\)\"", after[4]);
     }
 }
