@@ -1831,13 +1831,8 @@ namespace FennoVan
 			CurrentAppPage = Pages.Reload;
 
 			// Reload is pushed on top, and NavigateBack then pops it and returns to the page
-			// beneath. That round trip rebuilds the page, for example with new colours: the Shell
-			// keeps each page it built, so the page's ShellContent is swapped for a new one of the
-			// same route and template, which builds the page anew.
+			// beneath. That round trip rebuilds the page, for example with new colours.
 			await Navigate(Pages.Reload);
-			ShellSection Section = Shell.Current.Items.Select(Item => Item.CurrentItem).First(Shown => Shown.CurrentItem.Route == PreviousAppPage.ToString());
-			Section.Items.Add(new ShellContent { Route = Section.CurrentItem.Route, ContentTemplate = Section.CurrentItem.ContentTemplate });
-			Section.Items.RemoveAt(0);
 			await NavigateBack();
 			}
 		public static async Task ReconnectData()

@@ -126,6 +126,11 @@ namespace FennoVan
 
 		public override async Task ShowPage(ContentPage ContentPage, ScrollView PageScrollView, bool ScrollToTop = true)
 		{
+			// The round trip through the Reload page shows this same page again; its controls are
+			// built anew, as they read some settings (Hide Descriptions) only when built.
+			if (IsReloadingPage)
+				InitializeComponent();
+
 			await base.ShowPage(this, this.PageScrollView, !IsPageReturning);
 
 			string Vehicle = App.VehicleType;
