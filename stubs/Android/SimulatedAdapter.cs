@@ -379,8 +379,9 @@ internal sealed class Link
         }
         Send(new byte[] { 177 }.Concat(fw.Select(v => (byte)v)).Concat(Encode(new[] { "FirmYear", "FirmMonth", "FirmDay", "Is41Board", "BuildYear", "BuildMonth", "BuildDay", "-", "-", "-", "BuildLocation", "TestStatus" })).ToArray());
         return;
-      case 206: // GetVariables
+      case 206: // GetVariables; firmware 4.0 and later then reports the buses it carries unasked.
         Reply(206, Device.IsV41 ? Get41 : Device.IsV4 ? Get4 : Get3);
+        if (Device.IsV4) { Handle(new byte[] { 1 }); Handle(new byte[] { 7 }); }
         return;
       case 207: // SetVariables; before 4.0 the adapter answers with its variables.
         Decode(Device.IsV41 ? Set41 : Device.IsV4 ? Set4 : Set3, p);
@@ -390,6 +391,11 @@ internal sealed class Link
           return;
         }
         break;
+      case 202: // GetStats: the PGNs requested, then the memory their entries take (32-bit); an entry
+                // holds its request's fields: 11 bytes for a PGN, 7 for a PID, 8 for an OBD PID.
+        int used = Subscriptions.Sum(s => s.Kind == 'P' ? 11 : s.Kind == 'J' ? 7 : 8);
+        Send(202, (byte)Subscriptions.Count(s => s.Kind == 'P'), (byte)(used >> 24), (byte)(used >> 16), (byte)(used >> 8), (byte)used);
+        return;
       case 211: // ResetFactorySettings
         Device.ResetVariables();
         break;

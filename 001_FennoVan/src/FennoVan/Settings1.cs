@@ -126,6 +126,11 @@ namespace FennoVan
 
 		public override async Task ShowPage(ContentPage ContentPage, ScrollView PageScrollView, bool ScrollToTop = true)
 		{
+			// The round trip through the Reload page shows this same page again; its controls are
+			// built anew, as they read some settings (Hide Descriptions) only when built.
+			if (IsReloadingPage)
+				InitializeComponent();
+
 			await base.ShowPage(this, this.PageScrollView, !IsPageReturning);
 
 			string Vehicle = App.VehicleType;
@@ -1120,7 +1125,7 @@ namespace FennoVan
 		}
 
 		/// <summary>
-		/// Zero hands the timeout back to the app, which averages it over connections; any other
+		/// Zero hands the timeout back to the app, which averages it over connections; a changed
 		/// value is the user's and is kept. A low value only warns.
 		/// </summary>
 		private async Task<bool> DiscoveryTimeout_Edit()
@@ -1137,7 +1142,7 @@ namespace FennoVan
 
 			DiscoveryTimeoutLink.EntryText = DataInt.ToString();
 
-			if (App.Settings.Data.DiscoveryTimeout == DataInt && (!IsUserTimeout || App.Settings.Data.IsUserDiscoveryTimeout))
+			if (App.Settings.Data.DiscoveryTimeout == DataInt && (IsUserTimeout || !App.Settings.Data.IsUserDiscoveryTimeout))
 				return true;
 
 			if (DataInt < Adapter.DiscoveryTimeoutMin)
@@ -1170,7 +1175,7 @@ namespace FennoVan
 
 			ConnectionTimeoutLink.EntryText = DataInt.ToString();
 
-			if (App.Settings.Data.ConnectionTimeout == DataInt && (!IsUserTimeout || App.Settings.Data.IsUserConnectionTimeout))
+			if (App.Settings.Data.ConnectionTimeout == DataInt && (IsUserTimeout || !App.Settings.Data.IsUserConnectionTimeout))
 				return true;
 
 			if (DataInt < Adapter.ConnectionTimeoutMin)
@@ -1913,13 +1918,14 @@ namespace FennoVan
 
 		private async void DealerOrder_Clicked(object sender, EventArgs e)
 		{
-			// The order page lists the dealer names, so they load first; a failed lookup stays here.
+			// Dealer names must load before the page lists them. A failed lookup stays on this page.
 			if (!await DealerSearch.GetDealerNames())
 			{
 				await Alert.ShowAlert(Language.Base.Settings_DealerSearch, Language.Base.Settings_DealerSearchError);
 				await App.EnablePage();
 				return;
 			}
+
 			await App.Navigate(App.Pages.DealerOrder);
 		}
 
@@ -2660,9 +2666,6 @@ namespace FennoVan
 				{
 					await Alert.ShowAlert(Language.Base.Settings_BackupRestoreTitle, Language.Base.Settings_Restore_CloseApp);
 
-					// The restored files must not be overwritten by the settings in memory.
-					App.Settings.AllowRestore = false;
-
 					await CloseApp();
 					return;
 				}
@@ -2689,6 +2692,10 @@ namespace FennoVan
 			}
 
 			Helper.WriteFileBytes(AppFile.FolderPath, AppFile.FileFullName, File.DataArray, true);
+
+			// The close saves the settings in memory, so they are read back from the restored file.
+			if (AppFile == App.Settings)
+				await App.Settings.Initialize();
 
 			return true;
 		}
