@@ -62,11 +62,10 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
     {
         var before = Mail();
 
-        // The event log is sent while a new install's log is still empty; leaving Settings asks to
-        // keep its changes.
+        // The event log is sent while a new install's log is still empty.
         string[] shown = Shown(HostRun.Run(HostRun.NewDataFolder(), [.. database, "--scenario", Truck], [.. Install,
             "tap settings.png", "wait 2", "tap Send the Event Log", "wait 8", "show", "tap OK", "wait 1",
-            "tap about.png", "wait 2", "tap Yes", "wait 4", "show", "tap No", "wait 2", "show",
+            "tap about.png", "wait 2", "show", "tap No", "wait 2", "show",
             "tap home.png", "wait 2", "tap Connect", "wait 15", "show", "tap Got It", "wait 3", "show",
             "tap settings.png", "wait 2", "tap Demo Mode", "wait 2", "tap faults.png", "wait 2", "tap Yes", "wait 3",
             "tap 97-0", "wait 3", "tap Email Fault", "wait 8"]));
