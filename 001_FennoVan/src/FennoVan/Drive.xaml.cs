@@ -305,7 +305,7 @@ namespace FennoVan
         {
             if (DefLayout.IsVisible)
             {
-                Pids = new BFPIDs[8];
+                Pids = new BFPIDs[9];
                 Pids[0] = BFPIDs.DefTemp;
                 Pids[1] = BFPIDs.DefLevel;
                 Pids[2] = BFPIDs.DefConcentration;
@@ -314,6 +314,7 @@ namespace FennoVan
                 Pids[5] = BFPIDs.DPFIntakeTemp;
                 Pids[6] = BFPIDs.DPFExhaustTemp;
                 Pids[7] = BFPIDs.RegenState;
+                Pids[8] = BFPIDs.DPFSootAsh;
 
                 // Send PIDs
                 await App.CommData.SendPids(Pids);
@@ -354,6 +355,7 @@ namespace FennoVan
                 await App.CommData.RemovePid(BFPIDs.DPFIntakeTemp);
                 await App.CommData.RemovePid(BFPIDs.DPFExhaustTemp);
                 await App.CommData.RemovePid(BFPIDs.RegenState);
+                await App.CommData.RemovePid(BFPIDs.DPFSootAsh);
                 await App.CommData.RemovePid(BFPIDs.AfterTreatmentInfo);
             }
         }
