@@ -1893,12 +1893,12 @@ public class CommData
 					if (Helper.IsHexFF16(PGNData, 2) == false)
 					{
 						AddDataPGNs(J1708.PIDs.InstFuelEcon);
-						J1939.Data.InstFuelEcon = Helper.CANToInt16(PGNData, 2) / 512;
+						J1939.Data.InstFuelEcon = Helper.CANToInt16(PGNData, 2) / 512.0;
 					}
 					if (Helper.IsHexFF16(PGNData, 4) == false)
 					{
 						AddDataPGNs(J1708.PIDs.AvgFuelEcon);
-						J1939.Data.AvgFuelEcon = Helper.CANToInt16(PGNData, 4) / 512;
+						J1939.Data.AvgFuelEcon = Helper.CANToInt16(PGNData, 4) / 512.0;
 					}
 					if (PGNData[6] != 0xFF)
 					{
