@@ -1037,7 +1037,7 @@ namespace FennoVan
             {
                 // Adds speed times elapsed hours since the previous tick. For example, 60 per hour
                 // over 0.1 s adds about 0.00167.
-                double TimeDiffHr = Helper.TimeDiff(CalcDistTime) / 3600000L;
+                double TimeDiffHr = Helper.TimeDiff(CalcDistTime) / 3600000.0;
                 CalcDistance += Speed * TimeDiffHr;
             }
             // The reference time is updated even when speed is zero or unknown, so a stop does not
