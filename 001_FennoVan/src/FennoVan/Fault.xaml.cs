@@ -266,10 +266,10 @@ namespace FennoVan
                 if (FF.Source == Source && FF.SPN == SPN && FF.FMI == FMI)
                 {
                     RPM = FF.RPM;
-                    Speed = FF.Speed;
-                    CoolantTemp = FF.CoolantTemp;
+                    Speed = App.Vehicle.IsMetric ? FF.Speed : (short)Math.Round(FF.Speed * 0.621371);
+                    CoolantTemp = App.Vehicle.IsMetric ? FF.CoolantTemp : Helper.CelciusToFarenheit(FF.CoolantTemp);
                     PctLoad = FF.PctLoad;
-                    BoostPressure = FF.IntakePressure;
+                    BoostPressure = App.Vehicle.IsMetric ? FF.IntakePressure : FF.IntakePressure * 0.145037738;
                     TorqueMode = FF.TorqueMode;
                     break;
                 }
