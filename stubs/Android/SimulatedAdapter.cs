@@ -126,7 +126,7 @@ internal sealed class Link
   // then clears its queues; the period is longer than that second, so the heartbeat that starts the
   // app's version exchange comes after the clear.
   private const int HeartbeatMs = 2000;
-  private const int TP_CM_BAM = 60671, TP_DT_BAM = 60415, DM3 = 65228, DM11 = 65235;
+  private const int TP_CM_BAM = 60671, TP_DT_BAM = 60415, TP_CM = 0xEC00, TP_DT = 0xEB00, DM3 = 65228, DM11 = 65235;
   private const byte RequestOnceOnly = 1, RequestOnChange = 3;
   private static readonly byte[] Prefix = Encoding.ASCII.GetBytes("+DBEG"), Suffix = Encoding.ASCII.GetBytes("+DEND");
 
@@ -172,6 +172,8 @@ internal sealed class Link
   private readonly List<Subscription> Subscriptions = new List<Subscription>();
   private readonly Dictionary<BusItem, long> NextBroadcast = new Dictionary<BusItem, long>();
   private List<int> BamPgns = new List<int>(), BamSources = new List<int>();
+  // Peer-to-peer transfers to the adapter, by source: the message and when it was announced.
+  private readonly Dictionary<int, (byte[] Data, long Since)> Transfers = new Dictionary<int, (byte[], long)>();
   private volatile bool Open = true;
   private long NextHeartbeat;
 
@@ -419,6 +421,7 @@ internal sealed class Link
         return;
       case 151: // PGNData: a message for the CAN bus (12-byte header, then the data).
         if (p.Length >= 15 && p[2] == 0xEA) Request(p[3], p[12] | p[13] << 8 | p[14] << 16);
+        else if (p.Length >= 15 && p[2] == 0xEC) Connection(p[3], p[12], p[13], p[14]);
         return;
       case 174: // OBDData: an OBD request; mode 4 clears the stored fault codes.
         if (p.Length > 3 && p[3] == 4) SimulatedAdapter.Scenario.ClearObdFaults();
@@ -514,6 +517,14 @@ internal sealed class Link
             Subscription announce = Matching('P', item.Source, TP_CM_BAM, 0).FirstOrDefault();
             if (announce != null && Matching('P', item.Source, TP_DT_BAM, 0).Any() && announce.Due(item, data, now)) SendBam(item.Source, item.Id, data);
           }
+          else if (BamPgns.Count > 0 && !BamPgns.Contains(item.Id))
+          {
+            // A message the app does not take broadcast answers the adapter's request for it peer to
+            // peer: an announce (TP.CM RTS) to the adapter, then packets on each clear-to-send.
+            Subscription request = Matching('P', item.Source, item.Id, 0).FirstOrDefault();
+            bool busy = Transfers.TryGetValue(item.Source, out (byte[] Data, long Since) open) && now - open.Since < 2000;
+            if (request != null && !busy && Matching('P', item.Source, TP_CM | Get("J1939Source"), 0).Any() && request.Due(item, data, now)) SendRts(item.Source, item.Id, data, now);
+          }
           break;
         case 'J' when Get("IgnoreJ1708") == 0 && Get("J1708Suspended") == 0:
           foreach (Subscription s in Matching('J', item.Source, item.Id, 0).Where(s => s.Due(item, data, now)))
@@ -554,6 +565,29 @@ internal sealed class Link
     {
       byte[] packet = new byte[] { (byte)(i + 1) }.Concat(data.Skip(7 * i).Take(7)).ToArray();
       SendPgn(source, TP_DT_BAM, packet.Concat(Enumerable.Repeat((byte)0xFF, 8 - packet.Length)).ToArray());
+    }
+  }
+
+  /// <summary>A message over 8 bytes, announced peer to peer to the adapter; Connection sends its packets.</summary>
+  private void SendRts(int source, int pgn, byte[] data, long now)
+  {
+    Transfers[source] = (data, now);
+    SendPgn(source, TP_CM | Get("J1939Source"), new byte[] { 16, (byte)data.Length, (byte)(data.Length >> 8), (byte)((data.Length + 6) / 7), 0xFF, (byte)pgn, (byte)(pgn >> 8), (byte)(pgn >> 16) });
+  }
+
+  /// <summary>The app's TP.CM to a source: a clear-to-send (0x11: count, next packet) gets those packets; end of message or abort ends the transfer.</summary>
+  private void Connection(int source, byte control, int count, int next)
+  {
+    if (!Transfers.TryGetValue(source, out (byte[] Data, long Since) transfer)) return;
+    if (control != 0x11)
+    {
+      Transfers.Remove(source);
+      return;
+    }
+    for (int i = next; i < next + count && 7 * (i - 1) < transfer.Data.Length; i++)
+    {
+      byte[] packet = new byte[] { (byte)i }.Concat(transfer.Data.Skip(7 * (i - 1)).Take(7)).ToArray();
+      SendPgn(source, TP_DT | Get("J1939Source"), packet.Concat(Enumerable.Repeat((byte)0xFF, 8 - packet.Length)).ToArray());
     }
   }
 
