@@ -1037,8 +1037,7 @@ namespace FennoVan
 
             // A side trip is named after the parent trip plus the start time. For example, a
             // parent "Run1" at 14:05 gives "Run1-ST1405".
-            App.Trip.TripName = App.Trip.Data.Name + Helper.GetHomeTime().ToString("-STHHmm");
-            await SetNewTrip();
+            await SetNewTrip(App.Trip.Data.Name + Helper.GetHomeTime().ToString("-STHHmm"));
 
             // This must come after SetNewTrip, which always clears the side-trip flag.
             IsSideTrip = true;
@@ -1052,12 +1051,13 @@ namespace FennoVan
             });
         }
 
-        private async Task SetNewTrip()
+        private async Task SetNewTrip(string NewTripName = "")
         {
             await EditPage();
             DeselectTrip();
 
             InitializeTrip();
+            App.Trip.TripName = NewTripName;
             IsSideTrip = false;
             App.Trip.Data.IsSideTrip = IsSideTrip;
 
