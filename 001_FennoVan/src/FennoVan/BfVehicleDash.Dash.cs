@@ -314,12 +314,12 @@ namespace FennoVan
 
         public bool IsTextGaugeInDash(GaugesParameter GaugeParameter)
         {
-            return GetTextParameter(GaugeParameter.GaugeType) != null;
+            return !GaugeParameter.IsTextButtonGauge && GetTextParameter(GaugeParameter.GaugeType) != null;
         }
 
         public bool IsGraphicGaugeInDash(GaugesParameter GaugeParameter)
         {
-            return GetGraphicParameter(GaugeParameter.GaugeType) != null;
+            return !GaugeParameter.IsGraphicGauge && GetGraphicParameter(GaugeParameter.GaugeType) != null;
         }
 
         public string GetGaugeName(GaugeTypes GaugeType)
