@@ -938,7 +938,7 @@ namespace FennoVan
 			Helper.StopTimer(ref NightModeTimer);
 			}
 		/// <summary>
-		/// Modes are checked in priority order: light sensor (handled elsewhere), then time-based
+		/// Modes are checked in priority order: light sensor (started here), then time-based
 		/// (timer), then manual night, then day. The colour-editing pages are also excluded by
 		/// IgnoreNightMode, so the branch for them below runs only when this method is reached in
 		/// other ways.
@@ -948,7 +948,11 @@ namespace FennoVan
 			if (IgnoreNightMode)
 				return;
 			if (Settings.Data.IsLightSensorMode)
+				{
+				if (LightSensor.IsAvailable)
+					LightSensor.StartSensor();
 				return;
+				}
 			if (Settings.Data.IsTimeNightMode)
 				{
 				StartNightModeTimer();
