@@ -2,7 +2,7 @@
 // and what the vehicle's buses carry. The host reads it from a plain text file, one item a line:
 //
 //   # a comment; blank lines are skipped
-//   adapter name=<advertised name> address=<MAC> [rssi=-60] [fw=<a.b.c>] [hw=<a.b>] [built=<yyyy-mm-dd>]
+//   adapter name=<advertised name> address=<MAC> [rssi=-60] [fw=<a.b.c>] [hw=<a.b>] [built=<yyyy-mm-dd>] [location=0]
 //           [password=<hex>] [deviceid=<hex>] [addressid=<hex>]
 //   pgn <PGN> [src=0] [interval=1000] data=<hex bytes> | text=<ASCII>
 //   dm1 [src=0] spn=<SPN> fmi=<FMI> [oc=1] [lamp=mil|stop|amber|protect]
@@ -14,8 +14,9 @@
 // decimal unless marked hex; hex bytes may be written "FF 68" or "FF68"; intervals are in ms.
 // - adapter: one per adapter advertising; several lines, several adapters. fw/hw default to the
 //   versions in a name "<base> <HW>-<FW>" with dotted versions (as the app reads them), else to
-//   3.23.0 and 3.0. built is the build and firmware date (default 2024-01-01). password, deviceid
-//   and addressid are the credential bytes the adapter holds, each exactly as the app sends that
+//   3.23.0 and 3.0. built is the build and firmware date (default 2024-01-01), location the number
+//   of its build location (default 0). password, deviceid and addressid are the credential bytes
+//   the adapter holds, each exactly as the app sends that
 //   field of Authenticate (before 4.0: password in Authenticate1, addressid in Authenticate2); a
 //   field not given is not checked, so an adapter with none is unsecured. The app can change them
 //   with SetSecurity.
@@ -117,7 +118,7 @@ internal sealed class Scenario
         byte[][] secrets = { Bytes(keys, "password"), Bytes(keys, "deviceid"), Bytes(keys, "addressid") };
         DateTime built = keys.TryGetValue("built", out string date) ? DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture) : new DateTime(2024, 1, 1);
         Adapters.Add(new SimulatedAdapter(name, keys["address"].ToUpperInvariant(), Number("rssi", -60),
-          Version(keys.GetValueOrDefault("fw", versions[1])), Version(keys.GetValueOrDefault("hw", versions[0])), secrets, built));
+          Version(keys.GetValueOrDefault("fw", versions[1])), Version(keys.GetValueOrDefault("hw", versions[0])), secrets, built, Number("location", 0)));
         break;
       case "pgn":
         Items.Add(new BusItem('P', Number("src", 0), int.Parse(args[0], CultureInfo.InvariantCulture), 0, interval, Data(keys)));

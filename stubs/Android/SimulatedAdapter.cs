@@ -46,7 +46,7 @@ public sealed class SimulatedAdapter
     foreach (SimulatedAdapter adapter in All) adapter.Current?.Drop();
   }
 
-  internal SimulatedAdapter(string name, string address, int rssi, int[] firmware, int[] hardware, byte[][] secrets, DateTime built)
+  internal SimulatedAdapter(string name, string address, int rssi, int[] firmware, int[] hardware, byte[][] secrets, DateTime built, int location)
   {
     Name = name;
     Address = address;
@@ -55,6 +55,7 @@ public sealed class SimulatedAdapter
     Hardware = hardware;
     Secrets = secrets;
     Built = built;
+    Location = location;
     ResetVariables();
   }
 
@@ -73,6 +74,7 @@ public sealed class SimulatedAdapter
   /// <summary>The adapter's settings, by the names the app's variables frames use; a missing name reads 0.</summary>
   internal readonly Dictionary<string, int> Variables = new Dictionary<string, int>();
   private readonly DateTime Built;
+  private readonly int Location;
   private Link Current;
 
   internal void ResetVariables()
@@ -95,6 +97,7 @@ public sealed class SimulatedAdapter
       Variables["FirmYear"] = Variables["BuildYear"] = Built.Year - 2000;
       Variables["FirmMonth"] = Variables["BuildMonth"] = Built.Month;
       Variables["FirmDay"] = Variables["BuildDay"] = Built.Day;
+      Variables["BuildLocation"] = Location;
       Variables["TestStatus"] = 1;
     }
   }
@@ -380,6 +383,10 @@ internal sealed class Link
           return;
         }
         Send(new byte[] { 177 }.Concat(fw.Select(v => (byte)v)).Concat(Encode(new[] { "FirmYear", "FirmMonth", "FirmDay", "Is41Board", "BuildYear", "BuildMonth", "BuildDay", "-", "-", "-", "BuildLocation", "TestStatus" })).ToArray());
+        return;
+      case 225: // AssemblyTest: the echo, then the result (TestStatus: status, build year, month, day, location).
+        Send(225);
+        Reply(226, new[] { "TestStatus", "BuildYear", "BuildMonth", "BuildDay", "BuildLocation" });
         return;
       case 206: // GetVariables
         Reply(206, Device.IsV41 ? Get41 : Device.IsV4 ? Get4 : Get3);
