@@ -5340,8 +5340,8 @@ public class CommData
 			// is set.
 			if (App.WasConnected && App.Settings.Data.RecycleBluetooth) await Comm.EnableBluetooth(true);
 
-			await SetState(CommStates.Disconnected);
 			InitializeData();
+			await SetState(CommStates.Disconnected);
 		}
 		catch (Exception ex)
 		{
