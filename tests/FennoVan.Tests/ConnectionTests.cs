@@ -64,10 +64,10 @@ public class ConnectionTests
         string incompatible = HostRun.Run(data, Scenario("incompatible"), "wait 3", "tap Connect", "wait 10", "show");
         Assert.Contains("not compatible with this version of the App", Shown(incompatible)[^1]);
 
-        // The adapter refuses the app's (empty) credentials: sign-in never completes, and the
-        // user's Disconnect ends the attempt.
-        string secured = HostRun.Run(data, Scenario("secured"), "wait 3", "tap Connect", "wait 10", "tap Disconnect", "wait 5", "show");
-        Assert.DoesNotContain("button #DisconnectButton", secured);
+        // The adapter refuses the app's (empty) credentials: the attempt ends and the app says so.
+        string secured = HostRun.Run(data, Scenario("secured"), "wait 3", "tap Connect", "wait 10", "show", "tap Button1", "wait 2", "show");
+        Assert.Contains("You are not authorized to access this Adapter.", Shown(secured)[0]);
+        Assert.DoesNotContain("button #DisconnectButton", Shown(secured)[^1]);
         Assert.Contains("button #ConnectButton \"Connect\"", Shown(secured)[^1]);
     }
 

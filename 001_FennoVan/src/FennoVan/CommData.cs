@@ -1058,16 +1058,14 @@ public class CommData
 
 	/// <summary>
 	/// Changes to the same state and all changes while the app is ending are dropped, so
-	/// ProcessState runs once per real change. NotAuthenticated and states during app start are
-	/// stored but not passed on.
+	/// ProcessState runs once per real change. States during app start are stored but not passed
+	/// on.
 	/// </summary>
 	public async Task SetState(CommStates CommState)
 	{
 		if (App.IsEnding) return;
 		if (State == CommState) return;
         State = CommState;
-
-		if (State == CommStates.NotAuthenticated) return;
 
 		//Used when doing scanning to not show states occuring during Bluetooth connection.
 		if (App.IsStarting) return;

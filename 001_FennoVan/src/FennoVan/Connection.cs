@@ -283,12 +283,6 @@ namespace FennoVan
 
                         break;
 
-                    case CommStates.NotAuthenticated:
-
-                        Status = Language.Base.Status_NotAuthenticated;
-
-                        break;
-
                     case CommStates.SaveWaiting:
 
                         await ShowSavingData();
@@ -314,6 +308,7 @@ namespace FennoVan
                     case CommStates.AppTimedOut:
                     case CommStates.AdapterTimedOut:
                     case CommStates.NotResponding:
+                    case CommStates.NotAuthenticated:
                     case CommStates.IncompatibleAdapter:
                     case CommStates.InvalidAdapterVersion:
                     case CommStates.NoAdapter:
@@ -820,9 +815,9 @@ namespace FennoVan
         //**************************************************************************
         public async Task<bool> WaitForDataRetrieved()
         {
-            while ((!App.IsDataRetrieved) && (!App.IsConnectionTimedOut)) { await Helper.SleepAsync(10); };
-            // The loop ends on IsDataRetrieved or a timeout, but success is judged by the state
-            // alone.
+            while ((!App.IsDataRetrieved) && (!App.IsConnectionTimedOut) && (App.CommData.State != CommStates.NotAuthenticated)) { await Helper.SleepAsync(10); };
+            // The loop ends on IsDataRetrieved, a timeout or a refused sign-in, but success is
+            // judged by the state alone.
             return (App.CommData.State == CommStates.RetrievedData);
         }
 
