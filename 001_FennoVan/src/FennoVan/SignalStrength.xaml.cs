@@ -41,6 +41,7 @@ public partial class SignalStrength : BasePage
 	public SignalStrength()
     {
         InitializeComponent();
+        SignalGauge.SingleClick += CurrentSignal_Clicked;
     }
 
 	public override async Task OnStartup(bool IgnoreAlerts = false)
@@ -401,6 +402,7 @@ public partial class SignalStrength : BasePage
 	private void CurrentSignal_Clicked(object sender, EventArgs e)
 	{
 		 ShowRSSI = !ShowRSSI;
+		 RefreshUI();
 	}
 
 	private void CalibrateAdapter_Clicked(object sender, EventArgs e)
