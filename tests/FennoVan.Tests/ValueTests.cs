@@ -84,7 +84,7 @@ public class ValueTests
 
         Assert.Contains("background #000000", shown[0]);
         // The parent trip is named by its start time; the side trip adds "-ST" and the time.
-        Assert.Matches(new Regex("entry \"\\d{8}-\\d{4}-ST\\d{4}\""), shown[1]);
+        Assert.Matches(new Regex("#TripNameEntry \"\\d{8}-\\d{4}-ST\\d{4}\""), shown[1]);
     }
 }
 
