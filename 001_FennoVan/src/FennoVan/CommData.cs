@@ -1058,16 +1058,14 @@ public class CommData
 
 	/// <summary>
 	/// Changes to the same state and all changes while the app is ending are dropped, so
-	/// ProcessState runs once per real change. NotAuthenticated and states during app start are
-	/// stored but not passed on.
+	/// ProcessState runs once per real change. States during app start are stored but not passed
+	/// on.
 	/// </summary>
 	public async Task SetState(CommStates CommState)
 	{
 		if (App.IsEnding) return;
 		if (State == CommState) return;
         State = CommState;
-
-		if (State == CommStates.NotAuthenticated) return;
 
 		//Used when doing scanning to not show states occuring during Bluetooth connection.
 		if (App.IsStarting) return;
@@ -1893,12 +1891,12 @@ public class CommData
 					if (Helper.IsHexFF16(PGNData, 2) == false)
 					{
 						AddDataPGNs(J1708.PIDs.InstFuelEcon);
-						J1939.Data.InstFuelEcon = Helper.CANToInt16(PGNData, 2) / 512;
+						J1939.Data.InstFuelEcon = Helper.CANToInt16(PGNData, 2) / 512.0;
 					}
 					if (Helper.IsHexFF16(PGNData, 4) == false)
 					{
 						AddDataPGNs(J1708.PIDs.AvgFuelEcon);
-						J1939.Data.AvgFuelEcon = Helper.CANToInt16(PGNData, 4) / 512;
+						J1939.Data.AvgFuelEcon = Helper.CANToInt16(PGNData, 4) / 512.0;
 					}
 					if (PGNData[6] != 0xFF)
 					{
@@ -5340,8 +5338,8 @@ public class CommData
 			// is set.
 			if (App.WasConnected && App.Settings.Data.RecycleBluetooth) await Comm.EnableBluetooth(true);
 
-			await SetState(CommStates.Disconnected);
 			InitializeData();
+			await SetState(CommStates.Disconnected);
 		}
 		catch (Exception ex)
 		{
