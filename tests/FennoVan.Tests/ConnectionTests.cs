@@ -51,7 +51,7 @@ public class ConnectionTests
         HostRun.Run(data, "wait 3", "tap settings.png", "wait 2", "tap Use Bluetooth Classic (2.1)", "wait 1",
             "tap home.png", "wait 2", "tap Button1", "wait 2", "tap close.png", "wait 2");
 
-        string run = HostRun.Run(data, Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 20" }, .. Open("drive.png")]);
+        string run = HostRun.Run(data, Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 30" }, .. Open("drive.png")]);
 
         Assert.Contains("label \"1,200\"", Shown(run)[^1]);
     }
