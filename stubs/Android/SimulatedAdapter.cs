@@ -129,6 +129,9 @@ internal sealed class Link
   // then clears its queues; the period is longer than that second, so the heartbeat that starts the
   // app's version exchange comes after the clear.
   private const int HeartbeatMs = 2000;
+  // An assembly test's result comes after the adapter's LED test (red, green and blue for 3 s each,
+  // then red for 3 s) and its bus test.
+  private const int AssemblyTestMs = 12000;
   private const int TP_CM_BAM = 60671, TP_DT_BAM = 60415, TP_CM = 0xEC00, TP_DT = 0xEB00, DM3 = 65228, DM11 = 65235;
   private const byte RequestOnceOnly = 1, RequestOnChange = 3;
   private static readonly byte[] Prefix = Encoding.ASCII.GetBytes("+DBEG"), Suffix = Encoding.ASCII.GetBytes("+DEND");
@@ -179,6 +182,7 @@ internal sealed class Link
   private readonly Dictionary<int, (byte[] Data, long Since)> Transfers = new Dictionary<int, (byte[], long)>();
   private volatile bool Open = true;
   private long NextHeartbeat;
+  private long TestStatusDue;
 
   internal Link(SimulatedAdapter device, Action<byte[]> sink, Action dropped, bool wrapped)
   {
@@ -225,6 +229,11 @@ internal sealed class Link
       {
         NextHeartbeat = now + HeartbeatMs;
         Send(255);
+      }
+      if (TestStatusDue > 0 && now >= TestStatusDue)
+      {
+        TestStatusDue = 0;
+        Reply(226, new[] { "TestStatus", "BuildYear", "BuildMonth", "BuildDay", "BuildLocation" });
       }
       Broadcast(now);
       Thread.Sleep(5);
@@ -384,9 +393,9 @@ internal sealed class Link
         }
         Send(new byte[] { 177 }.Concat(fw.Select(v => (byte)v)).Concat(Encode(new[] { "FirmYear", "FirmMonth", "FirmDay", "Is41Board", "BuildYear", "BuildMonth", "BuildDay", "-", "-", "-", "BuildLocation", "TestStatus" })).ToArray());
         return;
-      case 225: // AssemblyTest: the echo, then the result (TestStatus: status, build year, month, day, location).
+      case 225: // AssemblyTest: the echo now, the result (TestStatus: status, build year, month, day, location) when the test ends.
         Send(225);
-        Reply(226, new[] { "TestStatus", "BuildYear", "BuildMonth", "BuildDay", "BuildLocation" });
+        TestStatusDue = Environment.TickCount64 + AssemblyTestMs;
         return;
       case 206: // GetVariables; firmware 4.0 and later then reports the buses it carries unasked.
         Reply(206, Device.IsV41 ? Get41 : Device.IsV4 ? Get4 : Get3);

@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using FennoVan;
 using Xunit;
 
 namespace FennoVan.Tests;
@@ -51,7 +50,7 @@ public class ValueTests
     }
 
     [Fact]
-    public void FreezeFrameInUserUnitsSignalTapShowsRssiAndHomeAfterDisconnect()
+    public void FreezeFrameInUserUnitsSignalTapShowsRssiTripWithoutOdometerAndHomeAfterDisconnect()
     {
         string data = HostRun.Installed();
 
@@ -59,6 +58,7 @@ public class ValueTests
             "tap repair.png", "wait 3", "tap Button1", "wait 2", "tap faults.png", "wait 3", "tap Button1", "wait 3", "tap 100-1", "wait 5", "show",
             "tap back_arrow.png", "wait 3", "tap settings.png", "wait 3", "tap Signal Strength", "wait 2", "tap Button1", "wait 2",
             "tap Show Signal Strength", "wait 3", "tap SignalGauge", "wait 2", "show",
+            "tap trip.png", "wait 3", "tap Button1", "wait 2", "tap IgnoreOdometerCheckBox", "tap Start Trip", "wait 12", "show",
             "tap home.png", "wait 3", "tap Disconnect", "wait 5", "show"));
 
         // DM4: 72 km/h, 90 C, 100 kPa.
@@ -66,9 +66,26 @@ public class ValueTests
         Assert.Contains(Row("TempText", "194°F"), shown[0]);
         Assert.Contains(Row("BoostText", "14.5 psi"), shown[0]);
         Assert.Contains("label #_ValueLabel \"-60 (RSSI)\"", shown[1]);
-        Assert.Contains("label \"Not Connected\"", shown[2]);
-        Assert.DoesNotContain("Connected...", shown[2]);
-        Assert.DoesNotContain("1FUJGLDR12LM12345", shown[2]);
+        // 80 km/h for about 12 s, with no odometer: 0.1 to 0.2 miles from the speed alone.
+        Assert.Matches(new Regex("#TripDistanceText \\(tap\\)\n  label \"0\\.[12] mi\""), shown[2]);
+        Assert.Contains("label \"Not Connected\"", shown[3]);
+        Assert.DoesNotContain("Connected...", shown[3]);
+        Assert.DoesNotContain("1FUJGLDR12LM12345", shown[3]);
+    }
+
+    [Fact]
+    public void AnAssemblyTestShowsTheAdaptersResult()
+    {
+        string data = HostRun.Installed();
+
+        // Assembly Test mode (its password is the app's own) opens the Testing page on connecting;
+        // the test runs on the page's own connect, and the adapter answers when its LED test ends.
+        string[] shown = Shown(HostRun.Run(data, Scenario("values"), "wait 3", "tap settings.png", "wait 3", "tap System", "wait 3",
+            "tap AssemblyTestCheckBox", "type PopupEntry <assembly-test-password>", "tap Button1", "wait 2", "tap Yes", "wait 3",
+            "tap Connect", "wait 15", "tap Disconnect", "wait 3", "tap Connect", "wait 25", "show"));
+
+        Assert.Contains("label \"FennoVan Assembly Test\"", shown[0]);
+        Assert.Contains("The Assembly Test was Successful.", shown[0]);
     }
 
     [Fact]
@@ -85,48 +102,5 @@ public class ValueTests
         Assert.Contains("background #000000", shown[0]);
         // The parent trip is named by its start time; the side trip adds "-ST" and the time.
         Assert.Matches(new Regex("#TripNameEntry \"\\d{8}-\\d{4}-ST\\d{4}\""), shown[1]);
-    }
-}
-
-/// <summary>
-/// Frames fed into the app's receive path, as VehicleDataTests does.
-/// </summary>
-[Collection("App")]
-public class ReceivedValueTests
-{
-    // The start-up VehicleDataTests.Start does, unless it has run already in this process.
-    static async Task Start()
-    {
-        if (App.CommData?.Comm != null) return;
-        FennoVanHost.UiThread.Install();
-        Environment.SetEnvironmentVariable("FENNOVAN_DATA", HostRun.NewDataFolder());
-        App.InitializeAppPath();
-        App.Settings = new SettingsXml();
-        await App.Settings.Initialize();
-        App.SetLanguage(Languages.English);
-        App.Settings.Data.QueueAdapterData = false;
-        Adapter.Initialize();
-        App.Vehicle = new Vehicle();
-        App.Vehicle.Initialize();
-        App.CommData = new CommData();
-        App.CommData.Comm = new CommBase();
-        App.IsBTConnected = true;
-        App.IsAuthenticated = true;
-        await App.CommData.Comm.StartCheckingPackets();
-    }
-
-    [Fact]
-    public async Task FuelEconomyPgnKeepsTheFractionOfEachEconomy()
-    {
-        await Start();
-        // LFE bytes 2-3 and 4-5: 1/512 km/L per bit; 0x0280 gives 1.25, 0x0500 gives 2.5.
-        byte[] Payload = [(byte)PIDCommands.PGNData, 0, 0xFE, 0xF2, 6, 0, 8, 0xFF, 0xFF, 0x80, 0x02, 0x00, 0x05, 0xFF, 0xFF];
-        int Sum = 0;
-        foreach (byte B in Payload) Sum = (Sum + B) > 255 ? Sum + B - 255 : Sum + B;
-        await App.CommData.Comm.QueuePacketData([0, (byte)Payload.Length, (byte)Payload.Length, .. Payload, (byte)(255 - Sum)]);
-        for (int i = 0; i < 200 && J1939.Data.AvgFuelEcon != 2.5; i++) await Task.Delay(10);
-
-        Assert.Equal(2.5, J1939.Data.AvgFuelEcon);
-        Assert.Equal(1.25, J1939.Data.InstFuelEcon);
     }
 }

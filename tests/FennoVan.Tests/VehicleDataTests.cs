@@ -75,6 +75,16 @@ public class VehicleDataTests
     }
 
     [Fact]
+    public async Task FuelEconomyPgnKeepsTheFractionOfEachEconomy()
+    {
+        await Start();
+        // LFE bytes 2-3 and 4-5: 1/512 km/L per bit; 0x0280 gives 1.25, 0x0500 gives 2.5.
+        await Feed(PGN(0, 65266, 0xFF, 0xFF, 0x80, 0x02, 0x00, 0x05, 0xFF, 0xFF), () => J1939.Data.AvgFuelEcon == 2.5);
+        Assert.Equal(2.5, J1939.Data.AvgFuelEcon);
+        Assert.Equal(1.25, J1939.Data.InstFuelEcon);
+    }
+
+    [Fact]
     public async Task VehicleSpeedPgn65265SetsSpeed()
     {
         await Start();

@@ -394,10 +394,10 @@ namespace FennoVan
             if (App.IsDemoMode)
                 return Demo_TripDistance;
 
-            // Without an odometer, distance comes from TripDistance instead of from odometer
+            // Without an odometer, distance comes from CalcDistance instead of from odometer
             // differences.
             if (App.Settings.Data.TripIgnoreOdometer)
-                return TripDistance;
+                return CalcDistance;
 
             double OdometerDistance = App.Vehicle.OdometerDistance;
             if (OdometerDistance == -999)
