@@ -22,7 +22,8 @@
 //   with SetSecurity.
 // - pgn: a J1939 message broadcast by source src every interval; over 8 bytes it is sent as a BAM
 //   transfer (TP.CM/TP.DT to global), or, when the app's FilterBAMPGNs leaves its PGN out, it answers
-//   the app's request peer to peer (TP.CM RTS to the adapter, TP.DT on each CTS).
+//   the app's request peer to peer (TP.CM RTS to the adapter, TP.DT on each CTS). Several lines of one PGN
+//   and source take turns on the bus, so the value the app sees changes (an engine revving).
 // - dm1: an active fault of source src. Each source with faults broadcasts DM1 (lamp status byte,
 //   0xFF, then per fault SPN low byte, SPN middle byte, SPN bits 16-18 << 5 | FMI, occurrence count)
 //   and DM2 (the previously active faults, with the lamps they lit) every 1000 ms. A DM11 request

@@ -606,20 +606,21 @@ internal sealed class Link
 
   private sealed class Subscription(char kind, int source, int id, int mode, byte requestType, int interval)
   {
-    private readonly Dictionary<BusItem, (long Time, byte[] Data)> Sent = new Dictionary<BusItem, (long, byte[])>();
+    private readonly Dictionary<(int Source, int Id), (long Time, byte[] Data)> Sent = new Dictionary<(int, int), (long, byte[])>();
     public readonly char Kind = kind;
     public readonly int Source = source, Id = id, Mode = mode;
 
-    /// <summary>Once only: the first time; on change: when the data differs; otherwise at most once per interval.</summary>
+    /// <summary>Once only: the first time; on change: when the data differs from the last sent of that message
+    /// (source and number, so scenario lines of one message take turns); otherwise at most once per interval.</summary>
     public bool Due(BusItem item, byte[] data, long now)
     {
-      bool due = !Sent.TryGetValue(item, out (long Time, byte[] Data) last) || requestType switch
+      bool due = !Sent.TryGetValue((item.Source, item.Id), out (long Time, byte[] Data) last) || requestType switch
       {
         RequestOnceOnly => false,
         RequestOnChange => !last.Data.SequenceEqual(data),
         _ => now - last.Time >= interval,
       };
-      if (due) Sent[item] = (now, data);
+      if (due) Sent[(item.Source, item.Id)] = (now, data);
       return due;
     }
   }
