@@ -606,7 +606,7 @@ internal sealed class Link
 
   private sealed class Subscription(char kind, int source, int id, int mode, byte requestType, int interval)
   {
-    private readonly Dictionary<(int Source, int Id), (long Time, byte[] Data)> Sent = new Dictionary<(int, int), (long, byte[])>();
+    private readonly Dictionary<object, (long Time, byte[] Data)> Sent = new Dictionary<object, (long, byte[])>();
     public readonly char Kind = kind;
     public readonly int Source = source, Id = id, Mode = mode;
 
@@ -614,13 +614,14 @@ internal sealed class Link
     /// (source and number, so scenario lines of one message take turns); otherwise at most once per interval.</summary>
     public bool Due(BusItem item, byte[] data, long now)
     {
-      bool due = !Sent.TryGetValue((item.Source, item.Id), out (long Time, byte[] Data) last) || requestType switch
+      object key = requestType == RequestOnChange ? (item.Source, item.Id) : item;
+      bool due = !Sent.TryGetValue(key, out (long Time, byte[] Data) last) || requestType switch
       {
         RequestOnceOnly => false,
         RequestOnChange => !last.Data.SequenceEqual(data),
         _ => now - last.Time >= interval,
       };
-      if (due) Sent[(item.Source, item.Id)] = (now, data);
+      if (due) Sent[key] = (now, data);
       return due;
     }
   }
