@@ -40,11 +40,15 @@ builder.Services.AddMvc()
     .AddViewLocalization()
     .AddDataAnnotationsLocalization();
 
+// The "DatabaseProvider" setting selects MariaDB (Pomelo); otherwise SQL Server, as written.
+DbContextOptionsBuilder UseDatabase(DbContextOptionsBuilder options, string connection) =>
+    builder.Configuration["DatabaseProvider"] == "MariaDB"
+        ? options.UseMySql(builder.Configuration.GetConnectionString(connection), serverVersion)
+        : options.UseSqlServer(builder.Configuration.GetConnectionString(connection));
+
 // Scoped, so each request gets its own context and options instance.
 builder.Services.AddDbContext<CYTERELApplicationContext>(options =>
-    (builder.Configuration["DatabaseProvider"] == "MariaDB"
-        ? options.UseMySql(builder.Configuration.GetConnectionString("DefaultConnection"), serverVersion)
-        : options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection")))
+    UseDatabase(options, "DefaultConnection")
     .LogTo(Console.WriteLine, LogLevel.Information)
     .EnableSensitiveDataLogging()
     .EnableDetailedErrors(),
@@ -53,9 +57,7 @@ builder.Services.AddDbContext<CYTERELApplicationContext>(options =>
     );
 
 builder.Services.AddDbContext<iMISConnectionContext>(options =>
-    (builder.Configuration["DatabaseProvider"] == "MariaDB"
-        ? options.UseMySql(builder.Configuration.GetConnectionString("iMISConnection"), serverVersion)
-        : options.UseSqlServer(builder.Configuration.GetConnectionString("iMISConnection")))
+    UseDatabase(options, "iMISConnection")
     .LogTo(Console.WriteLine, LogLevel.Information)
     .EnableSensitiveDataLogging()
     .EnableDetailedErrors(),
@@ -64,9 +66,7 @@ builder.Services.AddDbContext<iMISConnectionContext>(options =>
     );
 
 builder.Services.AddDbContext<ApplicationDbContext>(options =>
-    (builder.Configuration["DatabaseProvider"] == "MariaDB"
-        ? options.UseMySql(builder.Configuration.GetConnectionString("DefaultConnection"), serverVersion)
-        : options.UseSqlServer(builder.Configuration.GetConnectionString("DefaultConnection")))
+    UseDatabase(options, "DefaultConnection")
     .LogTo(Console.WriteLine, LogLevel.Information)
     .EnableSensitiveDataLogging()
     .EnableDetailedErrors(),

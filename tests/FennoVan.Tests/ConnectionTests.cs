@@ -9,29 +9,19 @@ namespace FennoVan.Tests;
 [Collection("Host")]
 public class ConnectionTests
 {
-    static readonly string Scenarios = Path.Combine(AppContext.BaseDirectory, "Scenarios");
-
-    static string[] Scenario(string name) => ["--scenario", Path.Combine(Scenarios, name + ".txt")];
-
-    // Opens a page from the navigation bar and answers its one-time notice, if any.
-    static string[] Open(string image) => [$"tap {image}", "wait 3", "tap Button1", "wait 2", "show"];
-
     static string Between(string output, string from, string to)
     {
         int start = output.IndexOf(from);
         return output[start..output.IndexOf(to, start)];
     }
 
-    // What each "show" printed, in order.
-    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
-
     [Fact]
     public void LowEnergyConnectBringsLiveValuesFaultsAndVinThenDisconnects()
     {
         string data = HostRun.Installed();
 
-        string run = HostRun.Run(data, Scenario("truck"), [.. new[] { "wait 3", "tap Connect", "wait 20" },
-            .. Open("drive.png"), .. Open("faults.png"), .. Open("info.png"), .. Open("home.png"), "tap Disconnect", "wait 6", "show"]);
+        string run = HostRun.Run(data, HostRun.Scenario("truck"), [.. new[] { "wait 3", "tap Connect", "wait 20" },
+            .. HostRun.Open("drive.png"), .. HostRun.Open("faults.png"), .. HostRun.Open("info.png"), .. HostRun.Open("home.png"), "tap Disconnect", "wait 6", "show"]);
 
         string drive = Between(run, "> tap drive.png", "> tap faults.png"), faults = Between(run, "> tap faults.png", "> tap info.png"),
             info = Between(run, "> tap info.png", "> tap home.png");
@@ -41,7 +31,7 @@ public class ConnectionTests
         Assert.Contains("label \"Engine Oil Pressure\"", faults);
         Assert.Contains("label \"110-0\"", faults);
         Assert.Contains("label \"1FUJGLDR12LM12345\"", info);
-        Assert.Contains("button #ConnectButton \"Connect\"", Shown(run)[^1]);
+        Assert.Contains("button #ConnectButton \"Connect\"", HostRun.Shown(run)[^1]);
     }
 
     [Fact]
@@ -51,9 +41,9 @@ public class ConnectionTests
         HostRun.Run(data, "wait 3", "tap settings.png", "wait 2", "tap Use Bluetooth Classic (2.1)", "wait 1",
             "tap home.png", "wait 2", "tap Button1", "wait 2", "tap close.png", "wait 2");
 
-        string run = HostRun.Run(data, Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 30" }, .. Open("drive.png")]);
+        string run = HostRun.Run(data, HostRun.Scenario("classic"), [.. new[] { "wait 3", "tap Connect", "wait 30" }, .. HostRun.Open("drive.png")]);
 
-        Assert.Contains("label \"1,200\"", Shown(run)[^1]);
+        Assert.Contains("label \"1,200\"", HostRun.Shown(run)[^1]);
     }
 
     [Fact]
@@ -61,14 +51,14 @@ public class ConnectionTests
     {
         string data = HostRun.Installed();
 
-        string incompatible = HostRun.Run(data, Scenario("incompatible"), "wait 3", "tap Connect", "wait 10", "show");
-        Assert.Contains("not compatible with this version of the App", Shown(incompatible)[^1]);
+        string incompatible = HostRun.Run(data, HostRun.Scenario("incompatible"), "wait 3", "tap Connect", "wait 10", "show");
+        Assert.Contains("not compatible with this version of the App", HostRun.Shown(incompatible)[^1]);
 
         // The adapter refuses the app's (empty) credentials: the attempt ends and the app says so.
-        string secured = HostRun.Run(data, Scenario("secured"), "wait 3", "tap Connect", "wait 10", "show", "tap Button1", "wait 2", "show");
-        Assert.Contains("You are not authorized to access this Adapter.", Shown(secured)[0]);
-        Assert.DoesNotContain("button #DisconnectButton", Shown(secured)[^1]);
-        Assert.Contains("button #ConnectButton \"Connect\"", Shown(secured)[^1]);
+        string secured = HostRun.Run(data, HostRun.Scenario("secured"), "wait 3", "tap Connect", "wait 10", "show", "tap Button1", "wait 2", "show");
+        Assert.Contains("You are not authorized to access this Adapter.", HostRun.Shown(secured)[0]);
+        Assert.DoesNotContain("button #DisconnectButton", HostRun.Shown(secured)[^1]);
+        Assert.Contains("button #ConnectButton \"Connect\"", HostRun.Shown(secured)[^1]);
     }
 
     // Connects on the truck scenario and leaves the page the app may have moved to.
@@ -80,7 +70,7 @@ public class ConnectionTests
         string data = HostRun.Installed();
 
         // The dash's notices are answered as they come (up to three on a first visit).
-        string[] shown = Shown(HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, "show",
+        string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("truck"), [.. ConnectTruck, "show",
             "tap dash.png", "wait 3", "tap Button1", "wait 2", "tap Button1", "wait 3", "tap Button1", "wait 5", "show"]));
 
         Assert.Contains("label \"194°F\"", shown[0]);
@@ -93,7 +83,7 @@ public class ConnectionTests
     {
         string data = HostRun.Installed();
 
-        string[] shown = Shown(HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, .. Open("faults.png"),
+        string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("truck"), [.. ConnectTruck, .. HostRun.Open("faults.png"),
             "tap 100-1", "wait 3", "show",
             "tap back_arrow.png", "wait 3", "tap Reset Faults", "wait 2", "tap Button1", "wait 2", "tap Button1", "wait 5", "show",
             "tap InActive Faults", "wait 2", "tap Button1", "wait 5", "show",
@@ -114,10 +104,10 @@ public class ConnectionTests
         string data = HostRun.Installed();
 
         // RSSI -60 dBm on the -100..-40 scale of an uncalibrated adapter.
-        string run = HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, "tap settings.png", "wait 3", "tap Signal Strength", "wait 2",
+        string run = HostRun.Run(data, HostRun.Scenario("truck"), [.. ConnectTruck, "tap settings.png", "wait 3", "tap Signal Strength", "wait 2",
             "tap Button1", "wait 2", "tap Show Signal Strength", "wait 3", "show"]);
 
-        Assert.Contains("label #_ValueLabel \"67 (Good)\"", Shown(run)[^1]);
+        Assert.Contains("label #_ValueLabel \"67 (Good)\"", HostRun.Shown(run)[^1]);
     }
 
     [Fact]
@@ -128,11 +118,11 @@ public class ConnectionTests
             "tap TPMS Vendor", "wait 1", "tap None", "wait 1", "tap Pressure Pro", "wait 1", "type 0 4", "wait 1",
             "tap Enable TPMS", "wait 1", "tap Button1", "wait 1", "tap home.png", "wait 2", "tap Button1", "wait 3");
 
-        string run = HostRun.Run(data, Scenario("truck"), [.. ConnectTruck, .. Open("tpms.png")]);
+        string run = HostRun.Run(data, HostRun.Scenario("truck"), [.. ConnectTruck, .. HostRun.Open("tpms.png")]);
 
         // 760 kPa and 30 C from the scenario, shown in the app's default imperial units.
-        Assert.Contains("label \"110 psi\"", Shown(run)[^1]);
-        Assert.Contains("label \"86°F\"", Shown(run)[^1]);
+        Assert.Contains("label \"110 psi\"", HostRun.Shown(run)[^1]);
+        Assert.Contains("label \"86°F\"", HostRun.Shown(run)[^1]);
     }
 
     [Fact]
@@ -143,7 +133,7 @@ public class ConnectionTests
         string run = HostRun.Run(data, ["--lux", "2"], "wait 3", "tap settings.png", "wait 3", "show",
             "tap Night Mode", "wait 1", "tap Light Sensor", "wait 6", "show");
 
-        Assert.Contains("background #FFFFFF", Shown(run)[0]);
-        Assert.Contains("background #000000", Shown(run)[1]);
+        Assert.Contains("background #FFFFFF", HostRun.Shown(run)[0]);
+        Assert.Contains("background #000000", HostRun.Shown(run)[1]);
     }
 }

@@ -134,17 +134,15 @@ public class DashTests
     public void LockedGaugeShowsItsDangerAlertOnceOnTheDash()
     {
         string data = HostRun.Installed();
-        string revving = Path.Combine(AppContext.BaseDirectory, "Scenarios", "revving.txt");
 
         // The RPM gauge is locked and its Danger High range (2500 rpm) alerts; then the engine revs
         // at 2800-2900 rpm. After Yes the alert stays down while the value stays in the range.
-        string[] shown = HostRun.Run(data, ["--scenario", revving],
+        string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("revving"),
             "tap dash.png", "wait 3", "tap Button1", "wait 2", "tap Button1", "wait 2", "doubletap RPM", "wait 2",
             "tap LockGaugeCheckBox", "tap DangerHighRangeLink", "tap DangerHighAudioAlertLink", "tap Button1",
             "tap AlertShowCheckBox", "tap UpdateButton", "back", "tap SaveButton", "back", "back",
             "wait 3", "tap Connect", "wait 20", "tap dash.png", "wait 3", "tap Button1", "wait 5", "show",
-            "tap Yes", "wait 3", "show")
-            .Split("> show")[1..].Select(run => run.Split("\n> ")[0]).ToArray();
+            "tap Yes", "wait 3", "show"));
 
         Assert.Contains("label \"RPM - Danger\"", shown[0]);
         Assert.Contains("The RPM Gauge has entered the Danger range.", shown[0]);

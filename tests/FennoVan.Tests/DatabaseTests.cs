@@ -38,7 +38,6 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
     }
 
     static readonly string MailFolder = Path.Combine(Environment.GetEnvironmentVariable("SITE_MAIL_DIR") ?? "/tmp/site-mail", "new");
-    static readonly string Truck = Path.Combine(AppContext.BaseDirectory, "Scenarios", "truck.txt");
 
     // A new user's first run with the database: the app selection, the permission notice, the EULA.
     static readonly string[] Install = ["tap Trucks", "wait 3", "tap OK", "wait 1", "tap AgreeCheckBox", "tap DoNotShowEULACheckBox", "tap AcceptButton", "wait 3"];
@@ -46,9 +45,6 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
     readonly string[] database;
 
     public DatabaseTests(Server server) { database = ["--database", server.ConnectionString]; }
-
-    // What each "show" printed, in order.
-    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
 
     static HashSet<string> Mail() => [.. Directory.Exists(MailFolder) ? Directory.GetFiles(MailFolder) : []];
 
@@ -63,7 +59,7 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
         var before = Mail();
 
         // The event log is sent while a new install's log is still empty.
-        string[] shown = Shown(HostRun.Run(HostRun.NewDataFolder(), [.. database, "--scenario", Truck], [.. Install,
+        string[] shown = HostRun.Shown(HostRun.Run(HostRun.NewDataFolder(), [.. database, .. HostRun.Scenario("truck")], [.. Install,
             "tap settings.png", "wait 2", "tap Send the Event Log", "wait 8", "show", "tap OK", "wait 1",
             "tap about.png", "wait 2", "show", "tap No", "wait 2", "show",
             "tap home.png", "wait 2", "tap Connect", "wait 15", "show", "tap Got It", "wait 3", "show",
@@ -93,7 +89,7 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
         string data = HostRun.NewDataFolder();
 
         // Saved as Highway and uploaded; the saved copy is deleted before it is downloaded again.
-        string[] shown = Shown(HostRun.Run(data, database, [.. Install,
+        string[] shown = HostRun.Shown(HostRun.Run(data, database, [.. Install,
             "tap dash_customize.png", "tap Got It", "tap SaveDashLink", "type FileNameEntry Highway",
             "type NotesEditor Gauges for the highway", "tap SaveButton", "tap OK", "back",
             "tap UploadDashLink", "tap OK", "tap OK", "wait 3", "show", "tap OK", "wait 8",
@@ -135,6 +131,6 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
             "tap Trucks", "wait 8", "show");
 
         Assert.DoesNotContain("System Error", run);
-        Assert.Contains("label \"FennoVan Apps needs you to grant the following permissions", Shown(run)[^1]);
+        Assert.Contains("label \"FennoVan Apps needs you to grant the following permissions", HostRun.Shown(run)[^1]);
     }
 }

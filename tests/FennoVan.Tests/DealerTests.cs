@@ -35,13 +35,13 @@ public class DealerTests : IClassFixture<DealerTests.Runs>
             string[] options = ["--database", database.ConnectionString, "--places", url, "--lat", "60.17", "--lon", "24.94"];
             string data = HostRun.Installed();
             // Leaving Settings asks to keep its changes (the order array sized to the dealers).
-            Order = Shown(HostRun.Run(data, options, "tap settings.png", "tap Dealer Search Order", "tap Yes",
+            Order = HostRun.Shown(HostRun.Run(data, options, "tap settings.png", "tap Dealer Search Order", "tap Yes",
                 "tap None", "show", "tap Volvo", "tap None", "tap Scania", "tap Volvo", "tap Scania",
                 "back", "tap Yes", "tap close.png", "wait 2"));
             SearchOutput = HostRun.Run(data, options, "tap settings.png", "tap Dealer Search Order", "show", "back", "tap Yes",
                 "tap faults.png", "tap Find a Dealer", "wait 8", "show", "tap Sort by Distance", "show",
                 "tap Dealer2Text", "wait 5", "show", "tap PhoneNoText", "tap WebsiteText", "tap ShowMapButton");
-            Search = Shown(SearchOutput);
+            Search = HostRun.Shown(SearchOutput);
         }
 
         public void Dispose()
@@ -55,9 +55,6 @@ public class DealerTests : IClassFixture<DealerTests.Runs>
     readonly Runs runs;
 
     public DealerTests(Runs runs) { this.runs = runs; }
-
-    // What each "show" printed, in order.
-    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
 
     // The texts of the labels shown, in order.
     static string[] Labels(string shown) => [.. Regex.Matches(shown, "label (?:#\\w+ )?\"(.*)\"").Select(m => m.Groups[1].Value)];

@@ -47,6 +47,15 @@ static class HostRun
 
     public static string Run(string data, params string[] commands) => Run(data, [], commands);
 
+    /// <summary>The host's option for a scenario file of tests/FennoVan.Tests/Scenarios.</summary>
+    public static string[] Scenario(string name) => ["--scenario", Path.Combine(AppContext.BaseDirectory, "Scenarios", name + ".txt")];
+
+    /// <summary>Opens a page from the navigation bar and answers its one-time notice, if any.</summary>
+    public static string[] Open(string image) => [$"tap {image}", "wait 3", "tap Button1", "wait 2", "show"];
+
+    /// <summary>What each "show" printed, in order.</summary>
+    public static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
+
     /// <summary>A new user's first run: the app selection, the permission notice and the EULA,
     /// accepted for good, then the app's own Close.</summary>
     public static string Install(string data) =>

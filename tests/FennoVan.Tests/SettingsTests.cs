@@ -10,11 +10,6 @@ namespace FennoVan.Tests;
 [Collection("Host")]
 public class SettingsTests
 {
-    static readonly string Truck = Path.Combine(AppContext.BaseDirectory, "Scenarios", "truck.txt");
-
-    // What each "show" printed, in order.
-    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
-
     // Settings left unchanged, Hide Descriptions, Dealer Search Order with no app database, then
     // System's Assembly Test password prompt; the app's Close saves the settings.
     static readonly Lazy<(string Data, string[] Shown)> SettingsRun = new(() =>
@@ -25,7 +20,7 @@ public class SettingsTests
             "tap Dealer Search Order", "wait 3", "show", "tap Button1", "wait 1",
             "tap System", "wait 2", "tap Button1", "wait 3", "tap Assembly Test", "wait 4", "show",
             "tap Button2", "wait 2", "tap close.png", "wait 2");
-        return (data, Shown(run));
+        return (data, HostRun.Shown(run));
     });
 
     // First run: Simple Dash, Auto Connect and Keep Screen On, a backup, Keep Screen On off again,
@@ -42,12 +37,12 @@ public class SettingsTests
             "tap Button1", "wait 3", "tap Button1", "wait 2", "tap Button1", "wait 2", "show", "tap Button1", "wait 2",
             "tap Keep Screen On", "tap Restore Files", "wait 2", "tap Button1", "type prompt " + Path.Combine(data, "Downloads", "Settings.xml"),
             "wait 2", "show", "tap Button1", "wait 4");
-        string after = HostRun.Run(data, ["--scenario", Truck], "wait 25",
+        string after = HostRun.Run(data, HostRun.Scenario("truck"), "wait 25",
             "tap Button1", "wait 2", "tap home.png", "wait 3", "tap Button1", "wait 2", "show",
             "tap dash_customize.png", "wait 3", "tap Button1", "wait 2", "show",
             "tap settings.png", "wait 3", "show", "tap Test the Adapter", "wait 2", "show", "tap Button2", "wait 2",
             "tap System", "wait 3", "tap Adapter Memory", "wait 2", "show");
-        return (data, Shown(before), Shown(after));
+        return (data, HostRun.Shown(before), HostRun.Shown(after));
     });
 
     [Fact]

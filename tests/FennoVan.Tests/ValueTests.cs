@@ -10,16 +10,6 @@ namespace FennoVan.Tests;
 [Collection("Host")]
 public class ValueTests
 {
-    static readonly string Scenarios = Path.Combine(AppContext.BaseDirectory, "Scenarios");
-
-    static string[] Scenario(string name) => ["--scenario", Path.Combine(Scenarios, name + ".txt")];
-
-    // Opens a page from the navigation bar and answers its one-time notice, if any.
-    static string[] Open(string image) => [$"tap {image}", "wait 3", "tap Button1", "wait 2", "show"];
-
-    // What each "show" printed, in order.
-    static string[] Shown(string output) => [.. output.Split("> show")[1..].Select(shown => shown.Split("\n> ")[0])];
-
     // A data row as a page shows it: the row's name, then its value.
     static string Row(string name, string value) => $"#{name} (tap)\n  label \"{value}\"";
 
@@ -28,9 +18,9 @@ public class ValueTests
     {
         string data = HostRun.Installed();
 
-        string[] shown = Shown(HostRun.Run(data, Scenario("values"), ["wait 3", "tap Connect", "wait 20",
+        string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("values"), ["wait 3", "tap Connect", "wait 20",
             "tap drive.png", "wait 3", "tap Button1", "wait 2", "tap TransDefButton", "wait 5", "show",
-            .. Open("repair.png"), .. Open("logging.png"), "tap info.png", "wait 3", "tap Button1", "wait 15", "show"]));
+            .. HostRun.Open("repair.png"), .. HostRun.Open("logging.png"), "tap info.png", "wait 3", "tap Button1", "wait 15", "show"]));
 
         // 100 km/h, load and accelerator from EEC2, fuel level from Dash Display, 2.5 km/L, soot.
         Assert.Contains(Row("MaxSpeedText", "62 mph"), shown[0]);
@@ -54,7 +44,7 @@ public class ValueTests
     {
         string data = HostRun.Installed();
 
-        string[] shown = Shown(HostRun.Run(data, Scenario("values"), "wait 3", "tap Connect", "wait 20",
+        string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("values"), "wait 3", "tap Connect", "wait 20",
             "tap repair.png", "wait 3", "tap Button1", "wait 2", "tap faults.png", "wait 3", "tap Button1", "wait 3", "tap 100-1", "wait 5", "show",
             "tap back_arrow.png", "wait 3", "tap settings.png", "wait 3", "tap Signal Strength", "wait 2", "tap Button1", "wait 2",
             "tap Show Signal Strength", "wait 3", "tap SignalGauge", "wait 2", "show",
@@ -80,7 +70,7 @@ public class ValueTests
 
         // Assembly Test mode (its password is the app's own) opens the Testing page on connecting;
         // the test runs on the page's own connect, and the adapter answers when its LED test ends.
-        string[] shown = Shown(HostRun.Run(data, Scenario("values"), "wait 3", "tap settings.png", "wait 3", "tap System", "wait 3",
+        string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("values"), "wait 3", "tap settings.png", "wait 3", "tap System", "wait 3",
             "tap AssemblyTestCheckBox", "type PopupEntry <assembly-test-password>", "tap Button1", "wait 2", "tap Yes", "wait 3",
             "tap Connect", "wait 15", "tap Disconnect", "wait 3", "tap Connect", "wait 25", "show"));
 
@@ -95,7 +85,7 @@ public class ValueTests
         HostRun.Run(data, ["--lux", "3"], "wait 3", "tap settings.png", "wait 3", "tap Night Mode", "wait 1", "tap Light Sensor", "wait 3",
             "tap home.png", "wait 2", "tap Button1", "wait 2", "tap close.png", "wait 2");
 
-        string[] shown = Shown(HostRun.Run(data, ["--lux", "3"], "wait 6", "show",
+        string[] shown = HostRun.Shown(HostRun.Run(data, ["--lux", "3"], "wait 6", "show",
             "tap trip.png", "wait 3", "tap Button1", "wait 2", "tap Start Trip", "wait 3", "tap Button2", "wait 3",
             "tap Side Trip", "wait 3", "show"));
 

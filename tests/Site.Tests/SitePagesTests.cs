@@ -2,22 +2,10 @@ using apps.Data;
 using ClosedXML.Excel;
 using Microsoft.Extensions.DependencyInjection;
 
-// Each test class gets its own SiteFixture, which empties the one test database: classes run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Site.Tests;
 
-public class SitePagesTests : IClassFixture<SiteFixture>
+public partial class SiteTests
 {
-    private readonly SiteFixture site;
-    private readonly HttpClient client;
-
-    public SitePagesTests(SiteFixture site)
-    {
-        this.site = site;
-        client = site.Client();
-    }
-
     [Fact]
     public async Task InstructorOfTheYear_export_ranks_instructors_by_their_average_score()
     {

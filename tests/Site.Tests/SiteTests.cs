@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Site.Tests;
 
-public class SiteTests : IClassFixture<SiteFixture>
+public partial class SiteTests : IClassFixture<SiteFixture>
 {
     private readonly SiteFixture site;
     private readonly HttpClient client;
