@@ -132,6 +132,9 @@ internal sealed class Link
   // An assembly test's result comes after the adapter's LED test (red, green and blue for 3 s each,
   // then red for 3 s) and its bus test.
   private const int AssemblyTestMs = 12000;
+  // An adapter test's result comes after its LEDs blink five times in each of red, green and blue
+  // and then stay red for 5 s (the app's notice describes the sequence).
+  private const int AdapterTestMs = 20000;
   private const int TP_CM_BAM = 60671, TP_DT_BAM = 60415, TP_CM = 0xEC00, TP_DT = 0xEB00, DM3 = 65228, DM11 = 65235;
   private const byte RequestOnceOnly = 1, RequestOnChange = 3;
   private static readonly byte[] Prefix = Encoding.ASCII.GetBytes("+DBEG"), Suffix = Encoding.ASCII.GetBytes("+DEND");
@@ -396,6 +399,10 @@ internal sealed class Link
       case 225: // AssemblyTest: the echo now, the result (TestStatus: status, build year, month, day, location) when the test ends.
         Send(225);
         TestStatusDue = Environment.TickCount64 + AssemblyTestMs;
+        return;
+      case 219: // AdapterTest: answered as AssemblyTest, when the adapter's own LED test ends.
+        Send(219);
+        TestStatusDue = Environment.TickCount64 + AdapterTestMs;
         return;
       case 206: // GetVariables; firmware 4.0 and later then reports the buses it carries unasked.
         Reply(206, Device.IsV41 ? Get41 : Device.IsV4 ? Get4 : Get3);

@@ -26,7 +26,7 @@ public class SettingsTests
     // First run: Simple Dash, Auto Connect and Keep Screen On, a backup, Keep Screen On off again,
     // then the backed-up Settings.xml restored (the app closes). Second run, on the truck: Home
     // (the app may have moved on to the faults it found, with a notice), Customize Dash,
-    // Settings, Test the Adapter (declined) and Adapter Memory.
+    // Settings, Test the Adapter (its result comes while the app's notice is open) and Adapter Memory.
     static readonly Lazy<(string Data, string[] Before, string[] After)> RestartRun = new(() =>
     {
         string data = HostRun.Installed();
@@ -40,7 +40,7 @@ public class SettingsTests
         string after = HostRun.Run(data, HostRun.Scenario("truck"), "wait 25",
             "tap Button1", "wait 2", "tap home.png", "wait 3", "tap Button1", "wait 2", "show",
             "tap dash_customize.png", "wait 3", "tap Button1", "wait 2", "show",
-            "tap settings.png", "wait 3", "show", "tap Test the Adapter", "wait 2", "show", "tap Button2", "wait 2",
+            "tap settings.png", "wait 3", "show", "tap Test the Adapter", "wait 2", "show", "tap Button1", "wait 25", "show", "tap Button1", "wait 2",
             "tap System", "wait 3", "tap Adapter Memory", "wait 2", "show");
         return (data, HostRun.Shown(before), HostRun.Shown(after));
     });
@@ -129,6 +129,7 @@ public class SettingsTests
 
         Assert.Contains("Are you sure you want to test the Adapter?", after[3]);
         Assert.DoesNotContain("ignition", after[3]);
+        Assert.Contains("label \"The Adapter Test was Successful.\"", after[4]);
     }
 
     [Fact]
@@ -136,6 +137,6 @@ public class SettingsTests
     {
         var (data, before, after) = RestartRun.Value;
 
-        Assert.Matches("entry in #AdapterMemoryLink \"Adapter Memory \\([1-9][0-9]*\\)\"", after[4]);
+        Assert.Matches("entry in #AdapterMemoryLink \"Adapter Memory \\([1-9][0-9]*\\)\"", after[5]);
     }
 }
