@@ -10,12 +10,13 @@ namespace FennoVan.Tests;
 [Collection("Host")]
 public class SettingsTests
 {
-    // Settings left unchanged, Hide Descriptions, Dealer Search Order with no app database, then
-    // System's Assembly Test password prompt; the app's Close saves the settings.
+    // Settings, then Settings' System, left unchanged, Hide Descriptions, Dealer Search Order with
+    // no app database, then System's Assembly Test password prompt; the app's Close saves the settings.
     static readonly Lazy<(string Data, string[] Shown)> SettingsRun = new(() =>
     {
         string data = HostRun.Installed();
-        string run = HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap home.png", "wait 3", "show",
+        string run = HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap home.png", "wait 3",
+            "tap settings.png", "wait 3", "tap System", "wait 3", "tap home.png", "wait 3", "show",
             "tap settings.png", "wait 3", "tap Hide Descriptions", "wait 4", "show",
             "tap Dealer Search Order", "wait 3", "show", "tap Button1", "wait 1",
             "tap System", "wait 2", "tap Button1", "wait 3", "tap Assembly Test", "wait 4", "show",

@@ -20,7 +20,8 @@ public class ValueTests
 
         string[] shown = HostRun.Shown(HostRun.Run(data, HostRun.Scenario("values"), ["wait 3", "tap Connect", "wait 20",
             "tap drive.png", "wait 3", "tap Button1", "wait 2", "tap TransDefButton", "wait 5", "show",
-            .. HostRun.Open("repair.png"), .. HostRun.Open("logging.png"), "tap info.png", "wait 3", "tap Button1", "wait 15", "show"]));
+            .. HostRun.Open("repair.png"), .. HostRun.Open("logging.png"), "tap info.png", "wait 3", "tap Button1", "wait 15", "show",
+            "tap drive.png", "wait 3", "show"]));
 
         // 100 km/h, load and accelerator from EEC2, fuel level from Dash Display, 2.5 km/L, soot.
         Assert.Contains(Row("MaxSpeedText", "62 mph"), shown[0]);
@@ -37,6 +38,8 @@ public class ValueTests
         Assert.Contains(Row("EngineSoftwareIdText", "ENG-SW-1.2.3"), shown[3]);
         Assert.DoesNotContain("#VehicleMakeText", shown[3]);
         Assert.DoesNotContain("#BrakesMakeText", shown[3]);
+        // Drive opens again on the transmission, which sends no controlling source.
+        Assert.Contains(Row("TransControllingSourceText", "NA"), shown[4]);
     }
 
     [Fact]

@@ -135,7 +135,7 @@ namespace FennoVan
 			public bool J1708KeepPortOpen = false;
 			public byte J1939Source = 43;
 			public byte J1708MID = 180;
-			public UInt16 CANAvailablePGN = 0;
+			public UInt16 CANAvailablePGN = (UInt16)J1939.CANAvailablePGN;
 			public byte OBDAvailablePID = 0;
 			public OBD2.CANSettings OBD2CANSetting = OBD2.DefaultCANSetting;
 			public bool Force1MBus = false;
