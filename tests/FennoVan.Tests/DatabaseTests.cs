@@ -88,9 +88,13 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
         var before = Mail();
         string data = HostRun.NewDataFolder();
 
-        // Saved as Highway and uploaded; the saved copy is deleted before it is downloaded again.
+        // Saved as Night Run and uploaded, then saved as Highway and uploaded: two entries. Highway's
+        // saved copy is deleted before it is downloaded again; Remove takes the live dash's entry.
         string[] shown = HostRun.Shown(HostRun.Run(data, database, [.. Install,
-            "tap dash_customize.png", "tap Got It", "tap SaveDashLink", "type FileNameEntry Highway",
+            "tap dash_customize.png", "tap Got It", "tap SaveDashLink", "type FileNameEntry Night Run",
+            "type NotesEditor Gauges for the night", "tap SaveButton", "tap OK", "back",
+            "tap UploadDashLink", "tap OK", "tap OK", "wait 3", "tap OK", "wait 8",
+            "tap SaveDashLink", "type FileNameEntry Highway",
             "type NotesEditor Gauges for the highway", "tap SaveButton", "tap OK", "back",
             "tap UploadDashLink", "tap OK", "tap OK", "wait 3", "show", "tap OK", "wait 8",
             "tap LoadDashLink", "tap Highway", "tap DeleteButton", "tap Yes", "show", "tap OK", "back",
@@ -104,11 +108,13 @@ public class DatabaseTests : IClassFixture<DatabaseTests.Server>
         Assert.Contains("label \"Highway\"", shown[2]);
         Assert.Contains("label \"Gauges for the highway\"", shown[2]);
         Assert.Contains("image StreamImageSource (tap)", shown[2]);
+        Assert.Contains("label \"Night Run\"", shown[2]);
         Assert.Contains("The 'Highway' custom dash has been downloaded.", shown[3]);
         Assert.True(File.Exists(Path.Combine(data, "Dashes", "Highway.xml")));
         Assert.Contains("Your custom dash has been sent.", shown[4]);
         Assert.Contains("Your custom dash has been removed.", shown[5]);
-        Assert.Contains("The FennoVan Dash Repository is not available.", shown[6]);
+        Assert.Contains("label \"Night Run\"", shown[6]);
+        Assert.DoesNotContain("label \"Highway\"", shown[6]);
         var mail = MailSince(before);
         string upload = Message(mail, "FennoVan for Trucks Repository Dash - Uploading Highway");
         Assert.Contains("filename=Dash.xml", upload);

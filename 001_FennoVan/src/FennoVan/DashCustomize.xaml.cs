@@ -1034,6 +1034,17 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 			await Alert.ShowQuickInfoMessage(Language.Base.Dash_Customize_Uploading);
 
 
+			// A dash never saved under a name takes its own repository id here, saved in the dash, so
+			// the upload, its email and a later Remove name the same entry
+			if (App.VehicleDash.Data.DashId == Guid.Empty)
+				{
+				App.VehicleDash.Data.DashId = Guid.NewGuid();
+
+				if (!await App.VehicleDash.Save())
+					return false;
+				}
+
+
 			// Get the Dash output path
 			string DashFilePath = App.VehicleDash.Dash.FilePath;
 

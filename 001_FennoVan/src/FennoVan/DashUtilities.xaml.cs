@@ -607,6 +607,8 @@ public partial class DashUtilities : BasePage, IQueryAttributable
 			// Turn off NightTime
 			IsNightTime = VehicleDash.Data.IsNightTime;
 			var CurrentDashName = VehicleDash.Data.DashName;
+			// A dash saved under another name is a repository entry of its own.
+			if (DashName != "Auto Saved" && DashName != CurrentDashName) VehicleDash.Data.DashId = Guid.NewGuid();
 			if (DashName != "Auto Saved") VehicleDash.Data.DashName = DashName;
 			// Ensure size is set
 			if (VehicleDash.Data.Width <= 0)
