@@ -217,12 +217,11 @@ public class FaultCodes
     }
 
     /// <summary>
-    /// The name of a J1939 source address or a J1708 MID, or the number when it has no name;
-    /// the not-available marker -999 gives the not-available text.
+    /// The name of a J1939 source address or a J1708 MID, or else the number as Helper formats it
+    /// (the not-available marker -999 gives the not-available text).
     /// </summary>
     public static string GetSourceDescription(int Source, bool IsJ1708 = false)
     {
-        if (Source == -999) return App.Settings.Data.NotAvailable;
         if (IsJ1708)
         {
             if (Enum.IsDefined(typeof(J1708.MIDs), Source)) return Helper.FormatEnum((J1708.MIDs)Source);
@@ -231,7 +230,7 @@ public class FaultCodes
         {
             return Helper.FormatEnum((J1939.Sources)Source);
         }
-        return Source.ToString();
+        return Helper.FormatNumber(Source, false);
     }
 }
 
