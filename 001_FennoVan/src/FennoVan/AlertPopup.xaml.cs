@@ -552,7 +552,8 @@ public partial class AlertPopup : ContentPage
             {
                 // Loops until the soft keyboard is confirmed showing, refocusing the entry and
                 // requesting input on each pass.
-                while (IsShowingSoftKeyboard == false)
+                while ((IsShowingSoftKeyboard == false) && (IsClosed == false)
+                    && (AlertPage.Navigation.ModalStack.Count > 0))
                 {
                     // Note: I looked into and can't make the keyboard appear instantly
                     await Helper.SleepAsync(DurationInterval);
