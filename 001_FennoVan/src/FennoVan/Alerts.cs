@@ -246,7 +246,7 @@ namespace FennoVan
             {
                 return await MainThread.InvokeOnMainThreadAsync<string?>(async () =>
                 {
-                    return await Prompt(Title, Message, EntryText, KeyBoardType, Duration);
+                    return await Prompt(Title, Message, EntryText, KeyBoardType, Duration, ShowCancelButton);
                 });
             }
             string? ReturnedPrompt;
