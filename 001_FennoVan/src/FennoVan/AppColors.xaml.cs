@@ -811,5 +811,6 @@ public partial class AppColors : ColorsBase
 		ShowButtons(false);
 		await ResetColors();
 		await App.EnablePage(null);
+		ShowButtons(true);
 	}
 }
