@@ -76,10 +76,10 @@ namespace FennoVan
         {
           GaugeName = Language.Base.AudioAlert_UnknowGauge;
         }
-        // An empty text returns the settings text as it stands, with no gauge-name substitution.
+        // An empty text falls back to the settings text.
         if (TTSText == "")
         {
-          return App.Settings.Data.AudioAlert.TTSText;
+          TTSText = App.Settings.Data.AudioAlert.TTSText;
         }
         // Only the first token form found is replaced. "@Gauge" is checked before "@gauge".
         if (TTSText.Contains(TTSGaugeToken))
@@ -181,7 +181,7 @@ namespace FennoVan
         }
         if (TTSVolume < 0)
         {
-          TTSVolume = AudioVolume;    // Use same as music
+          TTSVolume = AudioVolume * (VolumeDefault / VolumeMax);    // Use same as music
         }
         // With both volumes at zero there is nothing audible, so this counts as success.
         if ((AudioVolume == 0) && (TTSVolume == 0))
@@ -191,6 +191,11 @@ namespace FennoVan
         }
         // A file with zero volume is skipped, and only the speech plays.
         IsPlayingFile = ((FilePath != "") && (AudioVolume > 0));
+        if (!IsPlayingFile && ((TTSText == "") || (TTSVolume <= 0)))
+        {
+          IsPlayingAlert = false;
+          return true;
+        }
         if (IsPlayingFile)
         {
           // A missing sound file is the only check here that reports failure.
