@@ -840,7 +840,7 @@ public partial class AudioAlerts : BasePage, IQueryAttributable
 
         if (await BrowseFile(AudioFileEntry))
         {
-            RangeAlert.File = AudioFileData.FileName;
+            AudioFileName = AudioFileData.FileName;
         }
 
         SetPlayButton();
@@ -1010,7 +1010,7 @@ public partial class AudioAlerts : BasePage, IQueryAttributable
 
             IsPlayingAlert = true;
             AlertPlayButton.Text = Language.Base.AudioAlert_StopButton;
-            var File = Helper.GetPath(Audio.AlertFilePath, AudioAlert.File);
+            var File = Helper.GetPath(Audio.AlertFilePath, AudioFileName);
 
             if (!await App.AudioPlayer.Play(File, AudioVolume, AudioAlert.GetTTSText(TTSGaugeName, TTSText), TTSPitch, TTSVolume))
             {
