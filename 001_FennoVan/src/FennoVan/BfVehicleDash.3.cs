@@ -188,7 +188,7 @@ namespace FennoVan
 					case GaugeTypes.FuelTank1:
 						return App.Vehicle.PrimaryFuelLevel;
 					case GaugeTypes.FuelTank2:
-						return App.Vehicle.SecondaryFuelCapacity;
+						return App.Vehicle.SecondaryFuelLevel;
 					case GaugeTypes.DefLevel:
 						return App.Vehicle.DefLevel;
 					case GaugeTypes.Battery:
