@@ -514,6 +514,7 @@ public partial class BfVehicleDash
             case GaugeTypes.BrakePedal:
                 GaugeParameter.Pid = BFPIDs.BrakeSwitch;
                 GaugeParameter.IsIconOnly = true;
+                GaugeParameter.IsAlertIcon = true;
                 GaugeParameter.DayImage = "brake_light_off.png";
                 GaugeParameter.DayGoodImage = "brake_light_off.png";
                 GaugeParameter.DayWarningImage = "brake_light_on.png";
