@@ -244,11 +244,11 @@ namespace FennoVan
                     Start_Interval = Temp_Interval;
                 }
 
-                GaugeParameter.Interval = Temp_Interval;
-                GaugeParameter.SubInterval = Temp_SubInterval;
-
                 if (SetDefaults)
                 {
+                    GaugeParameter.Interval = Temp_Interval;
+                    GaugeParameter.SubInterval = Temp_SubInterval;
+
                     GaugeParameter.StartPoint = Temp_Start;
                     GaugeParameter.EndPoint = Temp_End;
                     GaugeParameter.GoodRange = Temp_Good;
@@ -370,11 +370,11 @@ namespace FennoVan
                     Start_Interval = Pressure_Interval;
                 }
 
-                GaugeParameter.Interval = Pressure_Interval;
-                GaugeParameter.SubInterval = Pressure_SubInterval;
-
                 if (SetDefaults)
                 {
+                    GaugeParameter.Interval = Pressure_Interval;
+                    GaugeParameter.SubInterval = Pressure_SubInterval;
+
                     GaugeParameter.StartPoint = Pressure_Start;
                     GaugeParameter.EndPoint = Pressure_End;
                     GaugeParameter.GoodRange = Pressure_Good;
@@ -385,13 +385,19 @@ namespace FennoVan
                 }
                 else
                 {
-                    // The US path here derives the SetIntervals bounds with GetTempRange while the
-                    // stored values below use GetPressureRange, so the derived spacing comes from
-                    // a temperature conversion of the stored bounds.
-                    double StartPoint = GetTempRange(GaugeParameter.StartPoint, Start_Interval);
-                    double EndPoint = GetTempRange(GaugeParameter.EndPoint, Pressure_Interval);
+                    // These converted bounds feed only SetIntervals; the stored values are
+                    // converted below with the new spacing.
+                    double StartPoint = GetPressureRange(GaugeParameter.StartPoint, Start_Interval, Conversion);
+                    double EndPoint = GetPressureRange(GaugeParameter.EndPoint, Pressure_Interval, Conversion);
 
                     SetIntervals(ref GaugeParameter, StartPoint, EndPoint);
+
+                    // A derived spacing that rounds to 0 falls back to the US spacing of this gauge.
+                    if (GaugeParameter.Interval == 0)
+                    {
+                        GaugeParameter.Interval = Pressure_Interval;
+                        GaugeParameter.SubInterval = Pressure_SubInterval;
+                    }
 
                     GaugeParameter.StartPoint = GetPressureRange(GaugeParameter.StartPoint, Start_Interval, Conversion);
                     GaugeParameter.EndPoint = GetPressureRange(GaugeParameter.EndPoint, GaugeParameter.Interval, Conversion);
@@ -434,9 +440,9 @@ namespace FennoVan
                 }
                 else
                 {
-                    // These calls use the default metric multiplier rather than ConversionMetric.
-                    double StartPoint = GetMetricPressureRange(GaugeParameter.StartPoint, -999, true, Start_Interval);
-                    double EndPoint = GetMetricPressureRange(GaugeParameter.EndPoint, -999, true, Pressure_IntervalMetric);
+                    // These calls use the gauge's own ConversionMetric multiplier.
+                    double StartPoint = GetMetricPressureRange(GaugeParameter.StartPoint, -999, true, Start_Interval, ConversionMetric);
+                    double EndPoint = GetMetricPressureRange(GaugeParameter.EndPoint, -999, true, Pressure_IntervalMetric, ConversionMetric);
 
                     SetIntervals(ref GaugeParameter, StartPoint, EndPoint);
 
