@@ -189,9 +189,15 @@ namespace FennoVan
       {
         await base.ConnectAdapter();
 
-        // Any GATT link left open is closed first but not disposed, so BLEDevice found by the scan
-        // stays usable for the new connection.
+        // Any GATT link left open is disconnected and the old GATT client closed first; the rest is
+        // not disposed, so BLEDevice found by the scan stays usable for the new connection.
         if (ConnectionState != Android.Bluetooth.ProfileState.Disconnected) await DisconnectAdapter(false, false);
+        if (BLEGatt != null)
+        {
+          BLEGatt.Close();
+          BLEGatt.Dispose();
+          BLEGatt = null;
+        }
         
         if (BLEDevice == null) return false;
 
@@ -639,7 +645,12 @@ namespace FennoVan
       {
         // With the adapter disabled no disconnect callback will come, so waiting would always run
         // to the end of the timeout.
-        if (BTAdapter.IsEnabled == false) return;
+        if (BTAdapter.IsEnabled == false)
+        {
+          if (Dispose) DisposeAdapter();
+          await CheckSavingData(AppIsEnding);
+          return;
+        }
 
         if (BLEGatt == null) return;
 
