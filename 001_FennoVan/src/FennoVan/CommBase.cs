@@ -310,7 +310,7 @@ public class CommBase
     // Return if we are trying to connect to adapter with this bluetooth address and its valid.
     bool IsValid = (Adapter.DeviceAddress != "");
     if (IsValid)
-      IsValid = !await IsValidAdapter(BTDeviceName, BTDeviceAddress);
+      IsValid = await IsValidAdapter(BTDeviceName, BTDeviceAddress);
 
     if (IsValid)
       return;
