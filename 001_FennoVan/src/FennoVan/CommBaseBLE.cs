@@ -80,8 +80,8 @@ namespace FennoVan
 				if (DataBuffer.Length == 0) return true;  // used to wake up connection thread
 
 				// Unlike the classic Bluetooth path, no +DBEG/+DEND framing is added here; the
-				// buffer goes out as given.
-				return await TrySendData(DataBuffer);
+				// first DataLength bytes go out as given.
+				return await TrySendData(DataBuffer[..DataLength]);
 			}
 			catch (Exception ex)
 			{

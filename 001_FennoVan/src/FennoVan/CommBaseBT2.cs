@@ -71,12 +71,21 @@ namespace FennoVan
 			if (IsRetrievingPacketData) return;
 			IsRetrievingPacketData = true;
 
-			byte[] PacketData = await GetDataBytes();
-			// An empty result means nothing arrived this tick; nothing is queued.
-			if (PacketData.Length > 0)
-				await QueuePacketData(PacketData);
-
-			IsRetrievingPacketData = false;
+			try
+			{
+				byte[] PacketData = await GetDataBytes();
+				// An empty result means nothing arrived this tick; nothing is queued.
+				if (PacketData.Length > 0)
+					await QueuePacketData(PacketData);
+			}
+			catch (Exception ex)
+			{
+				EventLog.LogMessage("CommBaseBT2 RetrievePacketData", ex);
+			}
+			finally
+			{
+				IsRetrievingPacketData = false;
+			}
 		}
 
 		public override async Task StartReceivingData()
@@ -109,9 +118,9 @@ namespace FennoVan
 			// at offset 8.
 			byte[] buffer = new byte[MessagePrefix.Length + DataLength + MessageSuffix.Length];
 			Array.Copy(MessagePrefix, 0, buffer, 0, MessagePrefix.Length);
-			// Copies DataBuffer.Length bytes while the frame is sized by DataLength, so callers
-			// must pass a buffer whose length equals DataLength.
-			Array.Copy(DataBuffer, 0, buffer, MessagePrefix.Length, DataBuffer.Length);
+			// Copies DataLength bytes, matching the frame size, so the buffer may be longer than
+			// DataLength.
+			Array.Copy(DataBuffer, 0, buffer, MessagePrefix.Length, DataLength);
 			Array.Copy(MessageSuffix, 0, buffer, MessagePrefix.Length + DataLength, MessageSuffix.Length);
 			return await TrySendData(buffer);
 		}
