@@ -129,7 +129,7 @@ namespace FennoVan
                 // DoubleValue stays -999 until Value is set, so a text-only entry never returns a
                 // number string here; -999 is the marker for "no numeric value", which means a
                 // real value of -999 cannot be told apart from none.
-                if (DoubleValue != -999)
+                if (DoubleValue != -999 && double.TryParse(_Text, out _))
                     return DoubleValue.ToString();
 
                 return DataEntry.Text;

@@ -64,7 +64,7 @@ namespace FennoVan
 			{
 				// Text typed by the user takes precedence over the stored value.
 				if (EntryLink.Text != _EntryText) return EntryLink.Text;
-				if (DoubleValue != -999) return DoubleValue.ToString();
+				if (DoubleValue != -999 && Double.TryParse(_EntryText, out _)) return DoubleValue.ToString();
 				return EntryLink.Text;
 			}
 			set
