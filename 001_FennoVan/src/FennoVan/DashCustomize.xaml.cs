@@ -1526,11 +1526,11 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 
 
 		// Resize Dash Width and Height
-		if (App.VehicleDash.Data.Width > 0 && App.VehicleDash.Data.Height > 0)
+		if (ResizeGroupNo == 0 && App.VehicleDash.Data.Width > 0 && App.VehicleDash.Data.Height > 0)
 			{
-			// The dash size is scaled only when both width and height are known. A zero or
-			// negative size is left as it is. For example, 1000 x 600 at a factor of 0.8 becomes
-			// 800 x 480.
+			// The dash size is scaled only for the whole dash (group 0), and only when both width
+			// and height are known. A zero or negative size is left as it is. For example,
+			// 1000 x 600 at a factor of 0.8 becomes 800 x 480.
 			App.VehicleDash.Data.Width = App.VehicleDash.Data.Width * ResizeFactor;
 			App.VehicleDash.Data.Height = App.VehicleDash.Data.Height * ResizeFactor;
 			}
