@@ -426,7 +426,7 @@ namespace FennoVan
         async void DashLayout_Clicked(object sender, EventArgs e)
         {
             // For taps on a child view, the parent is the DashLayout that holds the dash.
-            DashLayout DashLayout = (DashLayout)((View)sender).Parent;
+            DashLayout DashLayout = sender as DashLayout ?? (DashLayout)((View)sender).Parent;
             await DownloadDash(DashLayout);
         }
 
