@@ -658,8 +658,9 @@ public partial class DashUtilities : BasePage, IQueryAttributable
 		var ShareStatus = "";
 		try
 		{
-			// Returns "", which the caller treats as success, when there is no network.
-			if (!await Email.CheckNetwork()) return "";
+			// Returns the share error text when there is no network, so the caller does not report
+			// the dash as sent.
+			if (!await Email.CheckNetwork()) return Base.Dash_Customize_ShareEmailError;
 			await Alert.ShowQuickInfoMessage(Base.Dash_Customize_ShareSending);
 			await DisablePage();
 			// When a dash was tapped, it is loaded temporarily so its images can be collected; the
@@ -945,7 +946,8 @@ public partial class DashUtilities : BasePage, IQueryAttributable
 				Helper.DeleteFile(DashFile + ".corrupted", false);
 				Helper.DeleteFile(DashFile + ".notcompatible", false);
 			}
-			await ShowLoadDash();
+			await VehicleDash.Restore();
+			await ShowPageData();
 		}
 
 		// This runs on both outcomes because CheckDash can leave the tapped file loaded as the
@@ -955,7 +957,7 @@ public partial class DashUtilities : BasePage, IQueryAttributable
 		{
 			case DashUtility.Load:
 				{
-					EnableLoadButtons();
+					EnableLoadButtons(IsSuccess);
 					break;
 				}
 
