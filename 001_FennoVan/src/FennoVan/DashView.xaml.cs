@@ -2024,14 +2024,20 @@ public partial class DashView : BasePage, IQueryAttributable {
 				}
 			}
 		} else {
-			// In the stacked layout the loop leaves the last gauge of the last row as the target,
-			// with that gauge's decimals.
+			// In the stacked layout the target is the first graphic gauge of the same type, with
+			// that gauge's decimals.
 			for (int RowIndex = 0; RowIndex < GaugesStackLayout.Children.Count; RowIndex++) {
 				StackLayout GaugeRowLayout = (StackLayout)GaugesStackLayout.Children[RowIndex];
 				for (int Index = 0; Index < GaugeRowLayout.Children.Count; Index++) {
-					GraphicGauge = (Gauge)GaugeRowLayout.Children[Index];
-					Decimals = GraphicGauge.Decimals;
+					Gauge DashGauge = (Gauge)GaugeRowLayout.Children[Index];
+					if (GraphicGauge == null && DashGauge.IsGraphicGauge && DashGauge.GaugeType == TextGauge.GaugeType) {
+						GraphicGauge = DashGauge;
+						Decimals = GraphicGauge.Decimals;
+					}
 				}
+			}
+			if (GraphicGauge == null) {
+				return;
 			}
 		}
 		await UpdateGauge(GraphicGauge, NewData, Decimals, AllowNegative, CheckEngineStarting, true);
