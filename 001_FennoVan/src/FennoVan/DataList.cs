@@ -18,7 +18,7 @@ public class DataList : StackLayout
 	{
 		get
 		{
-			return ListItem.Index;
+			return ListItem is null ? -1 : ListItem.Index;
 		}
 	}
 
@@ -122,6 +122,7 @@ public class DataList : StackLayout
 				ListItem.Padding = ItemPadding;
 				Children.Add(ListItem);
 			}
+			ListItem = null;
 		}
 	}
 
