@@ -38,8 +38,8 @@ public partial class DataLog : BasePage
 
     public override async Task<bool> OnAppearingAsync(bool SetBackgroundColor = true)
     {
-        // Created once and kept across visits; OnNavigate disposes it but does not null it, so
-        // this does not recreate it after disposal.
+        // Kept across visits while logging runs or the log file list is shown; otherwise
+        // OnNavigate disposes and nulls it, so this recreates it.
         App.Logging ??= new(); 
 
         return await base.OnAppearingAsync(SetBackgroundColor: true);
@@ -60,6 +60,7 @@ public partial class DataLog : BasePage
         if (IsShowingLogFiles == false && App.Logging.IsLogging == false)
         {
             await App.Logging.Dispose();
+            App.Logging = null!;
         }
 
         // Reset so a later navigation away from this page disposes the logger again.
@@ -92,6 +93,7 @@ public partial class DataLog : BasePage
         LoggingPIDs = App.Settings.Data.LoggingPIDs;
 
         LogOptionsLayout.Children.Clear();
+        CheckCount = 0;
 
         // Builds exactly 50 option rows; EnableCheckboxes indexes Children 0 to 49 directly and
         // casts each to StackLayout wrapping a CheckBoxLeft at position 0, so the count and
@@ -106,8 +108,7 @@ public partial class DataLog : BasePage
             CheckBoxLeft.Checked += PIDCheckBox_Checked;
             CheckBoxLeft.Index = Index;
 
-            // CheckCount is only ever incremented here and is never reset, so it must start from
-            // zero when this runs, or the start button can show with nothing selected.
+            // CheckCount is reset above, so it counts only the options checked on this visit.
             if (CheckBoxLeft.IsChecked) { CheckCount++; }
 
             StackLayout.Add(CheckBoxLeft);
@@ -196,7 +197,10 @@ public partial class DataLog : BasePage
             return false;
         }
 
-        if (App.Settings.Data.LoggingVehicleInfo)
+        // An update can still arrive after OnNavigate released App.Logging.
+        if (App.Logging == null) { return false; }
+
+        if (VehicleInfoCheckBox.IsChecked)
         {
             // SPN & PID Request
             await App.Vehicle.GetVehicleInfo(false);
@@ -215,7 +219,7 @@ public partial class DataLog : BasePage
         }
 
         // Wait to enable logging if logging vehicle info and VIN exists
-        if (App.Vehicle.VINExists || App.Settings.Data.LoggingVehicleInfo == false)
+        if (App.Vehicle.VINExists || VehicleInfoCheckBox.IsChecked == false)
         {
             if (VinExists == false)
             {
@@ -225,7 +229,7 @@ public partial class DataLog : BasePage
         }
 
         // Wait to enable logging if logging vehicle info and Engine Id exists
-        if (App.Vehicle.Engine.IdExists || App.Settings.Data.LoggingVehicleInfo == false)
+        if (App.Vehicle.Engine.IdExists || VehicleInfoCheckBox.IsChecked == false)
         {
             if (EngineIdExists == false)
             {
@@ -322,7 +326,7 @@ public partial class DataLog : BasePage
 
             // With vehicle info on, Start shows a wait text and stays disabled until both the VIN
             // and engine Id have been read.
-            if (App.Settings.Data.LoggingVehicleInfo)
+            if (VehicleInfoCheckBox.IsChecked)
             {
                 if (VinExists == false || EngineIdExists == false)
                 {
@@ -533,6 +537,8 @@ public partial class DataLog : BasePage
 
     private void VehicleInfo_Checked(object? sender, EventArgs e)
     {
+        VinExists = false;
+        EngineIdExists = false;
         SetStartStopButton();
     }
 
