@@ -229,7 +229,6 @@ namespace FennoVan
                 if (DBConnection != null)
                     DBConnection.Close();
 
-                Email.Servers = null;
                 EventLog.LogMessage("Database GetBulletins", Exp, true, true, false, false, "");
                 return 0;
             }
