@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 
 namespace FennoVan;
@@ -307,10 +308,11 @@ public partial class Dealer : BasePage, IQueryAttributable
     // Show Map button
     async void ShowMapButton_Clicked(object sender, EventArgs e)
     {
-        // Latitude and Longitude are held as strings; double.Parse uses the current culture and
+        // Latitude and Longitude are held as strings; double.Parse uses the invariant culture and
         // throws if either is not a number.
         await App.ShowExternalMap(Language.Base.Faults_DealerSearch,
-            double.Parse(SearchResult.Latitude), double.Parse(SearchResult.Longitude), true);
+            double.Parse(SearchResult.Latitude, CultureInfo.InvariantCulture),
+            double.Parse(SearchResult.Longitude, CultureInfo.InvariantCulture), true);
     }
 
     // Phone number button
