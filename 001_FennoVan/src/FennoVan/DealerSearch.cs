@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -174,7 +175,7 @@ namespace FennoVan
             // Location and radius are added only when the GPS gives a non-zero fix. With no fix,
             // the text search is not limited to an area.
             if (SearchLatitude != 0 && SearchLongitude != 0)
-            { BuildHTML.Append("&location=" + SearchLatitude.ToString() + "," + SearchLongitude.ToString());
+            { BuildHTML.Append("&location=" + SearchLatitude.ToString(CultureInfo.InvariantCulture) + "," + SearchLongitude.ToString(CultureInfo.InvariantCulture));
               BuildHTML.Append("&radius=" + SearchRadius.ToString());
             }
             BuildHTML.Append("&query=" + SearchName);
@@ -274,7 +275,7 @@ namespace FennoVan
                 }
               }
               else  // If we couldn't get road distance use Air
-              { AirDistance = App.GPS.GetDistance(double.Parse(Latitude), double.Parse(Longitude)) * 1000.0;  // Air Distance is in KMs
+              { AirDistance = App.GPS.GetDistance(double.Parse(Latitude, CultureInfo.InvariantCulture), double.Parse(Longitude, CultureInfo.InvariantCulture)) * 1000.0;  // Air Distance is in KMs
                 if (AirDistance > SearchRadius)
                 { continue;
                 }
