@@ -155,7 +155,7 @@ namespace FennoVan
 
 				// On battery and not charging counts as unpowered; charging on battery counts as
 				// powered.
-				if (Battery.PowerSource == BatteryPowerSource.Battery && Battery.State == BatteryState.NotCharging) return false;
+				if (Battery.PowerSource == BatteryPowerSource.Battery && (Battery.State == BatteryState.NotCharging || Battery.State == BatteryState.Discharging)) return false;
 
 				return true;
 			}
