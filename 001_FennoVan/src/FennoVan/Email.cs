@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using MailKit;
 using MailKit.Net.Smtp;
 using MailKit.Security;
@@ -417,7 +418,7 @@ namespace FennoVan
                     {
                         // The web service call takes no attachments, so the original mail is only
                         // resent through the web when it has none.
-                        if (AttachmentFiles.Count == 0)
+                        if (AttachmentFiles.Cast<string>().All(f => f == ""))
                         {
                             Web.SendEmail(ToAddress, ToName, Cc, Bcc, FromAddress, FromName, Subject, Body);
                         }
@@ -513,7 +514,7 @@ namespace FennoVan
                 {
                     foreach (string File in AttachmentFiles)
                     {
-                        message.Attachments.Add(new Microsoft.Maui.ApplicationModel.Communication.EmailAttachment(File));
+                        if (File != "") message.Attachments.Add(new Microsoft.Maui.ApplicationModel.Communication.EmailAttachment(File));
                     }
                 }
                 await Microsoft.Maui.ApplicationModel.Communication.Email.ComposeAsync(message);        //in UI Thread
