@@ -3,6 +3,7 @@ using Microsoft.Maui.Controls;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Threading;
+using System.Globalization;
 
 namespace FennoVan
 {
@@ -126,7 +127,7 @@ namespace FennoVan
         private int SelectedFaultIndex = 0;
         /// <summary>
         /// Dates are saved and reparsed with DateTime.Parse, so the text must stay parseable under
-        /// the current culture.
+        /// the invariant culture.
         /// </summary>
         private const string FaultDateFormat = "MM/dd/yyyy hh:mm tt";
         private int NofSavedFaults = 0;
@@ -141,8 +142,8 @@ namespace FennoVan
             // each connect sends the fault info request at most five times.
             FaultDataThreadCount = 5;
             // The token is only checked before the delegate starts; once running, the loop watches
-            // FaultDataToken itself. The token source is never replaced, so after one cancel any
-            // later start is cancelled too.
+            // FaultDataToken itself. A cancelled token source is replaced so a later start runs.
+            if (FaultDataToken.IsCancellationRequested) FaultDataToken = new CancellationTokenSource();
             Task.Run(async () => { await GetFaultData(); }, FaultDataToken.Token);
         }
 
@@ -217,14 +218,15 @@ namespace FennoVan
             BoostPressure = -1;
             TorqueMode = TorqueModes.NA;
             FileNameEntry.Text = FaultNameDefault;
-            FaultDateEntry.Text = Helper.GetHomeTime().ToString(FaultDateFormat);
+            FaultDateEntry.Text = Helper.GetHomeTime().ToString(FaultDateFormat, CultureInfo.InvariantCulture);
             // An empty VIN lets UpdateGUI fill in the vehicle VIN; "NA" is treated the same way.
             VINEntry.Text = ""; //Use Default
             TruckNoEntry.Text = "";
             SerialNoEntry.Text = "";
             NotesEditor.Text = "";
-            EngineMake = "";
-            EngineModel = "";
+            EngineMake = "NA";
+            EngineModel = "NA";
+            IsShowingSavedFault = false;
             ShowCurrentFault();
         }
 
@@ -444,7 +446,7 @@ namespace FennoVan
             }
             FaultFileData = (FaultFileDataClass)obj;
             FileNameEntry.Text = FaultName;
-            FaultDateEntry.Text = FaultFileData.FaultDate.ToString(FaultDateFormat);
+            FaultDateEntry.Text = FaultFileData.FaultDate.ToString(FaultDateFormat, CultureInfo.InvariantCulture);
             TruckNoEntry.Text = FaultFileData.TruckNo;
             VINEntry.Text = FaultFileData.VIN;
             EngineMake = FaultFileData.Make;
@@ -582,7 +584,7 @@ namespace FennoVan
             if (!await EditFaultDate()) return;
             CurrentFaultName = FileNameEntry.Text.Trim();
             // EditFaultDate has just checked this text, so this Parse does not fail on it.
-            FaultFileData.FaultDate = DateTime.Parse(FaultDateEntry.Text.Trim());
+            FaultFileData.FaultDate = DateTime.Parse(FaultDateEntry.Text.Trim(), CultureInfo.InvariantCulture);
             FaultFileData.TruckNo = TruckNoEntry.Text.Trim();
             FaultFileData.VIN = VINEntry.Text.Trim();
             // Make and model come from the live vehicle, not from the saved values shown in
@@ -591,9 +593,10 @@ namespace FennoVan
             FaultFileData.Model = App.Vehicle.Engine.Model;
             FaultFileData.SerialNo = SerialNoEntry.Text.Trim();
             FaultFileData.Notes = NotesEditor.Text.Trim();
-            // Without a fault passed to the page, the fault and freeze frame fields keep the
-            // values of the last loaded file, so resaving a saved fault keeps its data.
-            if (FaultExists)
+            // Without a fault passed to the page, or while a saved fault is shown, the fault and
+            // freeze frame fields keep the values of the last loaded file, so resaving a saved
+            // fault keeps its data.
+            if (FaultExists && !IsShowingSavedFault)
             {
                 FaultFileData.Source = SelectedFault.Source;
                 FaultFileData.SPN = SelectedFault.SPN;
@@ -771,7 +774,7 @@ namespace FennoVan
 
         private async Task<bool> EditFaultDate()
         {
-            if (!DateTime.TryParse(FaultDateEntry.Text.Trim(), out DateTime FaultDate))
+            if (!DateTime.TryParse(FaultDateEntry.Text.Trim(), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime FaultDate))
             {
                 App.IsEditError = true;
                 await Alert.ShowAlert(Language.Base.Faults_FaultDate,
