@@ -375,7 +375,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		if (IsSpeedometerGauge)
 		{
 			if (App.Settings.Data.UseGPSSpeed)
-				ShowECMSpeedCheckBox.IsVisible = false;
+				ShowECMSpeedCheckBox.IsVisible = true;
 		}
 		else
 			ShowECMSpeed = false;
@@ -547,6 +547,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			{
 				ShowHeadingCheckBox.IsVisible = false;
 				RotateCompassCheckBox.IsVisible = false;
+				CircularGaugeLayouts1.IsVisible = true;
 				CircularGaugeLayouts1B.IsVisible = IsCircularGauge;
 				CircularGaugeLayouts1C.IsVisible = true;
 				GaugeIntervalsLink.IsVisible = !IsCircleGauge;
