@@ -188,6 +188,9 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable {
     /// work on that replacement.
     /// </summary>
     private async Task ShowCircleGauge(bool EditThePage = false) {
+        if (EditThePage) {
+            if (!await EditPage()) return;
+        }
         //create both gauges
         await ShowCircularGauge(false, EditThePage, true);
         //get first gauge which is resized
@@ -592,21 +595,27 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable {
     }
 
     /// <summary>
-    /// Resets the gauge chosen in the picker. When a matching gauge of the other kind exists, the
-    /// page switches to the entry at TypeParametersIndex and takes its kind flags. The check passes
-    /// no reset flag, so that gauge is only located, not reset.
+    /// Resets the gauge chosen in the picker. The check passes the reset flag, so a matching gauge
+    /// of the other kind is reset as well; the page then switches back to the entry at
+    /// TypeParametersIndex, takes its kind flags, loads it again and shows its layouts.
     /// </summary>
     private async Task ResetGaugesParameters() {
         //reset parameters for selected type in picker
         await ResetGaugeParameters(TypeParametersIndex);
-        bool HadCorrespondingGauge = await CheckCorrespondingGauge();
-        if (HadCorrespondingGauge) { //swap gauge to respective corresponding text/graphic gauge(not applicable for custom gauge)
+        bool HadCorrespondingGauge = await CheckCorrespondingGauge(true);
+        if (HadCorrespondingGauge) { //swap back from the corresponding text/graphic gauge to the selected gauge (not applicable for custom gauge)
             //update selected textGaugePicker
             GaugesParameter = TypeParameters[TypeParametersIndex];
             IsTextGauge = GaugesParameter.IsTextGauge;
             IsButtonGauge = GaugesParameter.IsButtonGauge;
             IsGraphicGauge = GaugesParameter.IsGraphicGauge;
             IsLinearGauge = GaugesParameter.IsLinearGauge;
+            if (IsTextButtonGauge) {
+                await LoadTextGauge(GaugesParameter);
+            } else {
+                await LoadGraphicGauge(GaugesParameter, true, false);
+            }
+            await SetGaugeSelected();
         }
     }
 
@@ -653,16 +662,18 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable {
     /// <summary>
     /// A gauge counts as corresponding when it has the same GaugeType but a different kind. Entries
     /// of the same kind, including the current gauge, are skipped. With ResetGauge set, each match
-    /// is reset in place, and GaugesParameter ends up pointing to the last gauge reset.
+    /// is reset in place, and GaugesParameter ends up pointing to the last gauge reset; matches are
+    /// still judged against the gauge that was current when the check began.
     /// </summary>
     private async Task<bool> CheckCorrespondingGauge(bool ResetGauge = false) {
         //find corresponding text/graphic gauge to update
         bool FoundCorrespondingGauge = false;
+        GaugesParameter CurrentGauge = GaugesParameter;
         for (int Index = 0; Index < TypeParameters.Count; Index++) {
             GaugesParameter gaugesParameter = TypeParameters[Index];
-            if (gaugesParameter.GaugeType == GaugesParameter.GaugeType) {
-                if (gaugesParameter.IsTextGauge && GaugesParameter.IsTextGauge) continue; //was text gauge
-                if (gaugesParameter.IsGraphicGauge && GaugesParameter.IsGraphicGauge) continue; //was graphic gauge
+            if (gaugesParameter.GaugeType == CurrentGauge.GaugeType) {
+                if (gaugesParameter.IsTextGauge && CurrentGauge.IsTextGauge) continue; //was text gauge
+                if (gaugesParameter.IsGraphicGauge && CurrentGauge.IsGraphicGauge) continue; //was graphic gauge
                 //reset applicable for graphic gauge or custom gauge
                 FoundCorrespondingGauge = true;
                 //reset corresponding gauge
@@ -673,11 +684,16 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable {
     }
 
     /// <summary>
-    /// GaugesParameter is set first because ResetGaugeParameters reads and replaces the current
-    /// parameter.
+    /// GaugesParameter is set and the gauge loaded first because ResetGaugeParameters reads and
+    /// replaces the current parameter and takes the kind, shape and metric setting from the page.
     /// </summary>
     private async Task ResetCorrespondingGauge(GaugesParameter GaugeParameter, int Index) {
         GaugesParameter = GaugeParameter;
+        if (GaugeParameter.IsTextGauge || GaugeParameter.IsButtonGauge) {
+            await LoadTextGauge(GaugeParameter);
+        } else {
+            await LoadGraphicGauge(GaugeParameter, true, false);
+        }
         //reset parameters
         await ResetGaugeParameters(Index);
     }
