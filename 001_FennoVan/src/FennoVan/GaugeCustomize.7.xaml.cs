@@ -502,7 +502,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         }
         if (GaugesParameter.WarningHighRange.Value != -999)
         {
-            WarningHighRange.Value = WarningHighRange.Value * GaugesParameter.WarningHighRange.Value;
+            WarningHighRange.Value = GaugesParameter.WarningHighRange.Value;
             WarningHighValueLink.EntryText = WarningHighRange.Value.ToString();
         }
         if (GaugesParameter.DangerLowRange.Value != -999)
