@@ -15,9 +15,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     async Task<bool> LeftFrameSpacing_Edit()
     {
         if (IsPageLoading) return true;
-        FrameMarginLeft = await EditSpacing(FrameMarginLeft, FrameSpacingLink, LeftFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
+        var EntryValue = await EditSpacing(FrameMarginLeft, FrameSpacingLink, LeftFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
             Language.Base.Gauges_Customize_FrameSpacingLeft);
-        if (FrameMarginLeft == -999) return false;
+        if (EntryValue == -999) return false;
+        FrameMarginLeft = EntryValue;
         return true;
     }
 
@@ -28,9 +29,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     async Task<bool> RightFrameSpacing_Edit()
     {
         if (IsPageLoading) return true;
-        FrameMarginRight = await EditSpacing(FrameMarginRight, FrameSpacingLink, RightFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
+        var EntryValue = await EditSpacing(FrameMarginRight, FrameSpacingLink, RightFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
             Language.Base.Gauges_Customize_FrameSpacingRight);
-        if (FrameMarginRight == -999) return false;
+        if (EntryValue == -999) return false;
+        FrameMarginRight = EntryValue;
         return true;
     }
 
@@ -41,9 +43,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     async Task<bool> BottomFrameSpacing_Edit()
     {
         if (IsPageLoading) return true;
-        FrameMarginBottom = await EditSpacing(FrameMarginBottom, FrameSpacingLink, BottomFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
+        var EntryValue = await EditSpacing(FrameMarginBottom, FrameSpacingLink, BottomFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
             Language.Base.Gauges_Customize_FrameSpacingBottom);
-        if (FrameMarginBottom == -999) return false;
+        if (EntryValue == -999) return false;
+        FrameMarginBottom = EntryValue;
         return true;
     }
 

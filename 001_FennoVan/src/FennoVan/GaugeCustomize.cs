@@ -162,8 +162,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         // AbsoluteXY keeps the previous coordinate so the whole group can be shifted by the
         // difference. For example, X going from 100 to 130 calls MoveGroup(30, 0).
         AbsoluteXY = AbsoluteX;
-        AbsoluteX = await FennoVan.Controls.EditDouble(GaugeLocationLink, GaugeAbsoluteXEntry, Language.Base.Gauges_Customize_Location + " " + Language.Base.Gauges_Customize_AbsoluteX, 
+        double EntryValue = await FennoVan.Controls.EditDouble(GaugeLocationLink, GaugeAbsoluteXEntry, Language.Base.Gauges_Customize_Location + " " + Language.Base.Gauges_Customize_AbsoluteX, 
             NumberStyles.AllowLeadingSign);
+        if (EntryValue == -999) return false;
+        AbsoluteX = EntryValue;
         GaugeAbsoluteXEntry.Value = AbsoluteX;
 
         if (AbsoluteX == AbsoluteXY) return true;
@@ -179,8 +181,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         // AbsoluteXY is reused for the previous Y value; it is only valid until the next X or Y
         // edit.
         AbsoluteXY = AbsoluteY;
-        AbsoluteY = await FennoVan.Controls.EditDouble(GaugeLocationLink, GaugeAbsoluteYEntry, Language.Base.Gauges_Customize_Location + " " + Language.Base.Gauges_Customize_AbsoluteY,
+        double EntryValue = await FennoVan.Controls.EditDouble(GaugeLocationLink, GaugeAbsoluteYEntry, Language.Base.Gauges_Customize_Location + " " + Language.Base.Gauges_Customize_AbsoluteY,
             NumberStyles.AllowLeadingSign);
+        if (EntryValue == -999) return false;
+        AbsoluteY = EntryValue;
         if (AbsoluteY == AbsoluteXY) return true;
 
         GaugeAbsoluteYEntry.Value = AbsoluteY;
@@ -856,11 +860,12 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     {
         if (IsPageLoading) return true;
 
-        // EditSpacing returns -999 for a rejected entry. That value is written into the margin
-        // before the check below.
-        MarginTop = await EditSpacing(MarginTop, TextSpacingLink, TopTextSpacingEntry, 
+        // EditSpacing returns -999 for a rejected entry. The margin is only updated once the
+        // entry is accepted.
+        var EntryValue = await EditSpacing(MarginTop, TextSpacingLink, TopTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingTop);
-        if (MarginTop == -999) return false;
+        if (EntryValue == -999) return false;
+        MarginTop = EntryValue;
 
         return true;
     }
@@ -869,9 +874,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     {
         if (IsPageLoading) return true;
 
-        MarginLeft = await EditSpacing(MarginLeft, TextSpacingLink, LeftTextSpacingEntry, 
+        var EntryValue = await EditSpacing(MarginLeft, TextSpacingLink, LeftTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingLeft);
-        if (MarginLeft == -999) return false;
+        if (EntryValue == -999) return false;
+        MarginLeft = EntryValue;
 
         return true;
     }
@@ -880,9 +886,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     {   
         if (IsPageLoading) return true;
 
-        MarginRight = await EditSpacing(MarginRight, TextSpacingLink, RightTextSpacingEntry, 
+        var EntryValue = await EditSpacing(MarginRight, TextSpacingLink, RightTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingRight);
-        if (MarginRight == -999) return false;
+        if (EntryValue == -999) return false;
+        MarginRight = EntryValue;
 
         return true;
     }
@@ -891,9 +898,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     {
         if (IsPageLoading) return true;
 
-        MarginMiddle = await EditSpacing(MarginMiddle, TextSpacingLink, MiddleTextSpacingEntry, 
+        var EntryValue = await EditSpacing(MarginMiddle, TextSpacingLink, MiddleTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingMiddle);
-        if (MarginMiddle == -999) return false;
+        if (EntryValue == -999) return false;
+        MarginMiddle = EntryValue;
 
         // A new middle margin may have to be clamped right away against the current font sizes.
         EditMiddleSpacing();
@@ -922,9 +930,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     {
         if (IsPageLoading) return true;
 
-        MarginBottom = await EditSpacing(MarginBottom, TextSpacingLink, BottomTextSpacingEntry, 
+        var EntryValue = await EditSpacing(MarginBottom, TextSpacingLink, BottomTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingBottom);
-        if (MarginBottom == -999) return false;
+        if (EntryValue == -999) return false;
+        MarginBottom = EntryValue;
 
         return true;
     }
@@ -933,9 +942,10 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     {
         if (IsPageLoading) return true;
 
-        FrameMarginTop = await EditSpacing(FrameMarginTop, FrameSpacingLink, TopFrameSpacingEntry, 
+        var EntryValue = await EditSpacing(FrameMarginTop, FrameSpacingLink, TopFrameSpacingEntry, 
             Language.Base.Gauges_Customize_FrameSpacing + " " + Language.Base.Gauges_Customize_FrameSpacingTop);
-        if (FrameMarginTop == -999) return false;
+        if (EntryValue == -999) return false;
+        FrameMarginTop = EntryValue;
 
         return true;
     }
