@@ -308,7 +308,7 @@ namespace FennoVan
 
         /// <summary>
         /// Returns the source itself, not a copy, when DataLength is 0. Returns DataArray itself,
-        /// not a copy, when the source is empty, even if DataLength is shorter than DataArray.
+        /// not a copy, when the source is empty and DataLength covers all of DataArray.
         /// </summary>
         public static byte[] ArrayAdd(byte[] SourceArray, byte[] DataArray, int DataLength)
         {
@@ -317,7 +317,7 @@ namespace FennoVan
 
             int SourceLength = SourceArray.Length;
 
-            if (SourceLength == 0)
+            if (SourceLength == 0 && DataLength == DataArray.Length)
                 return DataArray;
 
             byte[] CombinedArray = new byte[SourceLength + DataLength];
@@ -555,9 +555,8 @@ namespace FennoVan
 
             byte[] ByteArray = new byte[8];
 
-            // Splits the culture-formatted text on '.', so on a culture whose decimal mark is a
-            // comma the fraction is never split off and Convert.ToInt32 throws.
-            string[] Serial = Convert.ToString(Value).Split('.');
+            // Splits the invariant-culture text on '.'.
+            string[] Serial = Convert.ToString(Value, CultureInfo.InvariantCulture).Split('.');
 
             // The whole part goes in bytes 0-3 and the digits after the point go in bytes 4-7,
             // each big-endian. This is text-based, not IEEE 754. Example: 12.05 stores 12 and 5,
@@ -574,8 +573,10 @@ namespace FennoVan
 
         public static byte[] StringToBytes(string StringData, bool AddLength = false)
         {
+            byte[] StringBytes = System.Text.Encoding.UTF8.GetBytes(StringData);
+
             int Offset = 0;
-            int Length = StringData.Length;
+            int Length = StringBytes.Length;
 
             if (AddLength)
             {
@@ -586,11 +587,11 @@ namespace FennoVan
             byte[] DataBuffer = new byte[Length];
 
             if (AddLength)
-                DataBuffer[0] = (byte)Length;
+                DataBuffer[0] = (byte)(Length - 1);
 
-            // Copies StringData.Length bytes of the UTF-8 output. A string with non-ASCII
-            // characters encodes to more bytes than characters, so its tail is cut off.
-            Array.Copy(System.Text.Encoding.UTF8.GetBytes(StringData), 0, DataBuffer, Offset, Length - Offset);
+            // Copies all bytes of the UTF-8 output, which for non-ASCII text are more than its
+            // characters.
+            Array.Copy(StringBytes, 0, DataBuffer, Offset, Length - Offset);
 
             return DataBuffer;
         }
@@ -723,11 +724,11 @@ namespace FennoVan
             try
             {
                 // Packed date layout, high bit to low: year offset 5 bits, month 4, day 5, hour 5,
-                // minute 6, second 6. The masks overlap and leave gaps, so month reads bits 22-26
-                // and hour bits 12-16.
+                // minute 6, second 6. Bit 26 is unused, so month reads bits 22-25 and day bits
+                // 17-21.
                 byte Year = (byte)((Time & 0xF8000000) >> 27);
-                byte Month = (byte)((Time & 0x07800000) >> 22);
-                byte Day = (byte)((Time & 0x007C0000) >> 17);
+                byte Month = (byte)((Time & 0x03C00000) >> 22);
+                byte Day = (byte)((Time & 0x003E0000) >> 17);
                 byte Hour = (byte)((Time & 0x0001F000) >> 12);
                 byte Minute = (byte)((Time & 0x00000FC0) >> 6);
                 byte Second = (byte)(Time & 0x0000003F);
@@ -748,8 +749,8 @@ namespace FennoVan
             // second above 63 is silently cut to its low bits. A round trip through
             // UInt32ToDateTime then gives another date.
             return (UInt32)(((Value.Year - Const.BaseYear) << 27) & 0xF8000000 |
-                     (UInt32)((Value.Month << 22) & 0x07800000) |
-                     (UInt32)((Value.Day << 17) & 0x007C0000) |
+                     (UInt32)((Value.Month << 22) & 0x03C00000) |
+                     (UInt32)((Value.Day << 17) & 0x003E0000) |
                      (UInt32)((Value.Hour << 12) & 0x0001F000) |
                      (UInt32)((Value.Minute << 6) & 0x00000FC0) |
                      (UInt32)(Value.Second & 0x0000003F));
@@ -1026,7 +1027,9 @@ namespace FennoVan
 
         public static byte[] GetStringBuffer(string StringData)
         {
-            int Length = StringData.Length + 1;
+            byte[] StringBytes = System.Text.Encoding.UTF8.GetBytes(StringData);
+
+            int Length = StringBytes.Length + 1;
 
             byte[] StringBuffer = new byte[Length];
 
@@ -1036,7 +1039,7 @@ namespace FennoVan
 
             //Add string
 
-            Array.Copy(System.Text.Encoding.UTF8.GetBytes(StringData), 0, StringBuffer, 1, Length - 1);
+            Array.Copy(StringBytes, 0, StringBuffer, 1, Length - 1);
 
             return StringBuffer;
         }
@@ -1086,15 +1089,17 @@ namespace FennoVan
         {
             //7/4 Java: Java does not support Int32ToBytes or StringToBytes
 
-            int Length = StringData.Length + 4;
+            byte[] StringBytes = System.Text.Encoding.UTF8.GetBytes(StringData);
+
+            int Length = StringBytes.Length + 4;
 
             byte[] StringBuffer = new byte[Length];
 
             // The 4-byte prefix uses BitConverter, so it is in the platform byte order,
             // little-endian on the supported targets, unlike the big-endian UInt32ToBytes.
-            Array.Copy(BitConverter.GetBytes(StringData.Length), StringBuffer, 4);
+            Array.Copy(BitConverter.GetBytes(StringBytes.Length), StringBuffer, 4);
 
-            Array.Copy(System.Text.Encoding.UTF8.GetBytes(StringData), 0, StringBuffer, 4, StringData.Length);
+            Array.Copy(StringBytes, 0, StringBuffer, 4, StringBytes.Length);
 
             return StringBuffer;
         }
