@@ -839,6 +839,7 @@ namespace FennoVan
 
         public virtual async Task<bool> UpdateGUI(bool IsFirstTime = false)
         {
+            bool StartedUpdate = false;
             try
             {
                 if (IsFirstTime)
@@ -856,6 +857,7 @@ namespace FennoVan
 
                 //*** start updategui code ***
                 IsUpdatingGUI = true;
+                StartedUpdate = true;
 
                 //*** update the page ***
                 await UpdateUI(IsFirstTime);
@@ -868,7 +870,7 @@ namespace FennoVan
                 return false;
             }
             finally
-            { IsUpdatingGUI = false; }
+            { if (StartedUpdate) IsUpdatingGUI = false; }
         }
 
         public virtual async Task UpdateUI(bool IsFirstTime = false)
@@ -981,7 +983,7 @@ namespace FennoVan
                 { CurrentFaults += EmailFault(Fault); }
 
                 await Email.SendMail(App.Settings.Data.EmailAddress, Language.Base.Faults_AutoEmail, CurrentFaults, false);
-                App.Settings.Data.AutoEmailedDemoFaults = true;
+                if (App.IsDemoMode) App.Settings.Data.AutoEmailedDemoFaults = true;
                 App.Settings.IsUpdated = true;
             }
             catch (Exception e)
