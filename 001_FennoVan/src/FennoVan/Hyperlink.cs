@@ -146,7 +146,7 @@ namespace FennoVan
 
 				i = PrefixText.LastIndexOf("\n");
 				LinkText = PrefixText.Substring(i + 1, PrefixText.Length - i - 1);
-				PrefixText = PrefixText.Substring(0, i - 1);
+				PrefixText = PrefixText.Substring(0, Math.Max(i - 1, 0));
 			}
 			else
 			{
