@@ -170,6 +170,8 @@ public partial class Info : BasePage
         this.TransUnitNo = App.Vehicle.Transmission.UnitNo;
         this.TransSerialNo = App.Vehicle.Transmission.SerialNo;
         this.TransSoftwareId = App.Vehicle.Transmission.SoftwareId;
+        // The VINs are out of sync when both are known and they differ.
+        this.VINOutOfSync = !this.VehicleVIN.Equals("NA") && !this.EngineVIN.Equals("NA") && !this.VehicleVIN.Equals(this.EngineVIN);
 
         // Refresh UI
         await this.RefreshUI();
