@@ -84,7 +84,7 @@ namespace FennoVan
 				this.IsPid = true;
 				this.IsGPS = false;
 				this.CommPid = CommPid;
-				this.IsAlways = false;
+				this.IsAlways = IsAlways;
 				J1939.PGNs PGN = J1939.PidPGNs[CommPid];
 				this.OnRequest = J1939.OnRequestPGNs.Contains(PGN);
 			}
@@ -414,6 +414,7 @@ namespace FennoVan
 					return;
 
 				IsLogging = false;
+				StopAutoEmailTimer();
 
 				// A key-off row is attempted before the file closes.
 				if(App.Vehicle.IsKeyOff)
@@ -1110,6 +1111,8 @@ namespace FennoVan
 
 			await CloseLogFile();
 			await EmailLogFile(LogFileName);
+			if (!IsLogging)
+				return;
 			await RestartLogging();
 		}
 
