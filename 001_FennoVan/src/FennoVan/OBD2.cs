@@ -286,8 +286,9 @@ namespace FennoVan
                 }
                 else if (Mode == Modes.ActiveFaults)
                 {
-                    // Fault replies have no PID byte, so data follows length and mode at byte 2.
-                    DataPtr = 2;   
+                    // Fault replies have no PID byte but carry a fault count after length and
+                    // mode, so codes start at byte 3.
+                    DataPtr = 3;   
                     if (GetExtendedData(OBDData, DataPtr))
                         UpdateDiagnostics(ExtFrame.Data);
                 }
@@ -373,9 +374,9 @@ namespace FennoVan
                 ExtFrame.OBDPtr = 1;
                 ExtFrame.ExtCount += 7;
 
-                Count = 8 - ExtFrame.OBDPtr;
-                // Each consecutive frame copies all 7 bytes after its header, so the last frame's
-                // padding can run past ExtLength into Data.
+                Count = Math.Min(8 - ExtFrame.OBDPtr, ExtFrame.Data.Length - ExtFrame.ExtPtr);
+                // Each consecutive frame copies up to 7 bytes after its header, stopping at the
+                // end of Data.
                 Array.Copy(OBDData, ExtFrame.OBDPtr, ExtFrame.Data, ExtFrame.ExtPtr, Count);
                 ExtFrame.ExtPtr += Count;
 
