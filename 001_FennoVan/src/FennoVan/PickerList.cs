@@ -30,8 +30,8 @@ namespace FennoVan
 
         public int Index
         {
-            // This throws when nothing is picked and the list is empty, because ListItem is null.
-            get { return ListItem.Data.ParametersIndex; }
+            // -1 when nothing is picked.
+            get { return ListItem == null ? -1 : ListItem.Data.ParametersIndex; }
         }
 
         public TextSizes TextSize
@@ -43,9 +43,11 @@ namespace FennoVan
             set
             {
                 _TextSize = value;
-                // This only resizes the label of the current ListItem, and it throws when the list
-                // is empty.
-                ListItem.ItemLabel.SetValue(Label.FontSizeProperty, Controls.GetTextSize(value));
+                // This resizes the label of every item currently in the list.
+                foreach (ListItemClass item in this.Children)
+                {
+                    item.ItemLabel.SetValue(Label.FontSizeProperty, Controls.GetTextSize(value));
+                }
             }
         }
 
@@ -83,8 +85,7 @@ namespace FennoVan
             set
             {
                 _ItemsSource = value;
-                // Every item is rebuilt from the new array. After the loop ListItem refers to the
-                // last item added, or stays null when the array is empty.
+                // Every item is rebuilt from the new array, and the current pick is dropped.
                 ListItem = null;
                 PrevListItem = null;
                 this.Children.Clear();
@@ -97,6 +98,7 @@ namespace FennoVan
                     ListItem.GestureRecognizers.Add(gesture);
                     this.Children.Add(ListItem);
                 }
+                ListItem = null;
             }
         }
         public class ItemDataClass
