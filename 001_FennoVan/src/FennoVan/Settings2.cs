@@ -270,8 +270,8 @@ public partial class Settings2 : SettingsPage
         Force1MBusCheckBox.IsEnabled = !App.IsConnected;
 
         // The box is shown checked when the adapter already reports this bus speed, even if it was
-        // not forced. Setting IsChecked here fires the handler, which saves the value as forced
-        // and marks the adapter for update.
+        // not forced. Setting IsChecked in code raises no Checked event (see CheckBox.IsChecked), so
+        // the value is not saved as forced.
         if (Adapter.Is500KCanBus || App.Settings.Data.Force500KBus)
         {
             Force500KBusCheckBox.IsChecked = true;
@@ -764,6 +764,7 @@ public partial class Settings2 : SettingsPage
 
         if (!await Alert.ShowConfirmAlertYesNo(Language.Base.Settings_FlashFirmware, Language.Base.Settings_FlashFirmwareAlert))
         {
+            App.IsFlashingFirmware = false;
             await App.EnablePage();
             return;
         }
