@@ -35,6 +35,7 @@ namespace FennoVan
 		public bool IsRestored;
 		public bool IsNotCompatible;
 		public bool CheckedCompatibility;
+		private bool IsRebuilding;
 		private Type DataStructure = default!;
 
 		public SettingsBase()
@@ -87,6 +88,7 @@ namespace FennoVan
 					if (!await InitializeData(Data))
 					{
 						IsCorrupted = true;
+						await SetIsCorrupted();
 						return;  // skip the rest if corruption
 					}
 
@@ -144,9 +146,22 @@ namespace FennoVan
 			} 
 
 			DeleteSettings();
+			if (IsRebuilding)
+			{
+				IsCorrupted = true;
+				return;
+			}
 			// Re-initialising after deletion builds fresh defaults; IsCorrupted is set true
 			// afterwards so callers still learn data was lost.
-			await Initialize(DataStructure, FilePathName);
+			IsRebuilding = true;
+			try
+			{
+				await Initialize(DataStructure, FilePathName);
+			}
+			finally
+			{
+				IsRebuilding = false;
+			}
 			IsCorrupted = true;
 		}
 
