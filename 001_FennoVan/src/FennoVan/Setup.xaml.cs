@@ -13,6 +13,7 @@ public partial class Setup : HomeBase
    System.Threading.Timer ShowPageTimer;
 
    bool                 SettingsExist;
+   bool                 AppInitialized;
 
    bool                 TextGaugeSized;
    bool                 TextOnlyGaugeSized;
@@ -331,6 +332,8 @@ public partial class Setup : HomeBase
          App.SetAppBrightness (true);
 
          App.InitializeDemoMode ();
+
+         AppInitialized = true;
       }
       catch (Exception ex)
       {
@@ -692,6 +695,9 @@ public partial class Setup : HomeBase
       await App.Settings.Save (false);
                      
       await InitializeApp ();
+
+      if (!AppInitialized)
+         return;
 
       MainThread.BeginInvokeOnMainThread (async () =>
       {
