@@ -57,8 +57,7 @@ public partial class SignalStrength : BasePage
 		// false. Stopping the timer also clears IsCalibrating.
 		if (IsCalibrating)
 			await CancelCalibration();
-		else
-			StopSignalTimer();
+		StopSignalTimer();
 		SignalStrengthLink.Close();
 		SignalStrengthLink.IsVisible = true;
 		SignalStrengthLink.Description = Language.Base.Settings_SignalStrengthShowText;
@@ -224,7 +223,7 @@ public partial class SignalStrength : BasePage
 			{
 				// The gauge is fixed to 0..100, so the reading is shown as a percentage, with the
 				// text from App.SignalStrengthText in brackets.
-				var Percent = App.SignalStrengthPercent(-127);
+				var Percent = App.SignalStrengthPercent(App.SignalStrength);
 				var Value = Helper.FormatNumber(Percent, true) + " (" + App.SignalStrengthText + ")";
 
                 SignalGauge.Update(Percent, Value); 
@@ -247,7 +246,7 @@ public partial class SignalStrength : BasePage
 				if (App.Settings.Data.IsCalibrationDone)
 				CalibratedAdapterText.Text = App.PercentSignalStrength(IsCalibrating).ToString() + Helper.GetUM(UnitOfMeasures.Percent);
 			else
-				CalibratedAdapterText.Text = Helper.FormatNumber(App.SignalStrengthPercent(-127), true) + Helper.GetUM(UnitOfMeasures.Percent);
+				CalibratedAdapterText.Text = Helper.FormatNumber(App.SignalStrengthPercent(App.SignalStrength), true) + Helper.GetUM(UnitOfMeasures.Percent);
 		}
 	}
 
@@ -367,12 +366,11 @@ public partial class SignalStrength : BasePage
 
 	private async Task CalibrationDone()
 	{
-		// The saved range is always the two defaults (-40 and -100), not the Closest/Furthest
-		// values tracked during calibration.
+		// The saved range is the Closest/Furthest values tracked during calibration.
 		StopCalibration();
 		App.Settings.Data.IsCalibrationDone = true;
-		App.Settings.Data.SignalStrengthClosest = SignalStrengthClosestDefault;
-		App.Settings.Data.SignalStrengthFurthest = SignalStrengthFurthestDefault;
+		App.Settings.Data.SignalStrengthClosest = SignalStrengthClosest;
+		App.Settings.Data.SignalStrengthFurthest = SignalStrengthFurthest;
 		App.Settings.IsUpdated = true;
 		await Alert.ShowLongInfoMessage(Language.Base.Settings_CalibrateDone);
 	}
