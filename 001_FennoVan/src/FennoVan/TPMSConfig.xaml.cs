@@ -178,9 +178,9 @@ public partial class TPMSConfig : SettingsPage
         //TPMS Enabled
         TPMSEnabled = App.Settings.Data.TPMSEnabled;
         TPMSEnabledCheckBox.SetProperties(TPMSEnabled, Language.Base.Settings_TPMSEnabled, Language.Base.Settings_TPMSEnabledText, "");
-        // The checkbox is enabled only when monitoring is already on. It is re-enabled when axle 1
-        // is given tires.
-        TPMSEnabledCheckBox.IsEnabled = (TPMSEnabled == true);
+        // The checkbox is enabled when monitoring is already on or axle 1 has tires. It is also
+        // re-enabled when axle 1 is given tires.
+        TPMSEnabledCheckBox.IsEnabled = (TPMSEnabled == true) || (App.Settings.Data.TPMSAxles[0].Tires > 0);
 
         //Tires
         AxleTitle.Text = Language.Base.Settings_TPMSAxle;
@@ -304,7 +304,11 @@ public partial class TPMSConfig : SettingsPage
         if (TPMSVendorPicker.SelectedIndex < 0)
             return;
 
-        App.Settings.Data.TPMSVendor = (TPMSVendors)TPMSVendorPicker.SelectedIndex;
+        if (App.Settings.Data.TPMSVendor != (TPMSVendors)TPMSVendorPicker.SelectedIndex)
+        {
+            App.Settings.Data.TPMSVendor = (TPMSVendors)TPMSVendorPicker.SelectedIndex;
+            App.Settings.IsUpdated = true;
+        }
 
         // With no vendor selected there is nothing to monitor, so the enabled box is cleared along
         // with the local flag.
@@ -511,7 +515,7 @@ public partial class TPMSConfig : SettingsPage
         //--------------------
 
         //Object setup
-        Layout = (Grid)((CheckBox)sender).Parent;
+        Layout = (Grid)((Microsoft.Maui.Controls.CheckBox)sender).Parent;
         TrailerCheckBox = (CheckBoxRow)Layout.Parent;
         if (!TrailerCheckBox.IsEnabled)
             return;
@@ -556,7 +560,7 @@ public partial class TPMSConfig : SettingsPage
         HasOtherRearTrailer = false;
         HasOtherFrontTrailer = false;
         Title = Language.Base.Settings_TPMSAxleTire.Replace(TPMSAxleToken, (AxleNumber + 1).ToString());
-        MaxFrontAxleNumber = -1;
+        MaxFrontAxleNumber = 5;
 
         //Get values
         for (i = 0; i < AxleNumber; i++)
@@ -567,7 +571,7 @@ public partial class TPMSConfig : SettingsPage
         }
 
         // The scan stops at the first following axle with zero tires. MaxFrontAxleNumber becomes
-        // the last used axle before it, and stays -1 if every following axle has tires. Example:
+        // the last used axle before it, and stays 5 if every following axle has tires. Example:
         // tires 4,2,2,0,0,0 while editing axle index 0 gives MaxFrontAxleNumber = 2.
         for (i = (AxleNumber + 1); i < 6; i++)
         {
@@ -633,6 +637,7 @@ public partial class TPMSConfig : SettingsPage
     private void UpdateTrailer(int AxleNumber)
     {
         CheckBoxRow TrailerCheckBox;
+        int FirstAxle;
 
         //--------------------
 
@@ -643,11 +648,11 @@ public partial class TPMSConfig : SettingsPage
             App.Settings.IsUpdated = true;
         }
 
-        // TrailerFirstAxle is written only while it is still negative. This method never moves it
-        // or clears it afterward.
-        if (TrailerCheckBox.IsChecked && App.Settings.Data.TrailerFirstAxle < 0)
+        // TrailerFirstAxle follows the first checked trailer box, or -1 when none is checked.
+        FirstAxle = Array.FindIndex(this.TrailerCheckBox, c => c.IsChecked);
+        if (App.Settings.Data.TrailerFirstAxle != FirstAxle)
         {
-            App.Settings.Data.TrailerFirstAxle = AxleNumber;
+            App.Settings.Data.TrailerFirstAxle = FirstAxle;
             App.Settings.IsUpdated = true;
         }
 
