@@ -661,8 +661,8 @@ namespace FennoVan
             if (CurrentTripLayout.IsVisible == false)
             {
                 CurrentTripLayout.IsVisible = true;
-                TripDefUsedText.IsVisible = App.IgnoreDEF;
-                TripDefEconomyText.IsVisible = App.IgnoreDEF;
+                TripDefUsedText.IsVisible = !App.IgnoreDEF;
+                TripDefEconomyText.IsVisible = !App.IgnoreDEF;
             }
 
             TripVINText.Text = Helper.FormatStringNA(App.Trip.Data.VIN);
@@ -773,8 +773,8 @@ namespace FennoVan
             if (FuelLevelsLayout.IsVisible == false)
             {
                 FuelLevelsLayout.IsVisible = true;
-                DefUsedText.IsVisible = App.IgnoreDEF;
-                DefRemainingLayout.IsVisible = App.IgnoreDEF;
+                DefUsedText.IsVisible = !App.IgnoreDEF;
+                DefRemainingLayout.IsVisible = !App.IgnoreDEF;
             }
 
             FuelRemainingText.Text = Helper.FormatNumber(FuelRemaining, 1, true) + Helper.GetUM(UnitOfMeasures.Volume, false);
