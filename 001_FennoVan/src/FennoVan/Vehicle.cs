@@ -1186,15 +1186,18 @@ public class Vehicle
 			J1939.Data.Tires[1].Status = TireStatuses.Leaking;
 			J1939.Data.Tires[1].PressureLevel = TirePressureLevels.Under;
 
-			// The block below writes indices 2 and 3, so it needs at least 4 tires, while the
-			// check only ensures at least 3.
+			// The block below writes index 2 when there are at least 3 tires, and index 3 only
+			// when there are at least 4.
 			if (TPMSTires > 2)
 			{
 				J1939.Data.Tires[2].Temperature = Helper.FarenheitToCelcius(Demo_CoolantTemp_Imperial);
 				J1939.Data.Tires[2].Status = TireStatuses.OK;
 				J1939.Data.Tires[2].TemperatureStatus = TireTemperatureStatuses.Over;
-				J1939.Data.Tires[3].Status = TireStatuses.Error;
-				J1939.Data.Tires[3].SensorStatus = TireSensorStatuses.Off;
+				if (TPMSTires > 3)
+				{
+					J1939.Data.Tires[3].Status = TireStatuses.Error;
+					J1939.Data.Tires[3].SensorStatus = TireSensorStatuses.Off;
+				}
 
 				if (TPMSTires > 4)
 				{
@@ -2039,9 +2042,11 @@ public class Vehicle
 			}
 			else
 			{
-				// hp = torque(lb·ft) × rpm / 5252. For example, 450 × 1730 / 5252 ≈ 148. This
-				// formula is only dimensionally correct when MaxTorque is in lb·ft.
-				return (GetActualTorque(EngineTorque) * RPM) / 5252;
+				// hp = torque(lb·ft) × rpm / 5252. For example, 450 × 1730 / 5252 ≈ 148. Metric
+				// torque in N·m is converted to lb·ft first.
+				double Torque = GetActualTorque(EngineTorque);
+				if (IsMetric) { Torque *= Const.NmToFtLb; }
+				return (Torque * RPM) / 5252;
 			}
 		}
 	}
@@ -2490,8 +2495,8 @@ public class Vehicle
 	/// <summary>
 	/// Returns litres in the tank: capacity minus fuel burned since the fill baseline, with partial
 	/// fills and non-engine usage applied, and clamped at 0. For example, 400 − (1250 − (1000 + 20
-	/// − 0)) = 170. This is called once per tank with that tank's capacity, so both tanks subtract
-	/// the same total usage.
+	/// − 0)) = 170. This is called once per tank with that tank's capacity, and each tank subtracts
+	/// its capacity share of the total usage.
 	/// </summary>
 	private double CalculatedFuelLevel(double FuelCapacity)
 	{
@@ -2500,10 +2505,12 @@ public class Vehicle
 			return 0;
 		}
 
+		double Share = FuelCapacity / this.FuelCapacity;
+
 		// Right after a refill with no baseline yet, the tank reads full plus any adjustments.
 		if (App.Settings.Data.FuelTankFilled)
 		{
-			return FuelCapacity + App.Settings.Data.PartialFuelTankFilled - App.Settings.Data.NonEngineFuelUsed;
+			return FuelCapacity + (App.Settings.Data.PartialFuelTankFilled - App.Settings.Data.NonEngineFuelUsed) * Share;
 		}
 
 		double FuelUsed = TotalFuelUsed;
@@ -2524,7 +2531,7 @@ public class Vehicle
 			return PID.NA;
 		}
 
-		double _FuelLevel = FuelCapacity - (FuelUsed - (LastFuelUsed + App.Settings.Data.PartialFuelTankFilled - App.Settings.Data.NonEngineFuelUsed));
+		double _FuelLevel = FuelCapacity - (FuelUsed - (LastFuelUsed + App.Settings.Data.PartialFuelTankFilled - App.Settings.Data.NonEngineFuelUsed)) * Share;
 
 		if (_FuelLevel < 0)
 		{
