@@ -56,6 +56,9 @@ public partial class TPMS : BasePage
 			return;
 		}
 		
+		PrevButton.IsEnabled = true;
+		NextButton.IsEnabled = true;
+		
 		int TempIndex = 0;
 		
 		int MinFrontTrailerAxle = -1;
