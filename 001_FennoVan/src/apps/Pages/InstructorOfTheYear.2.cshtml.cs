@@ -23,7 +23,7 @@ namespace apps.Pages
                     AverageScore = u.Evaluations
                         .SelectMany(e => e.Scores)
                         .Where(s => s.Question.Name != "Feedback" && s.NumericValue.HasValue)
-                        .Average(s => s.NumericValue.Value)
+                        .Average(s => (double?)s.NumericValue.Value)
                 })
                 .OrderByDescending(x => x.AverageScore)
                 .Take(10)
@@ -42,7 +42,7 @@ namespace apps.Pages
                 worksheet.Cell(i + 2, 1).Value = i + 1;
                 worksheet.Cell(i + 2, 2).Value = instructors[i].Instructor.FullName;
                 // Stored as text rounded in the current culture, e.g. 4.256 gives "4.26".
-                worksheet.Cell(i + 2, 3).Value = instructors[i].AverageScore.ToString("F2");
+                worksheet.Cell(i + 2, 3).Value = instructors[i].AverageScore?.ToString("F2") ?? string.Empty;
             }
 
             using (var stream = new MemoryStream())
