@@ -93,6 +93,15 @@ namespace apps.Pages
             {
               return RedirectToPage("/ReCaptcha");
             }
+
+            var verifyJson = await httpResponseMessage.Content.ReadAsStringAsync();
+            using (var verifyDoc = System.Text.Json.JsonDocument.Parse(verifyJson))
+            {
+              if (!verifyDoc.RootElement.TryGetProperty("success", out var verifySuccess) || verifySuccess.ValueKind != System.Text.Json.JsonValueKind.True)
+              {
+                return RedirectToPage("/ReCaptcha");
+              }
+            }
           }
           catch (Exception ex)
           {
@@ -227,7 +236,7 @@ namespace apps.Pages
                 + note
                 + "<p>Date: " + ye.StartDate.ToString("yyyy-MM-dd") + "</p>"
                 + "<p>Duration: " + ye.Duration.ToString() + " hour" + (ye.Duration > 1 ? "s" : "" ) + "</p>"
-                + "<p>Time: " + ye.StartTime.ToString("hh:mm") + " ET</p>"
+                + "<p>Time: " + ye.StartTime.ToString("HH:mm") + " ET</p>"
                 + "<p>Room and/or speaker details: " + ye.Location + "</p></div>";
               i++;
             }
@@ -271,7 +280,7 @@ namespace apps.Pages
                 + note
                 + "<p>Date: " + ye.StartDate.ToString("yyyy-MM-dd") + "</p>"
                 + "<p>Duration: " + ye.Duration.ToString() + " hour" + (ye.Duration > 1 ? "s" : "") + "</p>"
-                + "<p>Time: " + ye.StartTime.ToString("hh:mm") + " ET</p>"
+                + "<p>Time: " + ye.StartTime.ToString("HH:mm") + " ET</p>"
                 + "<p>Room and/or speaker details: " + ye.Location + "</p></div>";
               i++;
             }
@@ -316,7 +325,7 @@ namespace apps.Pages
               + note
               + "<p>Date: " + ye.StartDate.ToString("yyyy-MM-dd") + "</p>"
               + "<p>Duration: " + ye.Duration.ToString() + " hour" + (ye.Duration > 1 ? "s" : "") + "</p>"
-              + "<p>Time: " + ye.StartTime.ToString("hh:mm") + " ET</p>"
+              + "<p>Time: " + ye.StartTime.ToString("HH:mm") + " ET</p>"
               + "<p>Room and/or speaker details: " + ye.Location + "</p></div>";
             i++;
           }
