@@ -128,6 +128,29 @@ public class VehicleDataTests
     }
 
     [Fact]
+    public async Task Obd2FaultRepliesSkipTheFaultCountAndFitTheLastFrame()
+    {
+        await Start();
+        // Mode 3 single frame: length 4, 0x43, count 1, P0133.
+        await Feed(Frame((byte)PIDCommands.OBDData, 0x07, 0xE8, 3, 0xFF, 0xFF, 8, 0x04, 0x43, 0x01, 0x01, 0x33, 0, 0, 0),
+            () => OBD2.Data.ActiveFaults.Items.Exists(I => I.OBD2Code == "P0133"));
+        Assert.Contains(OBD2.Data.ActiveFaults.Items, I => I.OBD2Code == "P0133");
+        // Three codes: first frame announces 8 bytes (0x43, count 3, six code bytes), one consecutive frame.
+        await Feed(Frame((byte)PIDCommands.OBDData, 0x07, 0xE8, 3, 0xFF, 0xFF, 8, 0x10, 0x08, 0x43, 0x03, 0x02, 0x44, 0x03, 0x55), () => true);
+        await Feed(Frame((byte)PIDCommands.OBDData, 0x07, 0xE8, 3, 0xFF, 0xFF, 8, 0x21, 0x04, 0x66, 0, 0, 0, 0, 0),
+            () => OBD2.Data.ActiveFaults.Items.Exists(I => I.OBD2Code == "P0466"));
+        Assert.Contains(OBD2.Data.ActiveFaults.Items, I => I.OBD2Code == "P0244");
+        Assert.Contains(OBD2.Data.ActiveFaults.Items, I => I.OBD2Code == "P0466");
+    }
+
+    [Fact]
+    public void PackedDateKeepsOddMonthAndDay()
+    {
+        DateTime Date = new DateTime(2024, 3, 5, 13, 47, 9);
+        Assert.Equal(Date, Helper.UInt32ToDateTime(Helper.DateTimeToUInt32(Date)));
+    }
+
+    [Fact]
     public async Task FrameWithBadChecksumIsRejected()
     {
         await Start();
