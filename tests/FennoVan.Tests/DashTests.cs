@@ -131,6 +131,48 @@ public class DashTests
     }
 
     [Fact]
+    public async Task PressureGaugesConvertWithTheirOwnUnitsAndSpacing()
+    {
+        BfVehicleDash Dash = await Start();
+        bool Metric = App.Settings.Data.Metric;
+        App.Settings.Data.Metric = true;
+        GaugesParameter Oil = Dash.LoadDefaultGaugesParameter(GaugeTypes.OilPressure, true);
+        GaugesParameter DpfIntake = Dash.LoadDefaultGaugesParameter(GaugeTypes.DPFIntakePressure, true);
+        App.Settings.Data.Metric = false;
+        GaugesParameter Barometer = Dash.LoadDefaultGaugesParameter(GaugeTypes.BarPressure, true);
+        App.Settings.Data.Metric = Metric;
+
+        // kPa to psi: 0-700 kPa in 7 ticks of 100 becomes 0-120 psi in ticks of 20.
+        Oil.IsMetric = false;
+        Dash.ConvertMetricGauges(ref Oil);
+        Assert.Equal((0.0, 120.0, 20.0, 10.0), (Oil.StartPoint, Oil.EndPoint, Oil.Interval, Oil.SubInterval));
+
+        // 0-70 kPa gives 0-10 psi, too small for ticks of 10, so it keeps the US spacing of 1.
+        DpfIntake.IsMetric = false;
+        Dash.ConvertMetricGauges(ref DpfIntake);
+        Assert.Equal((0.0, 10.0, 1.0, 0.1), (DpfIntake.StartPoint, DpfIntake.EndPoint, DpfIntake.Interval, DpfIntake.SubInterval));
+
+        // inHg to hPa: 26-32 inHg in 6 ticks becomes 880-1120 hPa in ticks of 40.
+        Barometer.IsMetric = true;
+        Dash.ConvertMetricGauges(ref Barometer);
+        Assert.Equal((880.0, 1120.0, 40.0, 5.0), (Barometer.StartPoint, Barometer.EndPoint, Barometer.Interval, Barometer.SubInterval));
+    }
+
+    [Fact]
+    public async Task SecondFuelTankGaugeShowsItsLevel()
+    {
+        BfVehicleDash Dash = await Start();
+        if (App.Vehicle == null)
+        {
+            App.Vehicle = new Vehicle();
+            App.Vehicle.Initialize();
+        }
+        J1939.Data.SecondaryFuelLevel = 40;
+
+        Assert.Equal(40, Dash.GetGaugeData(0, GaugeTypes.FuelTank2));
+    }
+
+    [Fact]
     public void LockedGaugeShowsItsDangerAlertOnceOnTheDash()
     {
         string data = HostRun.Installed();
