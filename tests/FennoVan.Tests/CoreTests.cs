@@ -84,6 +84,13 @@ public class CoreTests
         var Settings = await Start();
         Assert.True(Settings.IsCorrupted);      // the user is told the settings were reset
         Assert.Equal(Apps.Apps, Settings.Data.SelectedApp);
+
+        // A dash file is never deleted, so without a backup it is rebuilt once and reported.
+        Directory.CreateDirectory(Path.Combine(App.AppPath, "Dashes"));
+        File.WriteAllText(Path.Combine(App.AppPath, "Dashes", "Dash.xml"), "<tf><GaugesParametersArray>broken");
+        var Dash = new DashXml();
+        await Dash.Initialize(typeof(DashXml.tf), Path.Combine("Dashes", "Dash"), true);
+        Assert.True(Dash.IsCorrupted);
     });
 
     [Fact]
