@@ -97,3 +97,52 @@ public class ValueTests
         Assert.Matches(new Regex("#TripNameEntry \"\\d{8}-\\d{4}-ST\\d{4}\""), shown[1]);
     }
 }
+
+/// <summary>
+/// Figures App.Vehicle works out, on fresh settings and vehicle data that are put back afterwards
+/// for the other tests of the collection.
+/// </summary>
+[Collection("App")]
+public class VehicleFigureTests
+{
+    [Fact]
+    public async Task MetricHorsepowerTwoTankFuelLevelAndDemoDataOfAThreeTyreAxle()
+    {
+        (string SavedPath, SettingsXml SavedSettings, Vehicle SavedVehicle) = (App.AppPath, App.Settings, App.Vehicle);
+        (VehicleData SavedJ1939, VehicleData SavedJ1708, VehicleData SavedOBD2) = (J1939.Data, J1708.Data, OBD2.Data);
+        App.AppPath = HostRun.NewDataFolder();
+        try
+        {
+            App.Settings = new SettingsXml();
+            await App.Settings.Initialize();
+            App.Vehicle = new Vehicle();
+            (J1939.Data, J1708.Data, OBD2.Data) = (new VehicleData(), new VehicleData(), new VehicleData());
+            App.Settings.Data.Metric = true;
+
+            // 50% of 2000 N·m (737.56 lb·ft) at 1500 rpm.
+            App.Settings.Data.MaxTorque = 2000;
+            J1939.Data.EngineTorque = 50;
+            J1939.Data.RPM = 1500;
+            Assert.Equal(210.7, App.Vehicle.Horsepower, 1);
+
+            // 150 L used since the fill, from tanks of 400 L and 200 L: 450 of 600 L left.
+            App.Settings.Data.CalculateFuelLevel = true;
+            App.Settings.Data.PrimaryFuelCapacity = 400;
+            App.Settings.Data.SecondaryFuelCapacity = 200;
+            App.Settings.Data.LastTankFuelUsed = 1000;
+            J1939.Data.HiResFuelUsed = 1150;
+            Assert.Equal(75, App.Vehicle.FuelLevel, 1);
+
+            // Demo data for a single axle of three tyres.
+            App.Settings.Data.TPMSAxles[0].Tires = 3;
+            J1939.Data = new VehicleData();
+            App.Vehicle.InitializeDemoData();
+            Assert.Equal(TireStatuses.OK, J1939.Data.Tires[2].Status);
+        }
+        finally
+        {
+            (App.AppPath, App.Settings, App.Vehicle) = (SavedPath, SavedSettings, SavedVehicle);
+            (J1939.Data, J1708.Data, OBD2.Data) = (SavedJ1939, SavedJ1708, SavedOBD2);
+        }
+    }
+}
