@@ -1,9 +1,11 @@
 using System.Net;
 using System.Net.Http.Json;
 using apps.Context;
+using apps.Data;
 using apps.Models;
 using ClosedXML.Excel;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Site.Tests;
 
@@ -162,6 +164,23 @@ public partial class SiteTests : IClassFixture<SiteFixture>
         Assert.Contains("You have already registered for this event.", await again.Content.ReadAsStringAsync());
         Assert.Contains("This event is now full.", await full.Content.ReadAsStringAsync());
         Assert.False(site.With(db => db.Event.Any(e => e.Email == "late" + email)));
+    }
+
+    [Fact]
+    public async Task InstructorOfTheYear_export_leaves_the_score_of_an_unrated_instructor_empty()
+    {
+        using var scope = site.Services.CreateScope();
+        var db = scope.ServiceProvider.GetRequiredService<ApplicationDbContext>();
+        var eve = new User { FullName = "Eve" + site.Run, Roles = "Instructor" };
+        db.Users.Add(eve);
+        db.SaveChanges();
+
+        var response = await SiteFixture.Post(client, "/InstructorOfTheYear", "Export");
+        db.Users.Remove(eve);
+        db.SaveChanges();
+
+        using var workbook = new XLWorkbook(await response.Content.ReadAsStreamAsync());
+        Assert.Contains(workbook.Worksheet(1).RowsUsed(), r => r.Cell(2).GetString() == eve.FullName && r.Cell(3).GetString() == "");
     }
 
     [Theory]
