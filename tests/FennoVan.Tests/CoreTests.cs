@@ -94,6 +94,21 @@ public class CoreTests
     });
 
     [Fact]
+    public Task AnAlertWithNothingAudibleReturnsAtOnce() => InFolder(async () =>
+    {
+        App.Settings = await Start();
+        App.Settings.Data.AudioAlert.TTSText = "";
+        App.Settings.Data.AudioAlert.File = "";
+        var Player = new Audio();
+
+        // Muted file with no speech text, then speech text at volume 0 with no file: nothing plays.
+        var Play = Task.Run(() => Player.Play("Ringtone.mp3", 1, 0, "", Audio.PitchDefault, 50));
+        Assert.Same(Play, await Task.WhenAny(Play, Task.Delay(5000)));
+        Play = Task.Run(() => Player.Play("", 1, 50, "Hello", Audio.PitchDefault, 0));
+        Assert.Same(Play, await Task.WhenAny(Play, Task.Delay(5000)));
+    });
+
+    [Fact]
     public Task TheEventLogRecordsAMessageInItsFile() => InFolder(async () =>
     {
         EventLog.Open();
