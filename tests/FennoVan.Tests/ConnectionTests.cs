@@ -116,6 +116,7 @@ public class ConnectionTests
         string data = HostRun.Installed();
         HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap TPMS Configuration", "wait 3", "tap Button1", "wait 1",
             "tap TPMS Vendor", "wait 1", "tap None", "wait 1", "tap Pressure Pro", "wait 1", "type 0 4", "wait 1",
+            "type NofTires2Entry 4", "wait 1", "tap Trailer2CheckBox", "wait 1",
             "tap Enable TPMS", "wait 1", "tap Button1", "wait 1", "tap home.png", "wait 2", "tap Button1", "wait 3");
 
         string run = HostRun.Run(data, HostRun.Scenario("truck"), [.. ConnectTruck, .. HostRun.Open("tpms.png")]);
@@ -123,6 +124,10 @@ public class ConnectionTests
         // 760 kPa and 30 C from the scenario, shown in the app's default imperial units.
         Assert.Contains("label \"110 psi\"", HostRun.Shown(run)[^1]);
         Assert.Contains("label \"86°F\"", HostRun.Shown(run)[^1]);
+
+        // The second axle, ticked as a trailer, is still one.
+        run = HostRun.Run(data, "wait 3", "tap settings.png", "wait 3", "tap TPMS Configuration", "wait 3", "show");
+        Assert.Matches("#Trailer2CheckBox \\(tap\\)\\n  label \"\"\\n  checkbox on\\n", HostRun.Shown(run)[^1]);
     }
 
     [Fact]
