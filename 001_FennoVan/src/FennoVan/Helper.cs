@@ -240,7 +240,7 @@ namespace FennoVan
             // becomes 0, DateTime throws, and the catch returns the default date.
             try
             {
-                //5/22 Trim Release 1.5 Bug 56: Pass a 4 bye National Engines array so that an exception is not thrown creating time w/month 0 as the observed behavior
+                //Pass a 4 bye National Engines array so that an exception is not thrown creating time w/month 0 as the observed behavior
 
                 if (DateArray.Length < 6)
                 {
@@ -390,7 +390,7 @@ namespace FennoVan
 
         public static bool ArrayEquals(int[] Array1, int[] Array2, int Length = 0)
         {
-            //5/5 Trim R1 Bug 28: Now allows matches of arrays w/different length
+            //Allows matches of arrays w/different length
             //5/5 Primarily used for comparing DTCs from Mode3, 7, & A
 
             //Note: See also Added Dtcs.SourcesAreEqual as another way to compare Dtcs
@@ -435,14 +435,14 @@ namespace FennoVan
             return true;
         }
 
-        //5/3 Trim R1 Bug 41: Added to prevent confusion w/null elements
+        //Added to prevent confusion w/null elements
 
         public static int[] ArrayInitialize(int DataLength)
         {
             return ArrayInitialize(DataLength, 0);
         }
 
-        //5/3 Trim R1 Bug 41: Added to prevent confusion w/null elements
+        //Added to prevent confusion w/null elements
 
         public static int[] ArrayInitialize(int DataLength, int Fill)
         {
@@ -965,7 +965,7 @@ namespace FennoVan
         }
 
         //Start SendPidValue/ProcessPidValue # amp. String converters
-        //5/5 Trim R1 Bug 16: File and email reports were showing up to 4 extra decimals positions. This has been fixed.
+        //File and email reports were showing up to 4 extra decimals positions. This has been fixed.
 
         public static string NumericToString(double Value, int Decimals)
         {
@@ -978,7 +978,7 @@ namespace FennoVan
         }
 
         //Standard number to string conversions
-        //5/5 Trim R1 Bug 16: Decimals was not being used before.
+        //Decimals was not being used before.
 
         public static string NumericToString(double Value, int Decimals = 2, bool ShowZero = false)
         {
@@ -986,7 +986,7 @@ namespace FennoVan
             // decimals. Example: 3.30000001 shows "3.3". -999 means not available.
             if (Value != -999)
                 //5/28 R1: Do not show numbers like 3.30000001 unnecessarily. Show 3.3. Need to show 3.35 if there. 3.330 is not required.
-                return Math.Round(Value, Decimals + 1).ToString("0.##");  //5/5 Trim R1 Bug 16: Not sure how any extra decimal positions got through
+                return Math.Round(Value, Decimals + 1).ToString("0.##");  //Not sure how any extra decimal positions got through
             else
             {
                 if (ShowZero)

@@ -36,7 +36,7 @@ public partial class TPMSConfig : SettingsPage
     /// Called during Initial startup as a place to connect Bluetooth, USB, etc.
     /// If you are on a settings page that needs to behave like the previous settings page when you hit 
     /// the back / home arrows at the top left (another settings page you come in from), set ContinueReconnectingAndRevertBackAPage
-    /// to indicate you're in the middle of processing, and error handling #10598 needs to allow you to stay on this settings
+    /// to indicate you're in the middle of processing, and error handling needs to allow you to stay on this settings
     /// page until the new connection goes through.
     /// 
     /// </summary>
