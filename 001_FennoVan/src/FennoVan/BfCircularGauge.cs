@@ -188,29 +188,29 @@ public class BfCircularGauge : Gauge
 			// Circles have no bands; ShowRanges is cleared again before the bands are built.
 			ShowRanges = true;
 		}
-		double num = StartAngle;
-		double num2 = EndAngle;
+		double startAngle = StartAngle;
+		double endAngle = EndAngle;
 		// A 360 angle is treated as 0 so the side tests below work in the range 0–359.
-		if (num == 360.0)
+		if (startAngle == 360.0)
 		{
-			num = 0.0;
+			startAngle = 0.0;
 		}
-		if (num2 == 360.0)
+		if (endAngle == 360.0)
 		{
-			num2 = 0.0;
+			endAngle = 0.0;
 		}
 		// The side checks run in order and the first match wins. The layout code later in this
 		// class reads these flags to place labels and margins.
-		IsLeftSide = num >= 90.0 && num < 270.0 && EndAngle > 90.0 && EndAngle <= 270.0;
+		IsLeftSide = startAngle >= 90.0 && startAngle < 270.0 && EndAngle > 90.0 && EndAngle <= 270.0;
 		if (!IsLeftSide)
 		{
-			IsRightSide = num >= 270.0 && num <= 359.0 && num2 <= 90.0;
+			IsRightSide = startAngle >= 270.0 && startAngle <= 359.0 && endAngle <= 90.0;
 			if (!IsRightSide)
 			{
-				IsTopSide = num >= 170.0 && num <= 360.0;
+				IsTopSide = startAngle >= 170.0 && startAngle <= 360.0;
 				if (!IsTopSide)
 				{
-					IsBottomSide = num >= 0.0 && num < 180.0 && num < num2;
+					IsBottomSide = startAngle >= 0.0 && startAngle < 180.0 && startAngle < endAngle;
 				}
 			}
 		}
@@ -296,16 +296,16 @@ public class BfCircularGauge : Gauge
 		TickScale.TickOffset = TickOffset;
 		// Major ticks are 1.75 times the band width (5% longer on fuel gauges), less the tick
 		// offset so they start inside the rim. Range width 20 and rim 5 give 35 - 5 = 30.
-		double num3 = RangeWidth * 1.75;
+		double majorTickLength = RangeWidth * 1.75;
 		if (IsFuelLevelGauge)
 		{
-			num3 *= 1.05;
+			majorTickLength *= 1.05;
 		}
 		TickScale.MajorTickStyle = new RadialTickStyle
 		{
 			Stroke = TickColor,
 			StrokeThickness = 1.0,
-			Length = num3 - TickOffset
+			Length = majorTickLength - TickOffset
 		};
 		if (SubInterval > 0.0)
 		{
@@ -542,16 +542,16 @@ public class BfCircularGauge : Gauge
 		SetBorders();
 		if (!IsCircle && IsTachometerGauge)
 		{
-			double value;
+			double noteRadiusFactor;
 			if (IsDefaultGauge)
 			{
 				// This is the radius factor for the "x100" note. It sits further out on the
 				// default arc and is placed below the centre when the dial opens at the bottom.
-				value = 0.45;
+				noteRadiusFactor = 0.45;
 			}
 			else
 			{
-				value = 0.35;
+				noteRadiusFactor = 0.35;
 			}
 			label = new Microsoft.Maui.Controls.Label
 			{
@@ -569,80 +569,80 @@ public class BfCircularGauge : Gauge
 			{
 				angle = 270.0;
 			}
-			AddAnnotation(angle, value, label, GaugeAlignment.Center, GaugeAlignment.Center);
+			AddAnnotation(angle, noteRadiusFactor, label, GaugeAlignment.Center, GaugeAlignment.Center);
 		}
 		if (!IsCircle && IsFuelLevelGauge && ShowLabels)
 		{
-			double num4 = ScaleLabelFontSize;
-			double value2;
-			double num6;
-			double value3;
+			double letterFontSize = ScaleLabelFontSize;
+			double fullRadiusFactor;
+			double emptyRadiusFactor;
+			double halfRadiusFactor;
 			double endPoint = base.EndPoint;
 			double startPoint = base.StartPoint;
-			double num7 = base.StartPoint + base.EndPoint / 2.0;
-			double value4 = num4 / 4.0;
+			double halfMark = base.StartPoint + base.EndPoint / 2.0;
+			double halfShift = letterFontSize / 4.0;
 			if (IsLeftSide)
 			{
 				if (CounterClockwise)
 				{
-					value2 = 0.5;
-					num6 = 0.7;
-					num7 += value4;
+					fullRadiusFactor = 0.5;
+					emptyRadiusFactor = 0.7;
+					halfMark += halfShift;
 				}
 				else
 				{
-					value2 = 0.7;
-					num6 = 0.5;
-					num7 -= value4;
+					fullRadiusFactor = 0.7;
+					emptyRadiusFactor = 0.5;
+					halfMark -= halfShift;
 				}
-				value3 = 0.6;
+				halfRadiusFactor = 0.6;
 			}
 			else if (IsRightSide)
 			{
 				if (CounterClockwise)
 				{
-					value2 = 0.7;
-					num6 = 0.5;
-					num7 -= value4;
+					fullRadiusFactor = 0.7;
+					emptyRadiusFactor = 0.5;
+					halfMark -= halfShift;
 				}
 				else
 				{
-					value2 = 0.5;
-					num6 = 0.7;
-					num7 += value4;
+					fullRadiusFactor = 0.5;
+					emptyRadiusFactor = 0.7;
+					halfMark += halfShift;
 				}
-				value3 = 0.6;
+				halfRadiusFactor = 0.6;
 			}
 			else
 			{
-				value2 = 0.6;
-				num6 = 0.6;
-				value3 = 0.5;
+				fullRadiusFactor = 0.6;
+				emptyRadiusFactor = 0.6;
+				halfRadiusFactor = 0.5;
 			}
-			Microsoft.Maui.Controls.Label label2 = new Microsoft.Maui.Controls.Label
+			Microsoft.Maui.Controls.Label emptyLabel = new Microsoft.Maui.Controls.Label
 			{
-				FontSize = num4,
+				FontSize = letterFontSize,
 				TextColor = NameColor
 			};
-			label2.Text = "E";
+			emptyLabel.Text = "E";
 			// E is placed at the scale start, F at the scale end and 1/2 between them. The radius
 			// factors and the half-mark shift, a quarter of the font size, swap with the side and
 			// direction so the letters stay clear of the arc.
-			AddAnnotation(AnnotationDirection.AxisValue, startPoint, num6, GaugeAlignment.Far, GaugeAlignment.Near, label2);
+			AddAnnotation(AnnotationDirection.AxisValue, startPoint, emptyRadiusFactor, GaugeAlignment.Far, GaugeAlignment.Near, emptyLabel);
 			label = new Microsoft.Maui.Controls.Label
 			{
 				Text = "1/2",
-				FontSize = num4,
+				FontSize = letterFontSize,
 				TextColor = NameColor
 			};
-			AddAnnotation(AnnotationDirection.AxisValue, num7, value3, GaugeAlignment.Near, GaugeAlignment.Center, label);
+			AddAnnotation(AnnotationDirection.AxisValue, halfMark, halfRadiusFactor, GaugeAlignment.Near, GaugeAlignment.Center, label);
 			label = new Microsoft.Maui.Controls.Label
 			{
-				FontSize = num4,
+				FontSize = letterFontSize,
 				TextColor = NameColor
 			};
 			label.Text = "F";
-			AddAnnotation(AnnotationDirection.AxisValue, endPoint, value2, GaugeAlignment.Far, GaugeAlignment.Far, label);
+			AddAnnotation(AnnotationDirection.AxisValue, endPoint, fullRadiusFactor, GaugeAlignment.Far, GaugeAlignment.Far, label);
 		}
 		if (IsCompass)
 		{
@@ -699,52 +699,52 @@ public class BfCircularGauge : Gauge
 
 	private void SetNameValuePosition()
 	{
-		double num2;
-		double num3;
+		double labelAngle;
+		double dialGap;
 		double topMargin = TopMargin;
 		double nameValueHeight = GetNameValueHeight();
 		double knobRadius = KnobRadius;
 		if (IsDefaultGauge)
 		{
-			num2 = 152.0;
+			labelAngle = 152.0;
 		}
 		else if (IsLeftSide)
 		{
-			num2 = 180.0 - StartAngle;
+			labelAngle = 180.0 - StartAngle;
 			RightMargin = GaugeRadius;
 		}
 		else if (IsRightSide)
 		{
-			num2 = EndAngle;
+			labelAngle = EndAngle;
 			LeftMargin = GaugeRadius;
 		}
 		else if (IsTopSide)
 		{
-			num2 = 180.0;
+			labelAngle = 180.0;
 			topMargin += knobRadius;
 		}
 		else if (IsBottomSide)
 		{
-			num2 = 180.0;
+			labelAngle = 180.0;
 			topMargin -= nameValueHeight + knobRadius / 2.0;
 		}
 		else
 		{
-			num2 = Math.Min(StartAngle, 180.0 - EndAngle);
+			labelAngle = Math.Min(StartAngle, 180.0 - EndAngle);
 		}
-		double num4 = num2 * (Math.PI / 180.0);
-		// This is the gap between the point at angle num2 on the circle and the bottom of the
+		double labelRadians = labelAngle * (Math.PI / 180.0);
+		// This is the gap between the point at angle labelAngle on the circle and the bottom of the
 		// dial, R - R·sin(a). With radius 150 and the default 152°, sin ≈ 0.469, so the gap is
 		// about 79.6. The labels are moved up by that amount.
-		num3 = 0.0 - (GaugeRadius * Math.Sin(num4) - GaugeRadius);
-		topMargin -= num3;
+		dialGap = 0.0 - (GaugeRadius * Math.Sin(labelRadians) - GaugeRadius);
+		topMargin -= dialGap;
 		InternalFrameHeight = GaugeHeight;
 		// The frame grows only by the part of the labels that reaches below the dial. Otherwise it
 		// stays the dial height.
-		double num5 = topMargin + nameValueHeight - BottomMargin;
-		if (num5 > 0.0)
+		double overhang = topMargin + nameValueHeight - BottomMargin;
+		if (overhang > 0.0)
 		{
-			InternalFrameHeight += num5;
+			InternalFrameHeight += overhang;
 		}
 		base.HeightRequest = GetFrameHeight(InternalFrameHeight);
 		if (IsCompass)
@@ -755,14 +755,14 @@ public class BfCircularGauge : Gauge
 		{
 			// The name and value rows overlap by a quarter of the name font size, capped at 60, so
 			// the pair sits tight.
-			double num6 = NameLabel.FontSize / 4.0;
+			double rowOverlap = NameLabel.FontSize / 4.0;
 			// The cap keeps very large name fonts from pulling the value row over the name.
-			if (num6 > 60.0)
+			if (rowOverlap > 60.0)
 			{
-				num6 = 60.0;
+				rowOverlap = 60.0;
 			}
-			ContentLabelsGrid.RowSpacing = 0.0 - num6;
-			topMargin += num6;
+			ContentLabelsGrid.RowSpacing = 0.0 - rowOverlap;
+			topMargin += rowOverlap;
 		}
 		if (ShowNameLabel && MiddleMargin != 0.0)
 		{
@@ -803,14 +803,14 @@ public class BfCircularGauge : Gauge
 	{
 		// Bands are drawn inside the rim, so the rim width is taken off their thickness and used
 		// as their offset. Range 20 with rim 5 gives a 15-wide band.
-		double num = RangeWidth;
+		double bandWidth = RangeWidth;
 		if (ShowRim)
 		{
-			num -= RimWidth;
+			bandWidth -= RimWidth;
 			CircularRange.RangeOffset = RimWidth;
 		}
-		CircularRange.StartWidth = num;
-		CircularRange.EndWidth = num;
+		CircularRange.StartWidth = bandWidth;
+		CircularRange.EndWidth = bandWidth;
 		CircularScale.Ranges.Add(CircularRange);
 	}
 
@@ -839,16 +839,16 @@ public class BfCircularGauge : Gauge
 		{
 			return false;
 		}
-		double value = Value;
+		double needleValue = Value;
 		// Only the needle is clamped to the scale. Value keeps the raw reading, so the labels and
 		// range alerts still see readings outside the scale.
 		if (Value > base.EndPoint)
 		{
-			value = base.EndPoint;
+			needleValue = base.EndPoint;
 		}
 		else if (Value < base.StartPoint)
 		{
-			value = base.StartPoint;
+			needleValue = base.StartPoint;
 		}
 		// Value is stored before the IsChanged check so it stays current even when nothing is
 		// redrawn.
@@ -863,7 +863,7 @@ public class BfCircularGauge : Gauge
 			{
 				// The reading is divided by GaugeFactor to give scale units, matching the scale
 				// bounds built from GaugeStartPoint and GaugeEndPoint.
-				Needle.Value = value / GaugeFactor;
+				Needle.Value = needleValue / GaugeFactor;
 			}
 			if (IsCompass)
 			{
@@ -948,31 +948,31 @@ public class BfCircularGauge : Gauge
 			return;
 		}
 		TopMargin = MarginTop;
-		double num = 0.0 - (GaugeHeight * 0.5 + ValueLabel.FontSize / 2.0);
-		num -= ValueLabel.FontSize / 4.0;
-		// flag means there is no usable heading: no GPS, no compass and not demo mode, or the GPS
+		double valueOffset = 0.0 - (GaugeHeight * 0.5 + ValueLabel.FontSize / 2.0);
+		valueOffset -= ValueLabel.FontSize / 4.0;
+		// noHeading means there is no usable heading: no GPS, no compass and not demo mode, or the GPS
 		// compass reports "NA". The dial then rests at 360 and the label shows -1 instead of a
 		// reading.
-		bool flag = !App.GPS.IsAvailable && !App.Compass.IsAvailable && !App.IsDemoMode;
+		bool noHeading = !App.GPS.IsAvailable && !App.Compass.IsAvailable && !App.IsDemoMode;
 		if (App.Settings.Data.UseGPSCompass && App.GPS.Direction(Value) == "NA")
 		{
-			flag = true;
+			noHeading = true;
 		}
 		try
 		{
 			if (RotateCompass)
 			{
-				uint num2 = 0u;
+				uint rotateLength = 0u;
 				// The dial turns opposite to the heading so the current heading sits at the top.
 				// Heading 90 gives a rotation of 270.
 				double rotation = 360 - Value;
 				if (IsTestRunning)
 				{
-					num2 = 1000u;
+					rotateLength = 1000u;
 				}
 				else
 				{
-					if (flag)
+					if (noHeading)
 					{
 						rotation = 360.0;
 					}
@@ -989,20 +989,20 @@ public class BfCircularGauge : Gauge
 					}
 					if (DoNotRotate)
 					{
-						num2 = 0u;
+						rotateLength = 0u;
 					}
 					else
 					{
-						num2 = 500u;
+						rotateLength = 500u;
 					}
 				}
-				this.RotateTo(rotation, num2);
-				if (!IsTestRunning && !flag)
+				this.RotateTo(rotation, rotateLength);
+				if (!IsTestRunning && !noHeading)
 				{
 					UpdateValue(Value);
 				}
 				PrevCompassValue = Value;
-				TopMargin += num;
+				TopMargin += valueOffset;
 				if (BottomMargin != 0.0)
 				{
 					TopMargin -= BottomMargin;
@@ -1010,24 +1010,24 @@ public class BfCircularGauge : Gauge
 			}
 			else
 			{
-				if (IsTestRunning || !flag)
+				if (IsTestRunning || !noHeading)
 				{
 					UpdateValue(Value);
 				}
 				if (!IsTestRunning)
 				{
-					double num3 = ValueLabel.FontSize / 2.0 + KnobRadius / 2.0;
+					double valueShift = ValueLabel.FontSize / 2.0 + KnobRadius / 2.0;
 					// In the upper half of the dial, or with no heading, the value goes one way
 					// from the centre. Otherwise it moves the other way, and the top margin is
 					// rebuilt from zero.
-					if ((Value > 270 || Value < 90) || flag)
+					if ((Value > 270 || Value < 90) || noHeading)
 					{
-						TopMargin += num + num3;
+						TopMargin += valueOffset + valueShift;
 					}
 					else
 					{
 						TopMargin = 0.0;
-						TopMargin += num - num3;
+						TopMargin += valueOffset - valueShift;
 						if (BottomMargin != 0.0)
 						{
 							TopMargin -= BottomMargin;
@@ -1046,7 +1046,7 @@ public class BfCircularGauge : Gauge
 				return;
 			}
 			ValueLabel.IsVisible = true;
-			if (!IsTestRunning & flag)
+			if (!IsTestRunning & noHeading)
 			{
 				// -1 stands in for "no heading" in the label.
 				Value = -1;
