@@ -555,7 +555,7 @@ public class BfCircularGauge : Gauge
 			}
 			label = new Microsoft.Maui.Controls.Label
 			{
-				Text = "x" + 100.ToString(),
+				Text = "x100",
 				TextColor = NameColor,
 				FontSize = ScaleLabelFontSize,
 				HorizontalTextAlignment = TextAlignment.Center
