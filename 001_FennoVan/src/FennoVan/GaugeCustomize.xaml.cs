@@ -20,8 +20,8 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
             return;
 
         // The cast yields null for any other type, and the next line would then throw.
-        var bahClass = Parameters["GaugeCustomize"] as GaugeCustomizeParms;
-        SelectedGaugeId = bahClass.SelectedGaugeId;
+        var GaugeCustomizeParm = Parameters["GaugeCustomize"] as GaugeCustomizeParms;
+        SelectedGaugeId = GaugeCustomizeParm.SelectedGaugeId;
 
         //Delete previously sent parameters
         Parameters.Clear();
