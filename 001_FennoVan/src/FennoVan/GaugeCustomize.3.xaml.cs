@@ -83,7 +83,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		string FontNameSizePrefix;
 		string FontNameAttributePrefix;
 		// Starts empty so that the image suffix can be appended with += in either branch.
-		var Description2 = "";
+		var GaugeSizeDescription = "";
 
 		if (!IsGaugeSelected)
 			return;
@@ -116,14 +116,14 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			if (IsMapOnlyGauge)
 			{
 				GaugeSize = Language.Base.Gauges_Customize_IconSize;
-				Description2 = Language.Base.Gauges_Customize_IconSizeText;
+				GaugeSizeDescription = Language.Base.Gauges_Customize_IconSizeText;
 				FontSize = Language.Base.Gauges_Customize_FontSizeTextMap;
 				FontAttribute = Language.Base.Gauges_Customize_FontAttributeTextMap;
 			}
 			else
 			{
 				GaugeSize = Language.Base.Gauges_Customize_GaugeSize;
-				Description2 = Language.Base.Gauges_Customize_GaugeSizeText1;
+				GaugeSizeDescription = Language.Base.Gauges_Customize_GaugeSizeText1;
 				FontSize = Language.Base.Gauges_Customize_FontSizeText;
 				FontAttribute = Language.Base.Gauges_Customize_FontAttributeText;
 			}
@@ -131,14 +131,14 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			// This is appended after either size text, so an image gauge that is also a map gauge
 			// gets the extra sentence after the icon-size text.
 			if (IsImageGauge)
-				Description2 += Language.Base.Gauges_Customize_GaugeSizeText2;
+				GaugeSizeDescription += Language.Base.Gauges_Customize_GaugeSizeText2;
 		}
 
 		else
 		{
 			GaugeText = Language.Base.Gauges_Customize_GaugeName;
 			GaugeSize = Language.Base.Gauges_Customize_GaugeSize;
-			Description2 = Language.Base.Gauges_Customize_GaugeSizeText1;
+			GaugeSizeDescription = Language.Base.Gauges_Customize_GaugeSizeText1;
 			FontSize = Language.Base.Gauges_Customize_FontSizeText;
 			FontAttribute = Language.Base.Gauges_Customize_FontAttributeText;
 			FontNameSizePrefix = Language.Base.Gauges_Customize_NameFontLabel;
@@ -146,28 +146,28 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
 			if (IsLinearGauge)
 			{
-				string Title2;
-				string Description3;
+				string CheckBoxTitle;
+				string CheckBoxDescription;
 
 				// The checkbox label follows the orientation: a vertical gauge puts the scale on
 				// the left, a horizontal one puts it on top.
 				if (VerticalOrientation)
 				{
-					Title2 = Language.Base.Gauges_Customize_ScaleOnLeft;
-					Description3 = Language.Base.Gauges_Customize_ScaleOnLeftText;
+					CheckBoxTitle = Language.Base.Gauges_Customize_ScaleOnLeft;
+					CheckBoxDescription = Language.Base.Gauges_Customize_ScaleOnLeftText;
 				}
 				else
 				{
-					Title2 = Language.Base.Gauges_Customize_ScaleOnTop;
-					Description3 = Language.Base.Gauges_Customize_ScaleOnTopText;
+					CheckBoxTitle = Language.Base.Gauges_Customize_ScaleOnTop;
+					CheckBoxDescription = Language.Base.Gauges_Customize_ScaleOnTopText;
 				}
-				ScaleOnTopCheckBox.SetProperties(Title2, Description3, "");
+				ScaleOnTopCheckBox.SetProperties(CheckBoxTitle, CheckBoxDescription, "");
 
-				Title2 = Language.Base.Gauges_Customize_ReverseOrder;
-				Description3 = Language.Base.Gauges_Customize_ReverseOrderText;
+				CheckBoxTitle = Language.Base.Gauges_Customize_ReverseOrder;
+				CheckBoxDescription = Language.Base.Gauges_Customize_ReverseOrderText;
 				// The linear branch reuses the counter-clockwise checkbox as a reverse-order
 				// option with its own wording.
-				CounterClockwiseCheckBox.SetProperties(Title2, Description3, "");
+				CounterClockwiseCheckBox.SetProperties(CheckBoxTitle, CheckBoxDescription, "");
 			}
 
 			else
@@ -198,7 +198,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			}
 			ScaleLabelFontSizeLink.Description = Language.Base.Gauges_Customize_ScaleLabelFontSizeText.Replace(ScaleLabelFontSizeToken, ScaleLabelFontSizeDefault.ToString());
 		}
-		GaugeSizeLink.SetProperties(GaugeSize, Description2);
+		GaugeSizeLink.SetProperties(GaugeSize, GaugeSizeDescription);
 
 		// GaugeText is either "text" or "name" wording, substituted into both the title and the
 		// description.
@@ -219,25 +219,25 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		else
 			AutoFrameSizeButton.Text = Language.Base.Gauges_Customize_AutoFrameSizeClear;
 
-		var Description1 = Language.Base.Gauges_Customize_TextSpacingNameText.Replace(NameTextToken, GaugeText);
-		var Description4 = Language.Base.Gauges_Customize_TextSpacingNameValue.Replace(NameTextToken, GaugeText);
+		var NameSpacingDescription = Language.Base.Gauges_Customize_TextSpacingNameText.Replace(NameTextToken, GaugeText);
+		var NameValueSpacingDescription = Language.Base.Gauges_Customize_TextSpacingNameValue.Replace(NameTextToken, GaugeText);
 		// With an absolute layout, the spacing help depends on which of name and value labels are
 		// shown; otherwise the row-based wording is always used.
 		if (App.VehicleDash.Data.IsAbsoluteLayout)
 		{
 			TextSpacingLink.Title = Language.Base.Gauges_Customize_TextSpacing;
 			if (IsTextOnlyGauge)
-				TextSpacingLink.Description = Description1;
+				TextSpacingLink.Description = NameSpacingDescription;
 			else if (IsNameAvailable && !ShowLabels)
-				TextSpacingLink.Description = Description1;
+				TextSpacingLink.Description = NameSpacingDescription;
 			else if (ShowLabels && !IsNameAvailable)
 				TextSpacingLink.Description = Language.Base.Gauges_Customize_TextSpacingValue;
 			else
-				TextSpacingLink.Description = Description4;
+				TextSpacingLink.Description = NameValueSpacingDescription;
 		}
 		else
 		{
-			TextSpacingLink.Description = Description1 + Language.Base.Gauges_Customize_TextSpacingRows;
+			TextSpacingLink.Description = NameSpacingDescription + Language.Base.Gauges_Customize_TextSpacingRows;
 		}
 
 		FontSizeLink.Description = FontSize.Replace(NameTextToken, GaugeText);
