@@ -873,15 +873,13 @@ public class Adapter
             FennoVan.Adapter.IsCANAvailable = IsCANAvailable;
             // The text is built from the current CAN speed and the IsOBD2 flag, for example "250K
             // J1939 CAN Bus.". Set both before calling so the log names the right bus.
-            string str1 = FennoVan.Adapter.CanBusToString();
-            string s = ".";
-            string str2 = str1 + s;
+            string BusText = FennoVan.Adapter.CanBusToString() + ".";
             if (IsCANAvailable)
             {
                 if (FennoVan.Adapter.CANBus != BusStates.Connected)
                 {
                     FennoVan.Adapter.CANBus = BusStates.Connected;
-					EventLog.LogMessage("Adapter is Connected to the " + str2, false);
+					EventLog.LogMessage("Adapter is Connected to the " + BusText, false);
 				}
             }
             else
@@ -890,7 +888,7 @@ public class Adapter
                 // NotConnected when it was NA.
                 if (FennoVan.Adapter.CANBus == BusStates.Connected)
                 {
-					EventLog.LogMessage("Adapter is Disonnected from the " + str2, false);
+					EventLog.LogMessage("Adapter is Disonnected from the " + BusText, false);
 				}
                 // NotConnected is set in every branch where availability drops, so the next
                 // connect is always logged.
