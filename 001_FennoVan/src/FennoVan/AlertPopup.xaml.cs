@@ -481,7 +481,7 @@ public partial class AlertPopup : ContentPage
         if (IsPromptShowing)
         {
             PopupEntry.IsVisible = true;
-            ((DataEntryClass)PopupEntry).SetProperties(EntryText, null, null);
+            PopupEntry.SetProperties(EntryText, null, null);
         }
 
         Button1Text = Button1Text.Trim();

@@ -164,7 +164,7 @@ namespace FennoVan
         // Check parameters
         if ((FilePath == "") && (App.Settings.Data.AudioAlert.File != ""))
         {
-          FilePath = Path.Combine(AlertFilePath, (string)App.Settings.Data.AudioAlert.File);  // Use default from Settings
+          FilePath = Path.Combine(AlertFilePath, App.Settings.Data.AudioAlert.File);  // Use default from Settings
         }
         if ((TTSText == "") && (App.Settings.Data.AudioAlert.TTSText != ""))
         {
