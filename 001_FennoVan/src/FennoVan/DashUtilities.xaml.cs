@@ -772,8 +772,7 @@ public partial class DashUtilities : BasePage, IQueryAttributable
 			}
 			Notes = NotesEditor.Text.Trim();
 			GaugesParameter = App.VehicleDash.GetParameter(GaugeId);
-			var BackupSuccessful = await App.VehicleDash.BackupGauge(GaugesParameter, BackupGaugeName, Notes);
-			return BackupSuccessful;
+			return await App.VehicleDash.BackupGauge(GaugesParameter, BackupGaugeName, Notes);
 		}
 		catch (Exception ex)
 		{

@@ -1097,9 +1097,7 @@ public partial class Settings2 : SettingsPage
 
         // The entry shows seconds but the setting is stored in milliseconds, so 2.5 entered
         // becomes 2500 saved; ShowPage divides by 1000 for display.
-        var DataDoubleTemp = DataDouble * 1000; // Back to milliseconds to save
-
-        App.Settings.Data.J1708BusTimeout = DataDoubleTemp;
+        App.Settings.Data.J1708BusTimeout = DataDouble * 1000; // Back to milliseconds to save
 
         J1708BusTimeoutLink.EntryText = DataDouble.ToString();
 
