@@ -40,26 +40,19 @@ namespace apps.Pages.Admin
         /// </summary>
         public async Task OnGetAsync()
         {
-            var b = await _context.Bootcamps.OrderByDescending(x => x.Id).ToListAsync();
-            Bootcamp = b;
+            Bootcamp = await _context.Bootcamps.OrderByDescending(x => x.Id).ToListAsync();
 
-            var d = await _context.Exhibitors.OrderByDescending(i => i.Id).ToListAsync();
-            Exhibitor = d;
+            Exhibitor = await _context.Exhibitors.OrderByDescending(i => i.Id).ToListAsync();
 
-            var e = await _context.Expos.OrderByDescending(i => i.Id).ToListAsync();
-            Expo = e;
+            Expo = await _context.Expos.OrderByDescending(i => i.Id).ToListAsync();
 
-            var s = await _context.Speakers.OrderByDescending(i => i.Id).ToListAsync();
-            Speaker = s;
+            Speaker = await _context.Speakers.OrderByDescending(i => i.Id).ToListAsync();
 
-            var v = await _context.Vendors.OrderByDescending(i => i.Id).ToListAsync();
-            Vendor = v;
+            Vendor = await _context.Vendors.OrderByDescending(i => i.Id).ToListAsync();
 
-            var fn = await _context.FunNights.OrderByDescending(i => i.Id).ToListAsync();
-            FunNight = fn;
+            FunNight = await _context.FunNights.OrderByDescending(i => i.Id).ToListAsync();
 
-            var t = await _context.TeamsOfTheYearAward.OrderByDescending(i => i.Id).ToListAsync();
-            Teams = t;              
+            Teams = await _context.TeamsOfTheYearAward.OrderByDescending(i => i.Id).ToListAsync();
         }
 
         /// <summary>

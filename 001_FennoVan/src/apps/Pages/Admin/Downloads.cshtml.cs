@@ -39,23 +39,17 @@ public class DownloadsModel : PageModel
 		// Same join the year-end download uses, so the page and the spreadsheet list the same
 		// rows.
 		YearEndRegistrations = GetYearEndSessions();
-		var listPresentations = await _db.Presentations.OrderByDescending(i => i.Id).ToListAsync();
-		Presentations = listPresentations;
+		Presentations = await _db.Presentations.OrderByDescending(i => i.Id).ToListAsync();
 
-		var ttoy = await _db.TeamsOfTheYearAward.OrderByDescending(i => i.Id).ToListAsync();
-		TeamOfTheYearAward = ttoy;
+		TeamOfTheYearAward = await _db.TeamsOfTheYearAward.OrderByDescending(i => i.Id).ToListAsync();
 
-		var la = await _db.LeadershipAwards.OrderByDescending(i => i.Id).ToListAsync();
-		Leadership = la;
+		Leadership = await _db.LeadershipAwards.OrderByDescending(i => i.Id).ToListAsync();
 
-		var tl = await _db.Virtuals.OrderByDescending(i => i.Id).ToListAsync();
-		Virtuals = tl;
+		Virtuals = await _db.Virtuals.OrderByDescending(i => i.Id).ToListAsync();
 
-		var fs = await _db.Fellows.ToListAsync();
-		Fellows = fs;
+		Fellows = await _db.Fellows.ToListAsync();
 
-		var fg = await _db.Fergusons.ToListAsync();
-		Fergusons = fg;
+		Fergusons = await _db.Fergusons.ToListAsync();
 	}
 
 	/// <summary>
