@@ -377,12 +377,11 @@ namespace apps.Pages.Admin
                     // SpeakingDate. For example, "13" becomes "1, 3, ", including the trailing
                     // separator. An empty SpeakingDate gives an empty cell, and a null one throws
                     // before the row is written.
-                    string s = "";
+                    string speakingDates = "";
                     foreach (char o in i.SpeakingDate) 
                     {
-                        s = s + o + ", ";
+                        speakingDates = speakingDates + o + ", ";
                     }
-                    string temp = s;
                     // rowCount is advanced only after the string is built, so an exception there
                     // leaves the previous rows intact but aborts the whole download.
                     rowCount++;
@@ -395,9 +394,9 @@ namespace apps.Pages.Admin
                     ws.Cell(rowCount, 6).Value = i.LastName;
                     ws.Cell(rowCount, 7).Value = i.BadgeName;
                     ws.Cell(rowCount, 8).Value = i.Title;
-                    // temp is the comma-joined text built above, placed under SPEAKING_DATE in
-                    // column 9.
-                    ws.Cell(rowCount, 9).Value = temp;
+                    // speakingDates is the comma-joined text built above, placed under SPEAKING_DATE
+                    // in column 9.
+                    ws.Cell(rowCount, 9).Value = speakingDates;
                     ws.Cell(rowCount, 10).Value = i.Organization;
                     ws.Cell(rowCount, 11).Value = i.NumberOfEmployees;
                     ws.Cell(rowCount, 12).Value = i.Address;
@@ -636,12 +635,11 @@ namespace apps.Pages.Admin
                     // Same joining as the other speaker export: each character is followed by ",
                     // ", so "AB" becomes "A, B, ". A null SpeakingDate throws and aborts the
                     // download.
-                    string s = "";
+                    string speakingDates = "";
                     foreach (char o in i.SpeakingDate)
                     {
-                        s = s + o + ", ";
+                        speakingDates = speakingDates + o + ", ";
                     }
-                    string temp = s;
                     rowCount++;
                     ws.Style.Border.OutsideBorder = XLBorderStyleValues.Thin;
                     ws.Cell(rowCount, 1).Value = i.Id;
@@ -651,7 +649,7 @@ namespace apps.Pages.Admin
                     ws.Cell(rowCount, 5).Value = i.BadgeName;
                     // The joined text goes in column 6 here, not column 9 as in the longer speaker
                     // export.
-                    ws.Cell(rowCount, 6).Value = temp;
+                    ws.Cell(rowCount, 6).Value = speakingDates;
                     ws.Cell(rowCount, 7).Value = i.Title;
                     ws.Cell(rowCount, 8).Value = i.Organization;
                     ws.Cell(rowCount, 9).Value = i.NumberOfEmployees;
