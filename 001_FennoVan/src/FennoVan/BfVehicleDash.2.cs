@@ -6,7 +6,7 @@ using Microsoft.Maui.Graphics;
 
 namespace FennoVan
 {
-    #region DashXml
+    #region Units, colors and alerts
 
     /// <summary>
     /// Vehicle dash base class

@@ -2,7 +2,7 @@ namespace FennoVan;
 
 public partial class GaugeCustomize : BasePage, IQueryAttributable
 {
-	#region FennoVan MAUI
+	#region Gauge option handlers
 
 	async Task ShowGaugesSelectionNotice()
 	{
