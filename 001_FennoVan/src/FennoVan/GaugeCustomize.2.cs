@@ -5,8 +5,6 @@ using System;
 using System.Threading.Tasks;
 using Syncfusion.Maui.Gauges;
 
-#pragma warning disable 1998
-
 namespace FennoVan
 {
     public partial class GaugeCustomize
