@@ -62,31 +62,31 @@ namespace FennoVan
             /// -999 is the "not available" marker throughout this class. Every calculation checks
             /// for it before subtracting, so a missing reading never turns into a bogus difference.
             /// </summary>
-            public double StartOdometer = -999;
-            public double StartFuelUsed = -999;
-            public double StartIdleFuelUsed = -999;
-            public double StartDefUsed = -999;
-            public double StartTotalHours = -999;
-            public double StartIdleHours = -999;
+            public double StartOdometer = App.ID.NotSet;
+            public double StartFuelUsed = App.ID.NotSet;
+            public double StartIdleFuelUsed = App.ID.NotSet;
+            public double StartDefUsed = App.ID.NotSet;
+            public double StartTotalHours = App.ID.NotSet;
+            public double StartIdleHours = App.ID.NotSet;
             public string EndCity = "";
             public string EndState = "";
             public string EndCountry = "";
-            public double EndOdometer = -999;
-            public double EndTotalHours = -999;
-            public double EndIdleHours = -999;
-            public double EndFuelUsed = -999;
-            public double EndIdleFuelUsed = -999;
-            public double EndDefUsed = -999;
-            public double EndFuelEconomy = -999;
-            public double EndDefEconomy = -999;
-            public double LastOdometer = -999;
-            public double LastTotalHours = -999;
-            public double LastIdleHours = -999;
-            public double LastFuelUsed = -999;
-            public double LastIdleFuelUsed = -999;
-            public double LastDefUsed = -999;
-            public double LastAvgFuelEcon = -999;
-            public double LastDefEconomy = -999;
+            public double EndOdometer = App.ID.NotSet;
+            public double EndTotalHours = App.ID.NotSet;
+            public double EndIdleHours = App.ID.NotSet;
+            public double EndFuelUsed = App.ID.NotSet;
+            public double EndIdleFuelUsed = App.ID.NotSet;
+            public double EndDefUsed = App.ID.NotSet;
+            public double EndFuelEconomy = App.ID.NotSet;
+            public double EndDefEconomy = App.ID.NotSet;
+            public double LastOdometer = App.ID.NotSet;
+            public double LastTotalHours = App.ID.NotSet;
+            public double LastIdleHours = App.ID.NotSet;
+            public double LastFuelUsed = App.ID.NotSet;
+            public double LastIdleFuelUsed = App.ID.NotSet;
+            public double LastDefUsed = App.ID.NotSet;
+            public double LastAvgFuelEcon = App.ID.NotSet;
+            public double LastDefEconomy = App.ID.NotSet;
             public string Notes = "";
             public TripData() { }
         }
@@ -106,16 +106,16 @@ namespace FennoVan
         }
 
         private string TripRow = "";
-        private long TripDuration = -999;
-        private double TripDistance = -999;
-        private double TripTotalHours = -999;
-        private double TripIdleHours = -999;
-        private double TripFuelUsed = -999;
-        private double TripIdleFuelUsed = -999;
-        private double TripDefUsed = -999;
-        private double TripFuelEconomy = -999;
-        private double TripDriveEconomy = -999;
-        private double TripDefEconomy = -999;
+        private long TripDuration = App.ID.NotSet;
+        private double TripDistance = App.ID.NotSet;
+        private double TripTotalHours = App.ID.NotSet;
+        private double TripIdleHours = App.ID.NotSet;
+        private double TripFuelUsed = App.ID.NotSet;
+        private double TripIdleFuelUsed = App.ID.NotSet;
+        private double TripDefUsed = App.ID.NotSet;
+        private double TripFuelEconomy = App.ID.NotSet;
+        private double TripDriveEconomy = App.ID.NotSet;
+        private double TripDefEconomy = App.ID.NotSet;
 
         public bool IsInitialized, IsDataUpdated, IsResettingTrip;
         public string TripName = "";
@@ -134,16 +134,16 @@ namespace FennoVan
         public Trip()
         {
             TripRow = "";
-            TripDuration = -999;
-            TripDistance = -999;
-            TripTotalHours = -999;
-            TripIdleHours = -999;
-            TripFuelUsed = -999;
-            TripIdleFuelUsed = -999;
-            TripDefUsed = -999;
-            TripFuelEconomy = -999;
-            TripDriveEconomy = -999;
-            TripDefEconomy = -999;
+            TripDuration = App.ID.NotSet;
+            TripDistance = App.ID.NotSet;
+            TripTotalHours = App.ID.NotSet;
+            TripIdleHours = App.ID.NotSet;
+            TripFuelUsed = App.ID.NotSet;
+            TripIdleFuelUsed = App.ID.NotSet;
+            TripDefUsed = App.ID.NotSet;
+            TripFuelEconomy = App.ID.NotSet;
+            TripDriveEconomy = App.ID.NotSet;
+            TripDefEconomy = App.ID.NotSet;
 
             IsInitialized = false;
             IsDataUpdated = false;
@@ -400,16 +400,16 @@ namespace FennoVan
                 return CalcDistance;
 
             double OdometerDistance = App.Vehicle.OdometerDistance;
-            if (OdometerDistance == -999)
-                return -999;
+            if (OdometerDistance == App.ID.NotSet)
+                return App.ID.NotSet;
 
-            if (Data.StartOdometer == -999)
-                return -999;
+            if (Data.StartOdometer == App.ID.NotSet)
+                return App.ID.NotSet;
 
-            if (IsStarted && OdometerDistance == -999)
-                return -999;
-            if (!IsStarted && Data.EndOdometer == -999)
-                return -999;
+            if (IsStarted && OdometerDistance == App.ID.NotSet)
+                return App.ID.NotSet;
+            if (!IsStarted && Data.EndOdometer == App.ID.NotSet)
+                return App.ID.NotSet;
 
             // While running, the trip uses the live reading. Once ended, it uses the stored end
             // value, so a finished trip stays fixed when the vehicle keeps moving.
@@ -424,16 +424,16 @@ namespace FennoVan
                 return Demo_TripFuelUsed;
 
             double TotalFuelUsed = App.Vehicle.TotalFuelUsed;
-            if (TotalFuelUsed == -999)
-                return -999;
+            if (TotalFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
-            if (Data.StartFuelUsed == -999)
-                return -999;
+            if (Data.StartFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
-            if (IsStarted && TotalFuelUsed == -999)
-                return -999;
-            if (!IsStarted && Data.EndFuelUsed == -999)
-                return -999;
+            if (IsStarted && TotalFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
+            if (!IsStarted && Data.EndFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
             if (IsStarted)
                 return TotalFuelUsed - Data.StartFuelUsed;
@@ -449,16 +449,16 @@ namespace FennoVan
             // An unavailable live idle fuel reading falls back to the last stored one, so a brief
             // dropout does not blank the figure. FuelUsed has no such fallback.
             double IdleFuelUsed = App.Vehicle.IdleFuelUsed;
-            if (IdleFuelUsed == -999)
+            if (IdleFuelUsed == App.ID.NotSet)
                 IdleFuelUsed = Data.LastIdleFuelUsed;
 
-            if (Data.StartIdleFuelUsed == -999)
-                return -999;
+            if (Data.StartIdleFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
-            if (IsStarted && IdleFuelUsed == -999)
-                return -999;
-            if (!IsStarted && Data.EndIdleFuelUsed == -999)
-                return -999;
+            if (IsStarted && IdleFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
+            if (!IsStarted && Data.EndIdleFuelUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
             if (IsStarted)
                 return IdleFuelUsed - Data.StartIdleFuelUsed;
@@ -473,16 +473,16 @@ namespace FennoVan
 
             // Same fallback to the last stored DEF reading as for idle fuel.
             double DefUsed = App.Vehicle.DefUsed;
-            if (DefUsed == -999)
+            if (DefUsed == App.ID.NotSet)
                 DefUsed = Data.LastDefUsed;
 
-            if (Data.StartDefUsed == -999)
-                return -999;
+            if (Data.StartDefUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
-            if (IsStarted && DefUsed == -999)
-                return -999;
-            if (!IsStarted && Data.EndDefUsed == -999)
-                return -999;
+            if (IsStarted && DefUsed == App.ID.NotSet)
+                return App.ID.NotSet;
+            if (!IsStarted && Data.EndDefUsed == App.ID.NotSet)
+                return App.ID.NotSet;
 
             if (IsStarted)
                 return DefUsed - Data.StartDefUsed;
@@ -494,7 +494,7 @@ namespace FennoVan
         {
             if (!IsStarted || App.IsDemoMode)
                 return true;
-            if (!App.Settings.Data.CalculateFuelEconomy && TripDistance == -999)
+            if (!App.Settings.Data.CalculateFuelEconomy && TripDistance == App.ID.NotSet)
                 return true;
             // Ready outside an active trip and in demo mode. Otherwise the trip must cover the
             // FuelEconDistance setting, which is in miles and converted here. For example, 50
@@ -510,11 +510,11 @@ namespace FennoVan
             double TripDistance = Distance();
             double TripFuelUsed = FuelUsed();
             if (TripDistance <= 0 || TripFuelUsed <= 0)
-                _FuelEconomy = -999;
+                _FuelEconomy = App.ID.NotSet;
             else
             {
                 if (!IsFuelEconomyReady(TripDistance))
-                    _FuelEconomy = -999;
+                    _FuelEconomy = App.ID.NotSet;
                 else
                 {
                     // With AverageFuelEconomy and the key on, the new ratio is averaged with the
@@ -530,7 +530,7 @@ namespace FennoVan
             }
             // -999 means no trip figure could be formed, so the vehicle's own average fuel economy
             // is reported instead.
-            if (_FuelEconomy == -999)
+            if (_FuelEconomy == App.ID.NotSet)
                 return App.Vehicle.AvgFuelEcon;
             else
                 return _FuelEconomy;
@@ -540,7 +540,7 @@ namespace FennoVan
             double TripDistance = Distance();
             double TripFuelUsed = FuelUsed();
             double TripIdleFuelUsed = IdleFuelUsed();
-            if (TripDistance == -999 || TripFuelUsed == -999 || TripIdleFuelUsed == -999)
+            if (TripDistance == App.ID.NotSet || TripFuelUsed == App.ID.NotSet || TripIdleFuelUsed == App.ID.NotSet)
                 return App.Vehicle.AvgFuelEcon;
 
             // Drive fuel excludes idle fuel. With the demo numbers, 621 - 54 = 567 gallons, and
@@ -549,7 +549,7 @@ namespace FennoVan
             // Zero drive fuel would divide by zero, so the -999 "not available" marker is returned
             // instead.
             if (TripDriveFuelUsed == 0)
-                return -999;
+                return App.ID.NotSet;
             else
                 return TripDistance / TripDriveFuelUsed;
         }
@@ -557,7 +557,7 @@ namespace FennoVan
         {
             double TripDistance = Distance();
             double TripDefUsed = DefUsed();
-            if (TripDistance == -999 || TripDefUsed == -999)
+            if (TripDistance == App.ID.NotSet || TripDefUsed == App.ID.NotSet)
                 return App.Vehicle.DefEconomy;
             else
                 return TripDistance / TripDefUsed;
@@ -571,7 +571,7 @@ namespace FennoVan
             // sees. For example, 6.47 becomes 6.5.
             TripFuelEconomy = Math.Round(TripFuelEconomy, 1);
             double TripFuelDist = DistanceRemaining(App.Vehicle.FuelCapacity, App.Vehicle.FuelRemaining, TripFuelEconomy);
-            if (TripFuelDist == -999)
+            if (TripFuelDist == App.ID.NotSet)
                 TripFuelDist = App.Vehicle.DistanceRemaining;
 
             return TripFuelDist;
@@ -586,14 +586,14 @@ namespace FennoVan
             // Returns -999 when capacity is zero or unknown, or when the remaining amount is
             // unknown. A positive economy gives remaining times economy, for example 100 gallons *
             // 6.5 = 650 miles. An economy of zero or below (other than -999) gives 0.
-            if (FuelCapacity == 0 || FuelCapacity == -999)
-                return -999;
-            if (FuelRemaining == -999)
-                return -999;
+            if (FuelCapacity == 0 || FuelCapacity == App.ID.NotSet)
+                return App.ID.NotSet;
+            if (FuelRemaining == App.ID.NotSet)
+                return App.ID.NotSet;
             if (FuelEconomy > 0)
                 return FuelRemaining * FuelEconomy;
-            if (FuelEconomy == -999)
-                return -999;
+            if (FuelEconomy == App.ID.NotSet)
+                return App.ID.NotSet;
             return 0;
         }
 
@@ -618,13 +618,13 @@ namespace FennoVan
 
             // The odometer is reported missing only when odometer use is enabled and fuel economy
             // is being calculated.
-            if (!App.Settings.Data.TripIgnoreOdometer && Odometer == -999)
+            if (!App.Settings.Data.TripIgnoreOdometer && Odometer == App.ID.NotSet)
             {
                 if (App.Settings.Data.CalculateFuelEconomy)
                     msg = Language.Base.Trip_StartDataOdometer;
             }
 
-            if (App.Settings.Data.CalculateFuelLevel && FuelUsed == -999)
+            if (App.Settings.Data.CalculateFuelLevel && FuelUsed == App.ID.NotSet)
             {
                 // Messages are joined with the localized "and" text when both the odometer and
                 // fuel data are missing.
@@ -652,7 +652,7 @@ namespace FennoVan
             if (App.IsDemoMode)
                 return true;
             // With fuel economy off and no distance, a trip is accepted without distance checks.
-            if (!App.Settings.Data.CalculateFuelEconomy && TripDistance == -999)
+            if (!App.Settings.Data.CalculateFuelEconomy && TripDistance == App.ID.NotSet)
                 return true;
             if (TripDistance <= 0)
                 return false;
@@ -716,22 +716,22 @@ namespace FennoVan
         }
         private void InitializeStartData()
         {
-            Data.StartOdometer = -999;
-            Data.StartTotalHours = -999;
-            Data.StartIdleHours = -999;
-            Data.StartFuelUsed = -999;
-            Data.StartIdleFuelUsed = -999;
-            Data.StartDefUsed = -999;
+            Data.StartOdometer = App.ID.NotSet;
+            Data.StartTotalHours = App.ID.NotSet;
+            Data.StartIdleHours = App.ID.NotSet;
+            Data.StartFuelUsed = App.ID.NotSet;
+            Data.StartIdleFuelUsed = App.ID.NotSet;
+            Data.StartDefUsed = App.ID.NotSet;
         }
         private void InitializeEndData()
         {
-            Data.EndOdometer = -999;
-            Data.EndTotalHours = -999;
-            Data.EndIdleHours = -999;
-            Data.EndFuelUsed = -999;
-            Data.EndIdleFuelUsed = -999;
-            Data.EndDefUsed = -999;
-            Data.EndFuelEconomy = -999;
+            Data.EndOdometer = App.ID.NotSet;
+            Data.EndTotalHours = App.ID.NotSet;
+            Data.EndIdleHours = App.ID.NotSet;
+            Data.EndFuelUsed = App.ID.NotSet;
+            Data.EndIdleFuelUsed = App.ID.NotSet;
+            Data.EndDefUsed = App.ID.NotSet;
+            Data.EndFuelEconomy = App.ID.NotSet;
         }
 
         public async Task GetData()
@@ -854,17 +854,17 @@ namespace FennoVan
             if (IsEnded)
                 return;
 
-            if (!App.Settings.Data.TripIgnoreOdometer && Data.StartOdometer == -999)
+            if (!App.Settings.Data.TripIgnoreOdometer && Data.StartOdometer == App.ID.NotSet)
                 Data.StartOdometer = App.Vehicle.OdometerDistance;
-            if (Data.StartFuelUsed == -999)
+            if (Data.StartFuelUsed == App.ID.NotSet)
                 Data.StartFuelUsed = App.Vehicle.TotalFuelUsed;
-            if (Data.StartIdleFuelUsed == -999)
+            if (Data.StartIdleFuelUsed == App.ID.NotSet)
                 Data.StartIdleFuelUsed = App.Vehicle.IdleFuelUsed;
-            if (Data.StartTotalHours == -999)
+            if (Data.StartTotalHours == App.ID.NotSet)
                 Data.StartTotalHours = App.Vehicle.TotalHours;
-            if (Data.StartIdleHours == -999)
+            if (Data.StartIdleHours == App.ID.NotSet)
                 Data.StartIdleHours = App.Vehicle.IdleHours;
-            if (Data.StartDefUsed == -999)
+            if (Data.StartDefUsed == App.ID.NotSet)
                 Data.StartDefUsed = App.Vehicle.DefUsed;
         }
         public async Task<bool> EndTrip()
@@ -1004,7 +1004,7 @@ namespace FennoVan
             {
                 // The Freightliner warning and the fuel-tank hint are shown only when total fuel
                 // used is unavailable.
-                if (App.Vehicle.TotalFuelUsed == -999)
+                if (App.Vehicle.TotalFuelUsed == App.ID.NotSet)
                 {
                     await App.CheckFreightlinerWarning(Language.Base.Trip_NewTrip);
                     if (App.Settings.Data.CalculateFuelLevel)
@@ -1033,7 +1033,7 @@ namespace FennoVan
         private void CalculateDistance(object obj)
         {
             double Speed = App.Vehicle.Speed;
-            if (Speed != -999 && Speed != 0)
+            if (Speed != App.ID.NotSet && Speed != 0)
             {
                 // Adds speed times elapsed hours since the previous tick. For example, 60 per hour
                 // over 0.1 s adds about 0.00167.
@@ -1055,43 +1055,43 @@ namespace FennoVan
             // Durations are in ticks. Totals use the stored end values, so this is meant for ended
             // trips.
             TripDuration = Data.EndDate - Data.StartDate;
-            if (Data.StartOdometer == -999)
-                TripDistance = -999;
+            if (Data.StartOdometer == App.ID.NotSet)
+                TripDistance = App.ID.NotSet;
             else
                 TripDistance = Data.EndOdometer - Data.StartOdometer;
-            if (Data.StartTotalHours == -999)
-                TripTotalHours = -999;
+            if (Data.StartTotalHours == App.ID.NotSet)
+                TripTotalHours = App.ID.NotSet;
             else
                 TripTotalHours = Data.EndTotalHours - Data.StartTotalHours;
-            if (Data.StartIdleHours == -999)
-                TripIdleHours = -999;
+            if (Data.StartIdleHours == App.ID.NotSet)
+                TripIdleHours = App.ID.NotSet;
             else
                 TripIdleHours = Data.EndIdleHours - Data.StartIdleHours;
-            if (Data.StartFuelUsed == -999)
-                TripFuelUsed = -999;
+            if (Data.StartFuelUsed == App.ID.NotSet)
+                TripFuelUsed = App.ID.NotSet;
             else
                 TripFuelUsed = Data.EndFuelUsed - Data.StartFuelUsed;
-            if (Data.StartIdleFuelUsed == -999)
-                TripIdleFuelUsed = -999;
+            if (Data.StartIdleFuelUsed == App.ID.NotSet)
+                TripIdleFuelUsed = App.ID.NotSet;
             else
                 TripIdleFuelUsed = Data.EndIdleFuelUsed - Data.StartIdleFuelUsed;
-            if (Data.StartDefUsed == -999)
-                TripDefUsed = -999;
+            if (Data.StartDefUsed == App.ID.NotSet)
+                TripDefUsed = App.ID.NotSet;
             else
                 TripDefUsed = Data.EndDefUsed - Data.StartDefUsed;
             // Without fuel data the economy saved at trip end is used, and drive economy stays
             // unavailable.
-            if (TripFuelUsed == -999)
+            if (TripFuelUsed == App.ID.NotSet)
             {
                 TripFuelEconomy = Data.EndFuelEconomy;
-                TripDriveEconomy = -999;
+                TripDriveEconomy = App.ID.NotSet;
             }
             else
             {
                 TripFuelEconomy = FuelEconomy();
                 TripDriveEconomy = DriveEconomy();
             }
-            if (TripDefUsed == -999)
+            if (TripDefUsed == App.ID.NotSet)
             {
                 TripDefEconomy = Data.EndDefEconomy;
             }
@@ -1176,8 +1176,8 @@ namespace FennoVan
             }
             if (Data.StartDefUsed == -1)
             {
-                Data.StartDefUsed = -999; // this was formerly saved as -1
-                Data.EndDefUsed = -999;
+                Data.StartDefUsed = App.ID.NotSet; // this was formerly saved as -1
+                Data.EndDefUsed = App.ID.NotSet;
                 IsResaveTrip = true;
             }
 
