@@ -100,28 +100,28 @@ namespace FennoVan
         /// -999 is the "no value" marker used throughout this page. Every delta is computed only
         /// when both operands differ from -999, so an unread value never turns into a bogus number.
         /// </summary>
-        private double TripDistance = -999;
-        private double TripDefUsed = -999;
-        private double TripFuelUsed = -999;
-        private double TripIdleFuelUsed = -999;
-        private double TripTotalHours = -999;
-        private double TripIdleHours = -999;
-        private double TripFuelEconomy = -999;
-        private double TripDriveEconomy = -999;
-        private double TripDefEconomy = -999;
+        private double TripDistance = App.ID.NotSet;
+        private double TripDefUsed = App.ID.NotSet;
+        private double TripFuelUsed = App.ID.NotSet;
+        private double TripIdleFuelUsed = App.ID.NotSet;
+        private double TripTotalHours = App.ID.NotSet;
+        private double TripIdleHours = App.ID.NotSet;
+        private double TripFuelEconomy = App.ID.NotSet;
+        private double TripDriveEconomy = App.ID.NotSet;
+        private double TripDefEconomy = App.ID.NotSet;
 
-        private double Odometer = -999;
-        private double TotalFuelUsed = -999;
-        private double IdleFuelUsed = -999;
-        private double TotalHours = -999;
-        private double IdleHours = -999;
-        private double DefUsed = -999;
-        private double DefEconomy = -999;
-        private double AvgFuelEcon = -999;
-        private double FuelRemaining = -999;
-        private double DistanceRemaining = -999;
-        private double DefRemaining = -999;
-        private double DefDistanceRemaining = -999;
+        private double Odometer = App.ID.NotSet;
+        private double TotalFuelUsed = App.ID.NotSet;
+        private double IdleFuelUsed = App.ID.NotSet;
+        private double TotalHours = App.ID.NotSet;
+        private double IdleHours = App.ID.NotSet;
+        private double DefUsed = App.ID.NotSet;
+        private double DefEconomy = App.ID.NotSet;
+        private double AvgFuelEcon = App.ID.NotSet;
+        private double FuelRemaining = App.ID.NotSet;
+        private double DistanceRemaining = App.ID.NotSet;
+        private double DefRemaining = App.ID.NotSet;
+        private double DefDistanceRemaining = App.ID.NotSet;
 
         private string CurrentTripName = "";
         private string SelectedTripName = "";
@@ -147,14 +147,14 @@ namespace FennoVan
             // vehicle read.
             if (await base.OnStart() == false) { return false; }
 
-            Odometer = -999;
-            TotalHours = -999;
-            IdleHours = -999;
-            TotalFuelUsed = -999;
-            IdleFuelUsed = -999;
-            DefUsed = -999;
-            AvgFuelEcon = -999;
-            DefEconomy = -999;
+            Odometer = App.ID.NotSet;
+            TotalHours = App.ID.NotSet;
+            IdleHours = App.ID.NotSet;
+            TotalFuelUsed = App.ID.NotSet;
+            IdleFuelUsed = App.ID.NotSet;
+            DefUsed = App.ID.NotSet;
+            AvgFuelEcon = App.ID.NotSet;
+            DefEconomy = App.ID.NotSet;
 
             return true;
         }
@@ -397,7 +397,7 @@ namespace FennoVan
             // CalcDistance instead of odometer differences.
             if (App.Settings.Data.TripIgnoreOdometer)
             {
-                Odometer = -999;
+                Odometer = App.ID.NotSet;
             }
             else
             {
@@ -412,11 +412,11 @@ namespace FennoVan
             // Lifetime totals are overwritten only when the vehicle reports a real value, so the
             // last good reading survives a dropped read. Odometer and the economy/remaining values
             // above are copied unconditionally and may become -999.
-            if (App.Vehicle.TotalFuelUsed != -999) { TotalFuelUsed = App.Vehicle.TotalFuelUsed; }
-            if (App.Vehicle.TotalHours != -999) { TotalHours = App.Vehicle.TotalHours; }
-            if (App.Vehicle.IdleHours != -999) { IdleHours = App.Vehicle.IdleHours; }
-            if (App.Vehicle.IdleFuelUsed != -999) { IdleFuelUsed = App.Vehicle.IdleFuelUsed; }
-            if (App.Vehicle.DefUsed != -999) { DefUsed = App.Vehicle.DefUsed; }
+            if (App.Vehicle.TotalFuelUsed != App.ID.NotSet) { TotalFuelUsed = App.Vehicle.TotalFuelUsed; }
+            if (App.Vehicle.TotalHours != App.ID.NotSet) { TotalHours = App.Vehicle.TotalHours; }
+            if (App.Vehicle.IdleHours != App.ID.NotSet) { IdleHours = App.Vehicle.IdleHours; }
+            if (App.Vehicle.IdleFuelUsed != App.ID.NotSet) { IdleFuelUsed = App.Vehicle.IdleFuelUsed; }
+            if (App.Vehicle.DefUsed != App.ID.NotSet) { DefUsed = App.Vehicle.DefUsed; }
 
             if (App.Trip.IsStarted)
             {
@@ -434,7 +434,7 @@ namespace FennoVan
                 {
                     // Distance for a running trip is current odometer minus start odometer. For
                     // example, 10250.4 - 10000.0 gives 250.4.
-                    if (Odometer != -999 && App.Trip.Data.StartOdometer != -999)
+                    if (Odometer != App.ID.NotSet && App.Trip.Data.StartOdometer != App.ID.NotSet)
                     {
                         TripDistance = Odometer - App.Trip.Data.StartOdometer;
                     }
@@ -443,12 +443,12 @@ namespace FennoVan
                 // Demo trips replace any odometer-based distance with a simulated distance.
                 if (App.Trip.Data.IsDemoTrip) { TripDistance = App.Trip.GetDemoDistance(); }
 
-                if (TotalFuelUsed != -999 && App.Trip.Data.StartFuelUsed != -999) { TripFuelUsed = TotalFuelUsed - App.Trip.Data.StartFuelUsed; }
-                if (IdleFuelUsed != -999 && App.Trip.Data.StartIdleFuelUsed != -999) { TripIdleFuelUsed = IdleFuelUsed - App.Trip.Data.StartIdleFuelUsed; }
-                if (TotalHours != -999 && App.Trip.Data.StartTotalHours != -999) { TripTotalHours = TotalHours - App.Trip.Data.StartTotalHours; }
-                if (IdleHours != -999 && App.Trip.Data.StartIdleHours != -999) { TripIdleHours = IdleHours - App.Trip.Data.StartIdleHours; }
+                if (TotalFuelUsed != App.ID.NotSet && App.Trip.Data.StartFuelUsed != App.ID.NotSet) { TripFuelUsed = TotalFuelUsed - App.Trip.Data.StartFuelUsed; }
+                if (IdleFuelUsed != App.ID.NotSet && App.Trip.Data.StartIdleFuelUsed != App.ID.NotSet) { TripIdleFuelUsed = IdleFuelUsed - App.Trip.Data.StartIdleFuelUsed; }
+                if (TotalHours != App.ID.NotSet && App.Trip.Data.StartTotalHours != App.ID.NotSet) { TripTotalHours = TotalHours - App.Trip.Data.StartTotalHours; }
+                if (IdleHours != App.ID.NotSet && App.Trip.Data.StartIdleHours != App.ID.NotSet) { TripIdleHours = IdleHours - App.Trip.Data.StartIdleHours; }
 
-                if (App.IgnoreDEF == false && DefUsed != -999 && App.Trip.Data.StartDefUsed != -999)
+                if (App.IgnoreDEF == false && DefUsed != App.ID.NotSet && App.Trip.Data.StartDefUsed != App.ID.NotSet)
                 {
                     TripDefUsed = DefUsed - App.Trip.Data.StartDefUsed;
                 }
@@ -478,7 +478,7 @@ namespace FennoVan
                 }
                 else
                 {
-                    if (App.Trip.Data.EndOdometer != -999 && App.Trip.Data.StartOdometer != -999)
+                    if (App.Trip.Data.EndOdometer != App.ID.NotSet && App.Trip.Data.StartOdometer != App.ID.NotSet)
                     {
                         TripDistance = App.Trip.Data.EndOdometer - App.Trip.Data.StartOdometer;
                     }
@@ -486,12 +486,12 @@ namespace FennoVan
 
                 if (App.Trip.Data.IsDemoTrip) { TripDistance = App.Trip.GetDemoDistance(App.Trip.Data.EndLatitude, App.Trip.Data.EndLongitude); }
 
-                if (App.Trip.Data.EndFuelUsed != -999 && App.Trip.Data.StartFuelUsed != -999) { TripFuelUsed = App.Trip.Data.EndFuelUsed - App.Trip.Data.StartFuelUsed; }
-                if (App.Trip.Data.EndIdleFuelUsed != -999 && App.Trip.Data.StartIdleFuelUsed != -999) { TripIdleFuelUsed = App.Trip.Data.EndIdleFuelUsed - App.Trip.Data.StartIdleFuelUsed; }
-                if (App.Trip.Data.EndTotalHours != -999 && App.Trip.Data.StartTotalHours != -999) { TripTotalHours = App.Trip.Data.EndTotalHours - App.Trip.Data.StartTotalHours; }
-                if (App.Trip.Data.EndIdleHours != -999 && App.Trip.Data.StartIdleHours != -999) { TripIdleHours = App.Trip.Data.EndIdleHours - App.Trip.Data.StartIdleHours; }
+                if (App.Trip.Data.EndFuelUsed != App.ID.NotSet && App.Trip.Data.StartFuelUsed != App.ID.NotSet) { TripFuelUsed = App.Trip.Data.EndFuelUsed - App.Trip.Data.StartFuelUsed; }
+                if (App.Trip.Data.EndIdleFuelUsed != App.ID.NotSet && App.Trip.Data.StartIdleFuelUsed != App.ID.NotSet) { TripIdleFuelUsed = App.Trip.Data.EndIdleFuelUsed - App.Trip.Data.StartIdleFuelUsed; }
+                if (App.Trip.Data.EndTotalHours != App.ID.NotSet && App.Trip.Data.StartTotalHours != App.ID.NotSet) { TripTotalHours = App.Trip.Data.EndTotalHours - App.Trip.Data.StartTotalHours; }
+                if (App.Trip.Data.EndIdleHours != App.ID.NotSet && App.Trip.Data.StartIdleHours != App.ID.NotSet) { TripIdleHours = App.Trip.Data.EndIdleHours - App.Trip.Data.StartIdleHours; }
 
-                if ((App.IgnoreDEF == false && App.Trip.Data.EndDefUsed != -999 && App.Trip.Data.StartDefUsed != -999))
+                if ((App.IgnoreDEF == false && App.Trip.Data.EndDefUsed != App.ID.NotSet && App.Trip.Data.StartDefUsed != App.ID.NotSet))
                 {
                     TripDefUsed = App.Trip.Data.EndDefUsed - App.Trip.Data.StartDefUsed;
                 }
@@ -514,14 +514,14 @@ namespace FennoVan
             // actually read. Demo figures therefore never overwrite real history.
             if (!App.IsDemoMode)
             {
-                if (Odometer != -999) { App.Trip.Data.LastOdometer = Odometer; }
-                if (TotalHours != -999) { App.Trip.Data.LastTotalHours = TotalHours; }
-                if (IdleHours != -999) { App.Trip.Data.LastIdleHours = IdleHours; }
-                if (TotalFuelUsed != -999) { App.Trip.Data.LastFuelUsed = TotalFuelUsed; }
-                if (IdleFuelUsed != -999) { App.Trip.Data.LastIdleFuelUsed = IdleFuelUsed; }
-                if (DefUsed != -999) { App.Trip.Data.LastDefUsed = DefUsed; }
-                if (AvgFuelEcon != -999) { App.Trip.Data.LastAvgFuelEcon = AvgFuelEcon; }
-                if (DefEconomy != -999) { App.Trip.Data.LastDefEconomy = DefEconomy; }
+                if (Odometer != App.ID.NotSet) { App.Trip.Data.LastOdometer = Odometer; }
+                if (TotalHours != App.ID.NotSet) { App.Trip.Data.LastTotalHours = TotalHours; }
+                if (IdleHours != App.ID.NotSet) { App.Trip.Data.LastIdleHours = IdleHours; }
+                if (TotalFuelUsed != App.ID.NotSet) { App.Trip.Data.LastFuelUsed = TotalFuelUsed; }
+                if (IdleFuelUsed != App.ID.NotSet) { App.Trip.Data.LastIdleFuelUsed = IdleFuelUsed; }
+                if (DefUsed != App.ID.NotSet) { App.Trip.Data.LastDefUsed = DefUsed; }
+                if (AvgFuelEcon != App.ID.NotSet) { App.Trip.Data.LastAvgFuelEcon = AvgFuelEcon; }
+                if (DefEconomy != App.ID.NotSet) { App.Trip.Data.LastDefEconomy = DefEconomy; }
             }
 
             RefreshUI(true);
@@ -541,31 +541,31 @@ namespace FennoVan
             // the vehicle now reports 950) moves the start baseline down to the current reading.
             // This keeps trip deltas from going negative, so the trip distance becomes 0 rather
             // than -50. The same rule is applied to each counter below.
-            if (Odometer != -999 && App.Trip.Data.StartOdometer != -999 && Odometer < App.Trip.Data.StartOdometer)
+            if (Odometer != App.ID.NotSet && App.Trip.Data.StartOdometer != App.ID.NotSet && Odometer < App.Trip.Data.StartOdometer)
             {
                 UpdateTripData = true;
                 App.Trip.Data.StartOdometer = Odometer;
             }
 
-            if (TotalFuelUsed != -999 && App.Trip.Data.StartFuelUsed != -999 && TotalFuelUsed < App.Trip.Data.StartFuelUsed)
+            if (TotalFuelUsed != App.ID.NotSet && App.Trip.Data.StartFuelUsed != App.ID.NotSet && TotalFuelUsed < App.Trip.Data.StartFuelUsed)
             {
                 UpdateTripData = true;
                 App.Trip.Data.StartFuelUsed = TotalFuelUsed;
             }
 
-            if (IdleFuelUsed != -999 && App.Trip.Data.StartIdleFuelUsed != -999 && IdleFuelUsed < App.Trip.Data.StartIdleFuelUsed)
+            if (IdleFuelUsed != App.ID.NotSet && App.Trip.Data.StartIdleFuelUsed != App.ID.NotSet && IdleFuelUsed < App.Trip.Data.StartIdleFuelUsed)
             {
                 UpdateTripData = true;
                 App.Trip.Data.StartIdleFuelUsed = IdleFuelUsed;
             }
 
-            if (TotalHours != -999 && App.Trip.Data.StartTotalHours != -999 && TotalHours < App.Trip.Data.StartTotalHours)
+            if (TotalHours != App.ID.NotSet && App.Trip.Data.StartTotalHours != App.ID.NotSet && TotalHours < App.Trip.Data.StartTotalHours)
             {
                 UpdateTripData = true;
                 App.Trip.Data.StartTotalHours = TotalHours;
             }
 
-            if (IdleHours != -999 && App.Trip.Data.StartIdleHours != -999 && IdleHours < App.Trip.Data.StartIdleHours)
+            if (IdleHours != App.ID.NotSet && App.Trip.Data.StartIdleHours != App.ID.NotSet && IdleHours < App.Trip.Data.StartIdleHours)
             {
                 UpdateTripData = true;
                 App.Trip.Data.StartIdleHours = IdleHours;
@@ -573,7 +573,7 @@ namespace FennoVan
 
             // DEF baselines are adjusted only when DEF is tracked, matching how the trip DEF delta
             // is computed in UpdateUI.
-            if (App.IgnoreDEF == false && DefUsed != -999 && App.Trip.Data.StartDefUsed != -999 && DefUsed < App.Trip.Data.StartDefUsed)
+            if (App.IgnoreDEF == false && DefUsed != App.ID.NotSet && App.Trip.Data.StartDefUsed != App.ID.NotSet && DefUsed < App.Trip.Data.StartDefUsed)
             {
                 UpdateTripData = true;
                 App.Trip.Data.StartDefUsed = DefUsed;
@@ -984,15 +984,15 @@ namespace FennoVan
 
             // Trip figures return to "no value". TripDefEconomy and the lifetime values keep their
             // previous values.
-            TripDuration = -999;
-            TripDistance = -999;
-            TripDefUsed = -999;
-            TripFuelUsed = -999;
-            TripIdleFuelUsed = -999;
-            TripTotalHours = -999;
-            TripIdleHours = -999;
-            TripFuelEconomy = -999;
-            TripDriveEconomy = -999;
+            TripDuration = App.ID.NotSet;
+            TripDistance = App.ID.NotSet;
+            TripDefUsed = App.ID.NotSet;
+            TripFuelUsed = App.ID.NotSet;
+            TripIdleFuelUsed = App.ID.NotSet;
+            TripTotalHours = App.ID.NotSet;
+            TripIdleHours = App.ID.NotSet;
+            TripFuelEconomy = App.ID.NotSet;
+            TripDriveEconomy = App.ID.NotSet;
 
             ClearButtons();
         }
@@ -1701,7 +1701,7 @@ namespace FennoVan
         {
             // -999 capacity means no tank size is configured. A fill-up cannot be computed without
             // it.
-            if (App.Vehicle.FuelCapacity == -999)
+            if (App.Vehicle.FuelCapacity == App.ID.NotSet)
             {
                 await Alert.ShowAlert(Language.Base.Trip_FuelFillUp, Language.Base.Alert_FuelTankNotice.Replace("#FuelTanks#", Language.Base.Settings_FuelTanks));
                 return;
@@ -1723,7 +1723,7 @@ namespace FennoVan
             double NonEngineFuelUsed = await Controls.EditDouble(NonEngineFuelUsedEntry, Language.Base.Trip_NonEngineFuelUsed, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint);
             // -999 from EditDouble means the input was rejected. EditPage then stops and the page
             // stays put.
-            if (NonEngineFuelUsed == -999) { return false; }
+            if (NonEngineFuelUsed == App.ID.NotSet) { return false; }
             NonEngineFuelUsedEntry.Text = "";
 
             NonEngineFuelUsed = Math.Round(NonEngineFuelUsed, 2);
@@ -1752,7 +1752,7 @@ namespace FennoVan
         private async Task<bool> PartialFuelFilledEntry_Edit()
         {
             PartialFuelFilled = await Controls.EditDouble(PartialFuelFilledEntry, Language.Base.Trip_PartialFuelFilledButton, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint);
-            if (PartialFuelFilled == -999) { return false; }
+            if (PartialFuelFilled == App.ID.NotSet) { return false; }
 
             PartialFuelFilled = Math.Round(PartialFuelFilled, 2);
 
