@@ -65,9 +65,9 @@ namespace FennoVan
                                 GaugeParameter.GoodRange = 0;
                                 // -999 marks a range as unused. Every converter returns it
                                 // unchanged.
-                                GaugeParameter.WarningLowRange.Value = -999;
+                                GaugeParameter.WarningLowRange.Value = App.ID.NotSet;
                                 GaugeParameter.WarningHighRange.Value = Speedometer_WarningHigh;
-                                GaugeParameter.DangerLowRange.Value = -999;
+                                GaugeParameter.DangerLowRange.Value = App.ID.NotSet;
                                 GaugeParameter.DangerHighRange.Value = 80;
                             }
                             else
@@ -105,18 +105,18 @@ namespace FennoVan
                                 // EndPoint 90 gives 90 × 1.609344 = 144.84, which rounds to 145
                                 // and then snaps up to 160 with spacing 20. StartPoint 0 yields 0
                                 // through the -0 handling in GetRangeValue.
-                                GaugeParameter.StartPoint = GetMetricSpeedRange(0, -999, true, 20);
-                                GaugeParameter.EndPoint = GetMetricSpeedRange(90, -999, true, 20);
+                                GaugeParameter.StartPoint = GetMetricSpeedRange(0, App.ID.NotSet, true, 20);
+                                GaugeParameter.EndPoint = GetMetricSpeedRange(90, App.ID.NotSet, true, 20);
                                 GaugeParameter.GoodRange = GetMetricSpeedRange(0, GaugeParameter.StartPoint, true, 5);
-                                GaugeParameter.WarningLowRange.Value = GetMetricSpeedRange(-999, GaugeParameter.StartPoint, true, 5);
+                                GaugeParameter.WarningLowRange.Value = GetMetricSpeedRange(App.ID.NotSet, GaugeParameter.StartPoint, true, 5);
                                 GaugeParameter.WarningHighRange.Value = GetMetricSpeedRange(Speedometer_WarningHigh, GaugeParameter.StartPoint, true, 5);
-                                GaugeParameter.DangerLowRange.Value = GetMetricSpeedRange(-999, GaugeParameter.StartPoint, true, 5);
+                                GaugeParameter.DangerLowRange.Value = GetMetricSpeedRange(App.ID.NotSet, GaugeParameter.StartPoint, true, 5);
                                 GaugeParameter.DangerHighRange.Value = GetMetricSpeedRange(80, GaugeParameter.StartPoint, true, 5);
                             }
                             else
                             {
-                                GaugeParameter.StartPoint = GetMetricSpeedRange(GaugeParameter.StartPoint, -999, true, 20);
-                                GaugeParameter.EndPoint = GetMetricSpeedRange(GaugeParameter.EndPoint, -999, true, 20);
+                                GaugeParameter.StartPoint = GetMetricSpeedRange(GaugeParameter.StartPoint, App.ID.NotSet, true, 20);
+                                GaugeParameter.EndPoint = GetMetricSpeedRange(GaugeParameter.EndPoint, App.ID.NotSet, true, 20);
                                 GaugeParameter.GoodRange = GetMetricSpeedRange(GaugeParameter.GoodRange, GaugeParameter.StartPoint, true, 5);
                                 GaugeParameter.WarningLowRange.Value = GetMetricSpeedRange(GaugeParameter.WarningLowRange.Value, GaugeParameter.StartPoint, true, 0);
                                 // High marks are capped at the converted EndPoint; low marks are
@@ -137,31 +137,31 @@ namespace FennoVan
                     }
                     break;
                 case GaugeTypes.CoolantTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CoolantTemp, 0, 270, 0, -999, CoolantTemp_WarningHigh, -999, CoolantTemp_DangerHigh, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CoolantTemp, 0, 270, 0, App.ID.NotSet, CoolantTemp_WarningHigh, App.ID.NotSet, CoolantTemp_DangerHigh, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
                     break;
                 case GaugeTypes.OilTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_OilTemp, 0, 300, 0, -999, 250, -999, 280, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_OilTemp, 0, 300, 0, App.ID.NotSet, 250, App.ID.NotSet, 280, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
                     break;
                 case GaugeTypes.TransTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_TransTemp, 0, 300, 0, -999, 250, -999, 280, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_TransTemp, 0, 300, 0, App.ID.NotSet, 250, App.ID.NotSet, 280, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
                     break;
                 case GaugeTypes.ExhaustTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_ExhaustTemp, 0, 1600, 0, -999, -999, -999, 1200, 200, 100, 100, 50);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_ExhaustTemp, 0, 1600, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 1200, 200, 100, 100, 50);
                     break;
                 case GaugeTypes.RetarderTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_RetarderTemp, 0, 200, 0, -999, RetarderTemp_WarningHigh, -999, RetarderTemp_DangerHigh, 20, 5, 10, 5);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_RetarderTemp, 0, 200, 0, App.ID.NotSet, RetarderTemp_WarningHigh, App.ID.NotSet, RetarderTemp_DangerHigh, 20, 5, 10, 5);
                     break;
                 case GaugeTypes.IntakeTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_IntakeTemp, -20, 250, 0, -20, 200, -999, IntakeTemp_DangerHigh, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_IntakeTemp, -20, 250, 0, -20, 200, App.ID.NotSet, IntakeTemp_DangerHigh, Temp_Interval, Temp_SubInterval, Temp_IntervalMetric, Temp_SubIntervalMetric);
                     break;
                 case GaugeTypes.DefTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DefTemp, 0, RetarderTemp_WarningHigh, 0, -999, 120, -999, DefTemp_DangerHigh, 20, 10, 10, 5);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DefTemp, 0, RetarderTemp_WarningHigh, 0, App.ID.NotSet, 120, App.ID.NotSet, DefTemp_DangerHigh, 20, 10, 10, 5);
                     break;
                 case GaugeTypes.DPFIntakeTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFIntakeTemp, 0, 1400, 0, -999, DPFIntakeTemp_WarningHigh, -999, 1000, 200, 100, 100, 50);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFIntakeTemp, 0, 1400, 0, App.ID.NotSet, DPFIntakeTemp_WarningHigh, App.ID.NotSet, 1000, 200, 100, 100, 50);
                     break;
                 case GaugeTypes.DPFExhaustTemp:
-                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFExhaustTemp, 0, 1600, 0, -999, 1000, -999, 1200, 200, 100, 100, 50);
+                    SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFExhaustTemp, 0, 1600, 0, App.ID.NotSet, 1000, App.ID.NotSet, 1200, 200, 100, 100, 50);
                     break;
                 case GaugeTypes.OutsideTemp:
                     SetTempRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_AmbientTemp, -20, DefTemp_DangerHigh, OutsideTemp_Good, 0, 100, -20, 120, 20, 5, 10, 5);
@@ -173,33 +173,33 @@ namespace FennoVan
                     SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_OilPressure, 0, 100, 20, 10, 60, 0, 80, 20, 5, 100, 50, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.FuelPressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_FuelPressure, 0, 100, FuelPressure_Good, 25, -999, 0, -999, 20, 5, 100, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_FuelPressure, 0, 100, FuelPressure_Good, 25, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 100, 50, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.IntakePressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_IntakePressure, 0, 70, 0, -999, -999, -999, -999, 10, 5, 100, 20, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_IntakePressure, 0, 70, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 10, 5, 100, 20, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.CoolantPressure:
                     SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CoolantPressure, 0, 40, 5, 2, 20, 0, 30, 5, 0, 50, 10, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.CrankcasePressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CrankcasePressure, -1, 8, -1, -999, 4, -999, 6, 1, 0, 5, 1, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CrankcasePressure, -1, 8, -1, App.ID.NotSet, 4, App.ID.NotSet, 6, 1, 0, 5, 1, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.BrakeAppPressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeAppPressure, 0, 120, 0, -999, -999, -999, -999, 20, 5, 100, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeAppPressure, 0, 120, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 20, 5, 100, 50, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.AirPressure1:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakePrimaryPressure, 0, 160, 60, -999, -999, 0, -999, 20, 5, 200, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakePrimaryPressure, 0, 160, 60, App.ID.NotSet, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 200, 50, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.AirPressure2:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeSecondaryPressure, 0, 160, 60, -999, -999, 0, -999, 20, 5, 200, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeSecondaryPressure, 0, 160, 60, App.ID.NotSet, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 200, 50, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.DPFIntakePressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFIntakePressure, 0, 10, 0, -999, 5, -999, 8, 1, 0.1, 10, 1, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFIntakePressure, 0, 10, 0, App.ID.NotSet, 5, App.ID.NotSet, 8, 1, 0.1, 10, 1, 0.145037738, 6.89476);
                     break;
                 case GaugeTypes.BarPressure:
                     // The scale start follows the danger-low mark. The two final values are the
                     // multipliers used for this gauge's units instead of the shared ones above.
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BarPressure, BarPressure_DangerLow, 32, BarPressure_Good, BarPressure_WarningLow, BarPressure_WarningHigh, BarPressure_DangerLow, -999, 1, 0.1, 20, 5, 0.02953, 33.8639);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BarPressure, BarPressure_DangerLow, 32, BarPressure_Good, BarPressure_WarningLow, BarPressure_WarningHigh, BarPressure_DangerLow, App.ID.NotSet, 1, 0.1, 20, 5, 0.02953, 33.8639);
 
                     // US values for this gauge are small numbers, so they need two decimals to
                     // show a change; metric values are shown whole.
@@ -310,8 +310,8 @@ namespace FennoVan
                     // Defaults are given in US units and converted here. For example, 270 as
                     // EndPoint with metric spacing 10 rounds to whole degrees through
                     // Helper.FarenheitToCelcius and then snaps upward to a multiple of 10.
-                    GaugeParameter.StartPoint = GetMetricTempRange(Temp_Start, -999, true, Start_Interval);
-                    GaugeParameter.EndPoint = GetMetricTempRange(Temp_End, -999, true, Temp_IntervalMetric);
+                    GaugeParameter.StartPoint = GetMetricTempRange(Temp_Start, App.ID.NotSet, true, Start_Interval);
+                    GaugeParameter.EndPoint = GetMetricTempRange(Temp_End, App.ID.NotSet, true, Temp_IntervalMetric);
                     // Low marks are clamped to be no lower than the converted start, and high
                     // marks no higher than the converted end.
                     GaugeParameter.GoodRange = GetMetricTempRange(Temp_Good, GaugeParameter.StartPoint, true, Temp_SubIntervalMetric);
@@ -324,13 +324,13 @@ namespace FennoVan
                 {
                     // Only feeds SetIntervals; the stored values are recomputed below with the new
                     // spacing.
-                    double StartPoint = GetMetricTempRange(GaugeParameter.StartPoint, -999, true, Start_Interval);
-                    double EndPoint = GetMetricTempRange(GaugeParameter.EndPoint, -999, true, Temp_IntervalMetric);
+                    double StartPoint = GetMetricTempRange(GaugeParameter.StartPoint, App.ID.NotSet, true, Start_Interval);
+                    double EndPoint = GetMetricTempRange(GaugeParameter.EndPoint, App.ID.NotSet, true, Temp_IntervalMetric);
 
                     SetIntervals(ref GaugeParameter, StartPoint, EndPoint);
 
-                    GaugeParameter.StartPoint = GetMetricTempRange(GaugeParameter.StartPoint, -999, true, Start_Interval);
-                    GaugeParameter.EndPoint = GetMetricTempRange(GaugeParameter.EndPoint, -999, true, GaugeParameter.Interval);
+                    GaugeParameter.StartPoint = GetMetricTempRange(GaugeParameter.StartPoint, App.ID.NotSet, true, Start_Interval);
+                    GaugeParameter.EndPoint = GetMetricTempRange(GaugeParameter.EndPoint, App.ID.NotSet, true, GaugeParameter.Interval);
                     GaugeParameter.GoodRange = GetMetricTempRange(GaugeParameter.GoodRange, GaugeParameter.StartPoint, true, Start_Interval);
                     GaugeParameter.WarningLowRange.Value = GetMetricTempRange(GaugeParameter.WarningLowRange.Value, GaugeParameter.StartPoint, true, 0);
                     GaugeParameter.WarningHighRange.Value = GetMetricTempRange(GaugeParameter.WarningHighRange.Value, GaugeParameter.EndPoint, false, 0);
@@ -430,8 +430,8 @@ namespace FennoVan
                     GaugeParameter.Interval = Pressure_IntervalMetric;
                     GaugeParameter.SubInterval = Pressure_SubIntervalMetric;
 
-                    GaugeParameter.StartPoint = GetMetricPressureRange(Pressure_Start, -999, true, Start_Interval, ConversionMetric);
-                    GaugeParameter.EndPoint = GetMetricPressureRange(Pressure_End, -999, true, Pressure_IntervalMetric, ConversionMetric);
+                    GaugeParameter.StartPoint = GetMetricPressureRange(Pressure_Start, App.ID.NotSet, true, Start_Interval, ConversionMetric);
+                    GaugeParameter.EndPoint = GetMetricPressureRange(Pressure_End, App.ID.NotSet, true, Pressure_IntervalMetric, ConversionMetric);
                     GaugeParameter.GoodRange = GetMetricPressureRange(Pressure_Good, GaugeParameter.StartPoint, true, Pressure_SubIntervalMetric, ConversionMetric);
                     GaugeParameter.WarningLowRange.Value = GetMetricPressureRange(Pressure_WarningLow, GaugeParameter.StartPoint, true, Pressure_SubIntervalMetric, ConversionMetric);
                     GaugeParameter.WarningHighRange.Value = GetMetricPressureRange(Pressure_WarningHigh, GaugeParameter.EndPoint, false, Pressure_SubIntervalMetric, ConversionMetric);
@@ -441,13 +441,13 @@ namespace FennoVan
                 else
                 {
                     // These calls use the gauge's own ConversionMetric multiplier.
-                    double StartPoint = GetMetricPressureRange(GaugeParameter.StartPoint, -999, true, Start_Interval, ConversionMetric);
-                    double EndPoint = GetMetricPressureRange(GaugeParameter.EndPoint, -999, true, Pressure_IntervalMetric, ConversionMetric);
+                    double StartPoint = GetMetricPressureRange(GaugeParameter.StartPoint, App.ID.NotSet, true, Start_Interval, ConversionMetric);
+                    double EndPoint = GetMetricPressureRange(GaugeParameter.EndPoint, App.ID.NotSet, true, Pressure_IntervalMetric, ConversionMetric);
 
                     SetIntervals(ref GaugeParameter, StartPoint, EndPoint);
 
-                    GaugeParameter.StartPoint = GetMetricPressureRange(GaugeParameter.StartPoint, -999, true, Start_Interval, ConversionMetric);
-                    GaugeParameter.EndPoint = GetMetricPressureRange(GaugeParameter.EndPoint, -999, true, GaugeParameter.Interval, ConversionMetric);
+                    GaugeParameter.StartPoint = GetMetricPressureRange(GaugeParameter.StartPoint, App.ID.NotSet, true, Start_Interval, ConversionMetric);
+                    GaugeParameter.EndPoint = GetMetricPressureRange(GaugeParameter.EndPoint, App.ID.NotSet, true, GaugeParameter.Interval, ConversionMetric);
                     GaugeParameter.GoodRange = GetMetricPressureRange(GaugeParameter.GoodRange, GaugeParameter.StartPoint, true, Start_Interval, ConversionMetric);
                     GaugeParameter.WarningLowRange.Value = GetMetricPressureRange(GaugeParameter.WarningLowRange.Value, GaugeParameter.StartPoint, true, 0, ConversionMetric);
                     GaugeParameter.WarningHighRange.Value = GetMetricPressureRange(GaugeParameter.WarningHighRange.Value, GaugeParameter.EndPoint, false, 0, ConversionMetric);
@@ -513,14 +513,14 @@ namespace FennoVan
         /// </summary>
         private double GetSpeedRange(double Value, double Interval = 10)
         {
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 return Value;
             }
 
             Value = Math.Round(Value * 0.621371);
 
-            return GetRangeValue(Value, Interval, -999);
+            return GetRangeValue(Value, Interval, App.ID.NotSet);
         }
 
         /// <summary>
@@ -528,7 +528,7 @@ namespace FennoVan
         /// </summary>
         private double GetMetricSpeedRange(double Value, double MinMaxValue, bool IsMaxValue, double Interval = 10)
         {
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 return Value;
             }
@@ -540,19 +540,19 @@ namespace FennoVan
 
         private double GetTempRange(double Value, double Interval = 10)
         {
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 return Value;
             }
 
             Value = Math.Round(Helper.CelciusToFarenheit(Value));
 
-            return GetRangeValue(Value, Interval, -999);
+            return GetRangeValue(Value, Interval, App.ID.NotSet);
         }
 
         private double GetMetricTempRange(double Value, double MinMaxValue, bool IsMaxValue, double Interval = 10)
         {
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 return Value;
             }
@@ -568,19 +568,19 @@ namespace FennoVan
         /// </summary>
         private double GetPressureRange(double Value, double Interval = 10, double Conversion = 0.145037738)
         {
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 return Value;
             }
 
             Value = Math.Round(Value * Conversion);
 
-            return GetRangeValue(Value, Interval, -999);
+            return GetRangeValue(Value, Interval, App.ID.NotSet);
         }
 
         private double GetMetricPressureRange(double Value, double MinMaxValue, bool IsMaxValue, double Interval = 10, double Conversion = 6.89476)
         {
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 return Value;
             }
@@ -595,7 +595,7 @@ namespace FennoVan
         /// MinMaxValue. A value of -999 passed as MinMaxValue leaves the result unclamped for any
         /// realistic reading.
         /// </summary>
-        private double GetRangeValue(double Value, double Interval, double MinMaxValue = -999, bool IsMaxValue = true)
+        private double GetRangeValue(double Value, double Interval, double MinMaxValue = App.ID.NotSet, bool IsMaxValue = true)
         {
             // Adding just under half an interval before rounding to the nearest multiple turns the
             // rounding into a ceiling for positive values. Exact multiples stay put. With Interval
