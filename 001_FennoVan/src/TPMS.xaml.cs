@@ -101,7 +101,7 @@ public partial class TPMS : BasePage
 			
 			// A selection from DashView is used only when it points at a real tire. An Axle of
 			// -999 marks an unused slot.
-			if(SelectedTireIndex >= 0 && App.Vehicle.Tires[SelectedTireIndex].Axle != -999)
+			if(SelectedTireIndex >= 0 && App.Vehicle.Tires[SelectedTireIndex].Axle != App.ID.NotSet)
 				TireIndex = SelectedTireIndex;
 		}
 			

@@ -58,7 +58,7 @@ public class Range
     public bool HasRange
     {
         // -999 marks an unset value; any other value, including 0, counts as a range.
-        get { return (Value != -999) ? true : false; }
+        get { return (Value != App.ID.NotSet) ? true : false; }
     }
     public double GaugeRange(BfVehicleDash.GaugeTypes TypeId)
     {
@@ -74,7 +74,7 @@ public class Range
         }
     }
 
-    public double Value = -999;
+    public double Value = App.ID.NotSet;
     public int WarmUpTime = 0;
     public bool IsShowAlert = false;
 
@@ -104,7 +104,7 @@ public class Range
         this.Show = false;
         this.Shown = false;
 
-        this.Value = -999;
+        this.Value = App.ID.NotSet;
         this.WarmUpTime = 0;
         this.IsShowAlert = false;
 

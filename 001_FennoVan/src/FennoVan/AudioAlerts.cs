@@ -273,7 +273,7 @@ public partial class AudioAlerts : BasePage, IQueryAttributable
         {
             // For app alerts the Show checkbox is hidden when the range value equals -999; TPMS
             // gauges always show it.
-            AlertShowCheckBox.IsVisible = !IsAppAlerts || AudioAlert.Range.Value != -999d;
+            AlertShowCheckBox.IsVisible = !IsAppAlerts || AudioAlert.Range.Value != App.ID.NotSet;
         }
 
         AlertPlay.IsEnabled = AudioFileName != "" || TTSText != "";

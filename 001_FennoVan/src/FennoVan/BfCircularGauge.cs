@@ -217,19 +217,19 @@ public class BfCircularGauge : Gauge
 		// On simple dashes, a margin of -999 means the current margin is kept.
 		if (App.VehicleDash.Dash != null && App.VehicleDash.Data.IsSimpleDash)
 		{
-			if (MarginLeft != -999.0)
+			if (MarginLeft != App.ID.NotSet)
 			{
 				LeftMargin = MarginLeft;
 			}
-			if (MarginRight != -999.0)
+			if (MarginRight != App.ID.NotSet)
 			{
 				RightMargin = MarginRight;
 			}
-			if (MarginTop != -999.0)
+			if (MarginTop != App.ID.NotSet)
 			{
 				TopMargin = MarginTop;
 			}
-			if (MarginBottom != -999.0)
+			if (MarginBottom != App.ID.NotSet)
 			{
 				BottomMargin = MarginBottom;
 			}
@@ -403,7 +403,7 @@ public class BfCircularGauge : Gauge
 		{
 			// The value -999 marks an unset boundary throughout. Each band runs from its own start
 			// to the next configured boundary above it, or to the end of the scale.
-			if (GoodRange != -999.0)
+			if (GoodRange != App.ID.NotSet)
 			{
 				CircularRange = new RadialRange
 				{
@@ -439,7 +439,7 @@ public class BfCircularGauge : Gauge
 				}
 				AddRange(CircularRange);
 			}
-			if (WarningLowRange.Value != -999.0)
+			if (WarningLowRange.Value != App.ID.NotSet)
 			{
 				CircularRange = new RadialRange
 				{
@@ -464,7 +464,7 @@ public class BfCircularGauge : Gauge
 				}
 				AddRange(CircularRange);
 			}
-			if (WarningHighRange.Value != -999.0)
+			if (WarningHighRange.Value != App.ID.NotSet)
 			{
 				CircularRange = new RadialRange
 				{
@@ -489,7 +489,7 @@ public class BfCircularGauge : Gauge
 				}
 				AddRange(CircularRange);
 			}
-			if (DangerLowRange.Value != -999.0)
+			if (DangerLowRange.Value != App.ID.NotSet)
 			{
 				CircularRange = new RadialRange
 				{
@@ -510,7 +510,7 @@ public class BfCircularGauge : Gauge
 				}
 				AddRange(CircularRange);
 			}
-			if (DangerHighRange.Value != -999.0)
+			if (DangerHighRange.Value != App.ID.NotSet)
 			{
 				CircularRange = new RadialRange
 				{
@@ -883,7 +883,7 @@ public class BfCircularGauge : Gauge
 			}
 			// A reading of -999 means no data, so the text or the circle knob takes the DataNA
 			// colour and alerts are not checked.
-			if (Value == -999.0)
+			if (Value == App.ID.NotSet)
 			{
 				if (ShowValueLabels)
 				{

@@ -113,7 +113,7 @@ public class BfLinearGauge : Gauge
 	/// </summary>
 	private void AddRanges()
 	{
-		if (GoodRange != -999.0)
+		if (GoodRange != App.ID.NotSet)
 		{
 			double EndValue;
 			if (WarningLowRange.Value > GoodRange) EndValue = WarningLowRange.GaugeRange(GaugeType);
@@ -123,7 +123,7 @@ public class BfLinearGauge : Gauge
 			else EndValue = GaugeEndPoint;
 			AddRange(GaugeGoodRange, EndValue, ShowGoodGreen ? GoodColor : ScaleColor);
 		}
-		if (WarningLowRange.Value != -999.0)
+		if (WarningLowRange.Value != App.ID.NotSet)
 		{
 			double EndValue;
 			if (WarningLowRange.Value < GoodRange) EndValue = GaugeGoodRange;
@@ -132,7 +132,7 @@ public class BfLinearGauge : Gauge
 			else EndValue = GaugeEndPoint;
 			AddRange(WarningLowRange.GaugeRange(GaugeType), EndValue, WarningColor);
 		}
-		if (WarningHighRange.Value != -999.0)
+		if (WarningHighRange.Value != App.ID.NotSet)
 		{
 			double EndValue;
 			if (WarningHighRange.Value < GoodRange) EndValue = GaugeGoodRange;
@@ -141,7 +141,7 @@ public class BfLinearGauge : Gauge
 			else EndValue = GaugeEndPoint;
 			AddRange(WarningHighRange.GaugeRange(GaugeType), EndValue, WarningColor);
 		}
-		if (DangerLowRange.Value != -999.0)
+		if (DangerLowRange.Value != App.ID.NotSet)
 		{
 			double EndValue;
 			if (DangerLowRange.Value < WarningLowRange.Value) EndValue = WarningLowRange.GaugeRange(GaugeType);
@@ -149,7 +149,7 @@ public class BfLinearGauge : Gauge
 			else EndValue = GaugeEndPoint;
 			AddRange(DangerLowRange.GaugeRange(GaugeType), EndValue, DangerColor);
 		}
-		if (DangerHighRange.Value != -999.0)
+		if (DangerHighRange.Value != App.ID.NotSet)
 		{
 			double EndValue;
 			if (DangerHighRange.Value < WarningLowRange.Value) EndValue = WarningLowRange.GaugeRange(GaugeType);
@@ -222,7 +222,7 @@ public class BfLinearGauge : Gauge
 			{
 				return true;
 			}
-			if (Value == -999.0)
+			if (Value == App.ID.NotSet)
 			{
 				base.ValueLabel.TextColor = App.Colors.DataNA;
 			}

@@ -502,7 +502,7 @@ namespace FennoVan
 
             base.Update(Value, ValueText, IsChanged);
 
-            if (Value == -999 || ValueText == App.Settings.Data.NotAvailable)
+            if (Value == App.ID.NotSet || ValueText == App.Settings.Data.NotAvailable)
                 ValueLabel.TextColor = App.Colors.DataNA;
             else
             {
@@ -643,7 +643,7 @@ namespace FennoVan
             UpdateValue(Value, IsChanged);
             UpdateValueText(ValueText, IsChanged);
 
-            if (Value == -999 || ValueText == App.Settings.Data.NotAvailable)
+            if (Value == App.ID.NotSet || ValueText == App.Settings.Data.NotAvailable)
                 ValueLabel.TextColor = App.Colors.DataNA;
             else
                 ValueLabel.TextColor = ValueLabelColor;
@@ -759,24 +759,24 @@ namespace FennoVan
         /// </summary>
         public override void GetTripMeterData(double Distance, double FuelUsed)
         {
-            if (TripMeterSetDistance == 0 && Distance != -999)
+            if (TripMeterSetDistance == 0 && Distance != App.ID.NotSet)
                 TripMeterSetDistance = Distance;
 
-            if (TripMeterSetDistance == -999)
-                TripMeterDistance = -999;
-            else if (Distance == -999)
+            if (TripMeterSetDistance == App.ID.NotSet)
+                TripMeterDistance = App.ID.NotSet;
+            else if (Distance == App.ID.NotSet)
                 TripMeterDistance = 0;
             else
                 TripMeterDistance = Distance - TripMeterSetDistance;
 
             if (IsFullTripMeter)
             {
-                if (TripMeterSetFuelUsed == 0 && FuelUsed != -999)
+                if (TripMeterSetFuelUsed == 0 && FuelUsed != App.ID.NotSet)
                     TripMeterSetFuelUsed = FuelUsed;
 
-                if (TripMeterSetFuelUsed == -999)
-                    TripMeterFuelUsed = -999;
-                else if (FuelUsed == -999)
+                if (TripMeterSetFuelUsed == App.ID.NotSet)
+                    TripMeterFuelUsed = App.ID.NotSet;
+                else if (FuelUsed == App.ID.NotSet)
                     TripMeterFuelUsed = 0;
                 else
                     TripMeterFuelUsed = FuelUsed - TripMeterSetFuelUsed;
@@ -784,7 +784,7 @@ namespace FennoVan
                 // Economy is -999 when no fuel has been used, which avoids dividing by zero.
                 // Example: 50 distance over 4 fuel gives 12.5.
                 if (TripMeterFuelUsed <= 0)
-                    TripMeterFuelEconomy = -999;
+                    TripMeterFuelEconomy = App.ID.NotSet;
                 else
                     TripMeterFuelEconomy = TripMeterDistance / TripMeterFuelUsed;
             }

@@ -124,12 +124,12 @@ namespace FennoVan
 						// the tyre list.
 						TireNo = ((BfTextGauge)BFGauge).TireNo - 1;
 						if (TireNo < 0)
-							return -999;
+							return App.ID.NotSet;
 						return App.Vehicle.Tires[TireNo].Temperature;
 					case GaugeTypes.TirePressure:
 						TireNo = ((BfTextGauge)BFGauge).TireNo - 1;
 						if (TireNo < 0)
-							return -999;
+							return App.ID.NotSet;
 						return App.Vehicle.Tires[TireNo].Pressure;
 					default:
 						// The nested call switches Metric again from the stored gauge parameter.
@@ -301,7 +301,7 @@ namespace FennoVan
 					default:
 						// -999 is the shared "no value" marker. Range values holding it are also
 						// skipped when rescaling in UpdateShowVolume.
-						return -999;
+						return App.ID.NotSet;
 				}
 			}
 			finally
@@ -399,10 +399,10 @@ namespace FennoVan
 			// new range must be set up again.
 			GaugeParameter.ShowStartPoint = true;
 			GaugeParameter.GoodRange = 0;
-			GaugeParameter.WarningLowRange.Value = -999;
-			GaugeParameter.WarningHighRange.Value = -999;
-			GaugeParameter.DangerLowRange.Value = -999;
-			GaugeParameter.DangerHighRange.Value = -999;
+			GaugeParameter.WarningLowRange.Value = App.ID.NotSet;
+			GaugeParameter.WarningHighRange.Value = App.ID.NotSet;
+			GaugeParameter.DangerLowRange.Value = App.ID.NotSet;
+			GaugeParameter.DangerHighRange.Value = App.ID.NotSet;
 		}
 
 		public bool UpdateShowVolume(GaugesParameter GaugeParameter, bool ShowVolume, double TankCapacity)
@@ -443,13 +443,13 @@ namespace FennoVan
 			GaugeParameter.GoodRange *= PercentConvert;
 			// Zero and -999 both mean the range is unset, and they are left alone so the marker
 			// keeps its meaning.
-			if ((GaugeParameter.WarningLowRange.Value != -999) && (GaugeParameter.WarningLowRange.Value != 0))
+			if ((GaugeParameter.WarningLowRange.Value != App.ID.NotSet) && (GaugeParameter.WarningLowRange.Value != 0))
 				GaugeParameter.WarningLowRange.Value *= PercentConvert;
-			if ((GaugeParameter.WarningHighRange.Value != -999) && (GaugeParameter.WarningHighRange.Value != 0))
+			if ((GaugeParameter.WarningHighRange.Value != App.ID.NotSet) && (GaugeParameter.WarningHighRange.Value != 0))
 				GaugeParameter.WarningHighRange.Value *= PercentConvert;
-			if ((GaugeParameter.DangerLowRange.Value != -999) && (GaugeParameter.DangerLowRange.Value != 0))
+			if ((GaugeParameter.DangerLowRange.Value != App.ID.NotSet) && (GaugeParameter.DangerLowRange.Value != 0))
 				GaugeParameter.DangerLowRange.Value *= PercentConvert;
-			if ((GaugeParameter.DangerHighRange.Value != -999) && (GaugeParameter.DangerHighRange.Value != 0))
+			if ((GaugeParameter.DangerHighRange.Value != App.ID.NotSet) && (GaugeParameter.DangerHighRange.Value != 0))
 				GaugeParameter.DangerHighRange.Value *= PercentConvert;
 			return true;
 		}

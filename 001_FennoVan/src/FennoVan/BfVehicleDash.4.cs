@@ -369,8 +369,8 @@ namespace FennoVan
             /// Both start at -999.0, so a value never set can be told apart from a real reading of
             /// 0.
             /// </summary>
-            public double TripMeterSetDistance = -999.0;
-            public double TripMeterSetFuelUsed = -999.0;
+            public double TripMeterSetDistance = App.ID.NotSet;
+            public double TripMeterSetFuelUsed = App.ID.NotSet;
 
             public bool IsTextOnly = false;
             public bool IsIconOnly = false;
@@ -398,7 +398,7 @@ namespace FennoVan
             /// The starting value is -999, which no valid rounding digit count can be, since those
             /// are 0 or more.
             /// </summary>
-            public int Decimals = -999;
+            public int Decimals = App.ID.NotSet;
             public double NameFontSize = 24.0;
             public double ValueFontSize = 24.0;
             public FontAttributes NameFontAttribute;
@@ -600,7 +600,7 @@ namespace FennoVan
 
             public string Name = "";
 
-            public int Decimals = -999;
+            public int Decimals = App.ID.NotSet;
 
             /// <summary>
             /// Going clockwise from 140 to the default EndAngle of 40 covers 260 degrees (360 - 140

@@ -285,8 +285,8 @@ namespace FennoVan
 			public BFPIDs Pid = BFPIDs.NA;			// which FennoVan PID to use as input for the gauge
 													// defined in FennoVanCAl.BfDecodeIndex
 
-			public double TripMeterSetDistance = -999;
-			public double TripMeterSetFuelUsed = -999;
+			public double TripMeterSetDistance = App.ID.NotSet;
+			public double TripMeterSetFuelUsed = App.ID.NotSet;
 
 			// Name/Unit Data
 			public string Name = "";
@@ -294,7 +294,7 @@ namespace FennoVan
 			/// -999 cannot be a real decimal count, so it stays distinguishable from a deliberate
 			/// 0.
 			/// </summary>
-			public int Decimals = -999;  // number of decimal places to display in the center - DEFAULT , EXCEPT for tmetTextTyp which uses this for the limit field length
+			public int Decimals = App.ID.NotSet;  // number of decimal places to display in the center - DEFAULT , EXCEPT for tmetTextTyp which uses this for the limit field length
 			public double NameFontSize = 24;
 			public double ValueFontSize = 24;
 			public bool ShowName = true;

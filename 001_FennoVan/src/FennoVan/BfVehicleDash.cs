@@ -682,10 +682,10 @@ public partial class BfVehicleDash
         {
             // -999 is the "no threshold" marker used throughout this method; after clearing all
             // four, the Show step below hides every range if it runs.
-            GaugeParameter.WarningLowRange.Value = -999;
-            GaugeParameter.WarningHighRange.Value = -999;
-            GaugeParameter.DangerLowRange.Value = -999;
-            GaugeParameter.DangerHighRange.Value = -999;
+            GaugeParameter.WarningLowRange.Value = App.ID.NotSet;
+            GaugeParameter.WarningHighRange.Value = App.ID.NotSet;
+            GaugeParameter.DangerLowRange.Value = App.ID.NotSet;
+            GaugeParameter.DangerHighRange.Value = App.ID.NotSet;
         }
 
         // Each block below copies one setting onto all four ranges. It runs when its matching
@@ -696,10 +696,10 @@ public partial class BfVehicleDash
             // A range is shown only when the source range is shown and this range has a real
             // threshold, so a gauge type without, say, a high warning never displays an empty
             // band.
-            GaugeParameter.WarningLowRange.Show = DefaultRange.Show && GaugeParameter.WarningLowRange.Value != -999;
-            GaugeParameter.WarningHighRange.Show = DefaultRange.Show && GaugeParameter.WarningHighRange.Value != -999;
-            GaugeParameter.DangerLowRange.Show = DefaultRange.Show && GaugeParameter.DangerLowRange.Value != -999;
-            GaugeParameter.DangerHighRange.Show = DefaultRange.Show && GaugeParameter.DangerHighRange.Value != -999;
+            GaugeParameter.WarningLowRange.Show = DefaultRange.Show && GaugeParameter.WarningLowRange.Value != App.ID.NotSet;
+            GaugeParameter.WarningHighRange.Show = DefaultRange.Show && GaugeParameter.WarningHighRange.Value != App.ID.NotSet;
+            GaugeParameter.DangerLowRange.Show = DefaultRange.Show && GaugeParameter.DangerLowRange.Value != App.ID.NotSet;
+            GaugeParameter.DangerHighRange.Show = DefaultRange.Show && GaugeParameter.DangerHighRange.Value != App.ID.NotSet;
         }
 
         if (AudioAlert.UpdateAlertCount || ResetRanges)

@@ -890,7 +890,7 @@ public class CommBase
           {
             PacketDataLength = GetDataLength(Packets);
             // -999 means the header is still incomplete; keep accumulating and re-check next pass.
-            if (PacketDataLength != -999)
+            if (PacketDataLength != App.ID.NotSet)
             {
               if (PacketDataLength <= 0)
               {
@@ -930,7 +930,7 @@ public class CommBase
                   // We know its pulled off the right amount because by definition the overall length
                   //   had to hold the correct amount of message bytes.
                   DataLength = GetDataLength(Message);
-                  if (DataLength != -999)
+                  if (DataLength != App.ID.NotSet)
                   {
                     if (DataLength < 0)
                     {
@@ -1072,7 +1072,7 @@ public class CommBase
     {
       // See if the buffer is long enough for the length are
       if (DataBuffer.Length < NofLengthBytes)
-        return -999;
+        return App.ID.NotSet;
 
       // Get the lengths.
       int Length1 = DataBuffer[0];

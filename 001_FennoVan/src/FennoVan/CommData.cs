@@ -1617,7 +1617,7 @@ public class CommData
 					{
 						// -999 marks the gear as not available for the display, so a stale gear is
 						// not left showing.
-						J1939.Data.TransSelectedGear = -999;
+						J1939.Data.TransSelectedGear = App.ID.NotSet;
 					}
 					if (PGNData[3] != 0xFF)
 					{
@@ -1626,7 +1626,7 @@ public class CommData
 					}
 					else
 					{
-						J1939.Data.TransCurrentGear = -999;
+						J1939.Data.TransCurrentGear = App.ID.NotSet;
 					}
 					if (Helper.IsHexFF16(PGNData, 4) == false)
 					{

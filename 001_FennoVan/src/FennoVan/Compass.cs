@@ -11,7 +11,7 @@ public class Compass
     /// -999 marks "no reading yet"; the Heading getter uses it to decide whether to return the
     /// simulated value instead.
     /// </summary>
-    public int _Heading = -999;
+    public int _Heading = App.ID.NotSet;
     private int SimTimerInterval = 1000;
     private System.Threading.Timer? SimTimer;
     private int _SimHeading = 0;
@@ -21,7 +21,7 @@ public class Compass
         get
         {
             // If demo mode is on and the compass isn't available, simulate the heading
-            if ((App.IsDemoMode == true) && (_Heading == -999))
+            if ((App.IsDemoMode == true) && (_Heading == App.ID.NotSet))
             {
                 return _SimHeading;
             }
@@ -51,7 +51,7 @@ public class Compass
     {
         try
         {
-            _Heading = -999; // set an invalid default value
+            _Heading = App.ID.NotSet; // set an invalid default value
             IsAvailable = false;
 
             // If demo mode is on and not just checking, simulate the heading

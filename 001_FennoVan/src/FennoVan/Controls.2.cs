@@ -30,7 +30,7 @@ namespace FennoVan
         public double _PrefixWidthPercent;
         public double _SuffixWidthPercent;
 
-        private double DoubleValue = -999;
+        private double DoubleValue = App.ID.NotSet;
 
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace FennoVan
                 // DoubleValue stays -999 until Value is set, so a text-only entry never returns a
                 // number string here; -999 is the marker for "no numeric value", which means a
                 // real value of -999 cannot be told apart from none.
-                if (DoubleValue != -999 && double.TryParse(_Text, out _))
+                if (DoubleValue != App.ID.NotSet && double.TryParse(_Text, out _))
                     return DoubleValue.ToString();
 
                 return DataEntry.Text;
@@ -144,7 +144,7 @@ namespace FennoVan
                 // Once the control holds a number, setting Text keeps that number in step: text
                 // that parses replaces it, and text that does not parse leaves the previous number
                 // in place instead of the 0 TryParse would write.
-                if (DoubleValue != -999)
+                if (DoubleValue != App.ID.NotSet)
                 {
                     // TryParse writes straight into DoubleValue and sets it to 0 on failure, so
                     // the old value is saved first to be put back.

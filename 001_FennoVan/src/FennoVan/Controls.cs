@@ -622,7 +622,7 @@ namespace FennoVan
         {
             // -999 is the sentinel for "no value"; any other number, including 0 or a negative
             // value, is shown in the normal data colour.
-            if (Value == -999)
+            if (Value == App.ID.NotSet)
             {
                 Control.TextColor = App.Colors.DataNA;
             }
@@ -944,7 +944,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 Control.Focus();
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;
@@ -956,7 +956,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 Control.Focus();
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;
@@ -968,7 +968,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 ControlLink.Focus(Control);
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;
@@ -980,7 +980,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 ControlLink.Focus(Control);
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;
@@ -997,7 +997,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 Control.Focus();
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;
@@ -1009,7 +1009,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 Control.Focus();
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;
@@ -1021,7 +1021,7 @@ namespace FennoVan
             {
                 await ShowEditAlert(EntryName, Language.Base.Settings_NumericError);
                 ControlLink.Focus(Control);
-                return -999;
+                return App.ID.NotSet;
             }
 
             return Value;

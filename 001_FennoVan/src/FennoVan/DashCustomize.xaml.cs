@@ -689,14 +689,14 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 			return 0;
 
 
-		if (s == (-999).ToString())
+		if (s == (App.ID.NotSet).ToString())
 			return 0;
 
 
 		double d = await Controls.EditDouble(Control, EntryName, NumberStyles.AllowDecimalPoint);
 
 		if (d < 0)
-			return -999;
+			return App.ID.NotSet;
 
 
 		return d;
@@ -1735,7 +1735,7 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 
 		// -999 comes from EditNumeric for invalid input. A blank or zero entry defaults to a grid
 		// of 10, and 1 is rejected, so the grid is always at least 2.
-		if (i == -999)
+		if (i == App.ID.NotSet)
 			return false;
 
 		if (i == 0)
@@ -1775,7 +1775,7 @@ public partial class DashCustomize : BasePage, IQueryAttributable
 
 		// Follows the same rules as the vertical size: -999 is invalid, 0 becomes 10, and 1 is
 		// rejected.
-		if (i == -999)
+		if (i == App.ID.NotSet)
 			return false;
 
 		if (i == 0)

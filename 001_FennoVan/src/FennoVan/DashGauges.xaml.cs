@@ -959,7 +959,7 @@ public partial class DashGauges : BasePage
 
       GaugesParameter.GaugePercent = GaugeTemplate.GaugePercent;
       // Decimals are copied only when neither the gauge nor the template holds -999.
-      if (GaugesParameter.Decimals != -999 && GaugeTemplate.Decimals != -999)
+      if (GaugesParameter.Decimals != App.ID.NotSet && GaugeTemplate.Decimals != App.ID.NotSet)
         GaugesParameter.Decimals = GaugeTemplate.Decimals;
 
       // Alert settings are copied into the gauge's own range objects rather than sharing the
@@ -1035,7 +1035,7 @@ public partial class DashGauges : BasePage
         {
         // A capacity of -999 gets the tank capacity alert. Otherwise, a missing calculated fuel
         // level gets its own alert.
-        if (App.Vehicle.FuelCapacity == -999)
+        if (App.Vehicle.FuelCapacity == App.ID.NotSet)
           await Alert.ShowAlert(Language.Base.Trip_FuelFillUp, Language.Base.Dash_View_FuelTankCapacities.Replace(
             "#FuelTanks#", Language.Base.Settings_FuelTanks));
         else if (App.Settings.Data.CalculateFuelLevel == false)

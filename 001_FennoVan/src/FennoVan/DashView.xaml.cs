@@ -265,7 +265,7 @@ public partial class DashView : BasePage, IQueryAttributable {
 	private bool RetarderState_Changed;
 	private bool TPMSStatus_Changed;
 
-	private int GPSHeading = -999;
+	private int GPSHeading = App.ID.NotSet;
 
 	private bool ShowPacketQueue;
 	private bool PrevShowPacketQueue = true;
@@ -1367,9 +1367,9 @@ public partial class DashView : BasePage, IQueryAttributable {
 		if (BFGauge.GaugePercent == 0) { BFGauge.GaugePercent = 100; }
 		BFGauge.FrameWidth = GaugesParameter.FrameWidth;
 		// -999 marks an unset frame size, which is treated as none.
-		if (BFGauge.FrameWidth == -999) { BFGauge.FrameWidth = 0; }
+		if (BFGauge.FrameWidth == App.ID.NotSet) { BFGauge.FrameWidth = 0; }
 		BFGauge.FrameHeight = GaugesParameter.FrameHeight;
-		if (BFGauge.FrameHeight == -999) { BFGauge.FrameHeight = 0; }
+		if (BFGauge.FrameHeight == App.ID.NotSet) { BFGauge.FrameHeight = 0; }
 
 		BFGauge.WarningLowRange.Copy(GaugesParameter.WarningLowRange);
 		BFGauge.WarningHighRange.Copy(GaugesParameter.WarningHighRange);
@@ -2077,8 +2077,8 @@ public partial class DashView : BasePage, IQueryAttributable {
 		bool NewIsCruiseActive;
 		string NewStateText = "";
 		string OldStateText = "";
-		int NewSetSpeed = -999;
-		double OldSetSpeed = -999;
+		int NewSetSpeed = App.ID.NotSet;
+		double OldSetSpeed = App.ID.NotSet;
 		string SetSpeedText = "";
 		if (BFGauge.GaugeType == GaugeTypes.CruiseSetSpeed) {
 			OldSetSpeed = BFGauge.Value;
@@ -2168,12 +2168,12 @@ public partial class DashView : BasePage, IQueryAttributable {
 	}
 	private async Task<double> UpdateTires(Gauge BFGauge, double OldData, int TireNo, int Decimals, bool AllowNegative = false) {
 		if (! await CheckTPMSEnabled()) {
-			return -999;
+			return App.ID.NotSet;
 		}
 		double NewData;
 		// Tire 0 always reports -999, which marks the reading as not available.
 		if (TireNo == 0) {
-			NewData = -999;
+			NewData = App.ID.NotSet;
 		} else {
 			NewData = App.VehicleDash.GetGaugeData(BFGauge);
 		}
@@ -2506,7 +2506,7 @@ public partial class DashView : BasePage, IQueryAttributable {
 		}
 		bool Valid = true;
 		if (! ShownFuelFillUp) {
-			if (App.Vehicle.FuelCapacity == -999) {
+			if (App.Vehicle.FuelCapacity == App.ID.NotSet) {
 				ShownFuelFillUp = true;
 				await Alert.ShowAlert(Language.Base.Trip_FuelFillUp, Language.Base.Dash_View_FuelTankCapacities.Replace("#FuelTanks#", Language.Base.Settings_FuelTanks));
 				Valid = false;
@@ -3585,7 +3585,7 @@ public partial class DashView : BasePage, IQueryAttributable {
 		if (App.IsDemoMode) {
 			// In demo mode the set point is worked out back from the shown trip distance, and a
 			// shown -999 means a fresh start at 0.
-			if (BFGauge.TripMeterDistance == -999) {
+			if (BFGauge.TripMeterDistance == App.ID.NotSet) {
 				NewDistance = 0;
 				NewFuelUsed = 0;
 			} else {
@@ -3599,18 +3599,18 @@ public partial class DashView : BasePage, IQueryAttributable {
 		// -999 means the trip meter is cleared. Tapping a meter that was just set to the current
 		// odometer clears it. Tapping any other state confirms (when a reading exists) and resets
 		// it to the current odometer and fuel used.
-		if (OdometerDistance == -999) {
-			if (NewDistance == -999) {
+		if (OdometerDistance == App.ID.NotSet) {
+			if (NewDistance == App.ID.NotSet) {
 				NewDistance = 0;
 				NewFuelUsed = 0;
 			} else {
-				NewDistance = -999;
-				NewFuelUsed = -999;
+				NewDistance = App.ID.NotSet;
+				NewFuelUsed = App.ID.NotSet;
 			}
 		} else {
 			if (NewDistance == OdometerDistance) {
-				NewDistance = -999;
-				NewFuelUsed = -999;
+				NewDistance = App.ID.NotSet;
+				NewFuelUsed = App.ID.NotSet;
 			} else {
 				if (NewDistance > 0) {
 					string Message = BfVehicleDash.GaugeNames[(int)GaugeTypes.TripMeter];

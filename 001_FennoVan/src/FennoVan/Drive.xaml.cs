@@ -584,7 +584,7 @@ namespace FennoVan
             }
 
             // Horsepower is dependent on other data
-            if (EngineTorque == -999) // N/A
+            if (EngineTorque == App.ID.NotSet) // N/A
             {
                 HorsepowerText.Text = App.Settings.Data.NotAvailable + Helper.GetUM(UnitOfMeasures.Horsepower);
                 HorsepowerText.TextColor = App.Colors.DataNA;
@@ -609,7 +609,7 @@ namespace FennoVan
         /// </summary>
         private string GetFuelLevel(double FuelLevel, double FuelCapacity)
         {
-            if (FuelCapacity == 0 || FuelCapacity == -999)
+            if (FuelCapacity == 0 || FuelCapacity == App.ID.NotSet)
             {
                 return App.Settings.Data.NotAvailable;
             }

@@ -82,7 +82,7 @@ public partial class FuelTanks : SettingsPage
             double DefCapacity = App.Vehicle.DefCapacity;
             // A DEF capacity of -999 is displayed as 0 rather than shown to the driver as a
             // negative number.
-            if (DefCapacity == -999) DefCapacity = 0;
+            if (DefCapacity == App.ID.NotSet) DefCapacity = 0;
             DefCapacityLink.SetProperties(Language.Base.Settings_DefCapacity,
                 Language.Base.Settings_DefCapacityText, Math.Round(DefCapacity, 2));
             DefCapacityLink.IsVisible = true;
@@ -308,7 +308,7 @@ public partial class FuelTanks : SettingsPage
                 NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint);
             // -999 is the failure value from EditDouble here, because a negative offset is a valid
             // input and cannot be used to signal an error.
-            if (FuelUsedOffset == -999) return false;
+            if (FuelUsedOffset == App.ID.NotSet) return false;
         }
         App.Settings.Data.FuelUsedOffset = FuelUsedOffset;
         FuelUsedOffsetEntry.Text = FuelUsedOffset.ToString();
@@ -324,7 +324,7 @@ public partial class FuelTanks : SettingsPage
                 Language.Base.Settings_FuelUsedOffset + " " +
                 Language.Base.Settings_FuelUsedOffsetPctTitle,
                 NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint);
-            if (FuelUsedOffsetPct == -999) return false;
+            if (FuelUsedOffsetPct == App.ID.NotSet) return false;
         }
         // The percentage offset must lie between -100 and 100, inclusive; a blank entry is treated
         // as 0 and passes.

@@ -66,13 +66,13 @@ public partial class Gauge : ContentView
     /// <summary>
     /// -999 marks "no frame". HasFrame needs both sides above zero.
     /// </summary>
-    public double FrameWidth = -999;
-    public double FrameHeight = -999;
+    public double FrameWidth = App.ID.NotSet;
+    public double FrameHeight = App.ID.NotSet;
     public double InternalFrameWidth = 0;
     public double InternalFrameHeight = 0;
     public double GaugePercent = 100;
-    public double GaugeWidth = -999;
-    public double GaugeHeight = -999;
+    public double GaugeWidth = App.ID.NotSet;
+    public double GaugeHeight = App.ID.NotSet;
     /// <summary>
     /// A GaugePercent of 100 gives a SizeFactor of 1, and 50 gives 0.5.
     /// </summary>
@@ -228,8 +228,8 @@ public partial class Gauge : ContentView
     /// <summary>
     /// -999 marks a trip value that has not been set.
     /// </summary>
-    public double TripMeterSetDistance = -999;
-    public double TripMeterSetFuelUsed = -999;
+    public double TripMeterSetDistance = App.ID.NotSet;
+    public double TripMeterSetFuelUsed = App.ID.NotSet;
     #endregion TripMeter
 
     #region Cruise
@@ -723,7 +723,7 @@ public partial class Gauge : ContentView
                 // Danger low applies only below the warning-low threshold, or when no warning-low
                 // is set (-999). This keeps the two bands from overlapping. The ranges are checked
                 // in order, so danger colouring is applied last and overrides warning colouring.
-                if (Value < WarningLowRange.Value || WarningLowRange.Value == -999)
+                if (Value < WarningLowRange.Value || WarningLowRange.Value == App.ID.NotSet)
                 {
                     if (Value >= DangerLowRange.Value)
                     {
@@ -751,7 +751,7 @@ public partial class Gauge : ContentView
             {
                 // This mirrors the danger-low check for the high side, against the warning-high
                 // threshold.
-                if (Value > WarningHighRange.Value || WarningHighRange.Value == -999)
+                if (Value > WarningHighRange.Value || WarningHighRange.Value == App.ID.NotSet)
                 {
                     if (Value >= DangerHighRange.Value)
                     {
@@ -1037,11 +1037,11 @@ public partial class Gauge : ContentView
 
         // An unknown (-999) or zero capacity makes the value unknown instead of dividing the level
         // into a volume.
-        if (Capacity == 0 || Capacity == -999)
+        if (Capacity == 0 || Capacity == App.ID.NotSet)
         {
-            Value = -999;
+            Value = App.ID.NotSet;
         }
-        else if (Value != -999 && ShowVolume)
+        else if (Value != App.ID.NotSet && ShowVolume)
         {
             // The level is a percentage. 50 with a 200 capacity gives 100 in volume.
             Value = (Value / 100) * Capacity;

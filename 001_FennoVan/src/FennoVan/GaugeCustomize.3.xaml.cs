@@ -423,7 +423,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
 			GaugeAlignmentLink.IsVisible = !IsMapOnlyGauge && !IsBorderOnlyGauge && !IsBackDrop;
 			// -999 marks a gauge that has no decimals setting.
-			DecimalsLink.IsVisible = Decimals != -999;
+			DecimalsLink.IsVisible = Decimals != App.ID.NotSet;
 
 			GaugeNameLink.IsVisible = !IsBackDrop && !IsMapOnlyGauge && !IsImageGauge;
 			TemplateCheckBox.IsVisible = !IsBackDrop && !IsMapOnlyGauge;

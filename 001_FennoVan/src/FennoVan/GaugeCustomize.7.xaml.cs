@@ -17,7 +17,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (IsPageLoading) return true;
         var EntryValue = await EditSpacing(FrameMarginLeft, FrameSpacingLink, LeftFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
             Language.Base.Gauges_Customize_FrameSpacingLeft);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         FrameMarginLeft = EntryValue;
         return true;
     }
@@ -31,7 +31,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (IsPageLoading) return true;
         var EntryValue = await EditSpacing(FrameMarginRight, FrameSpacingLink, RightFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
             Language.Base.Gauges_Customize_FrameSpacingRight);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         FrameMarginRight = EntryValue;
         return true;
     }
@@ -45,7 +45,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (IsPageLoading) return true;
         var EntryValue = await EditSpacing(FrameMarginBottom, FrameSpacingLink, BottomFrameSpacingEntry, Language.Base.Gauges_Customize_FrameSpacing + " " +
             Language.Base.Gauges_Customize_FrameSpacingBottom);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         FrameMarginBottom = EntryValue;
         return true;
     }
@@ -62,7 +62,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         DataEntryRow Control, string EntryName)
     {
         double NewValue = await Controls.EditDouble(Control, EntryName, NumberStyles.AllowLeadingSign);
-        if (NewValue == -999) return -999;
+        if (NewValue == App.ID.NotSet) return App.ID.NotSet;
         Control.Text = NewValue.ToString();
         return NewValue;
     }
@@ -498,22 +498,22 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         GaugeSubIntervalEntry.Text = SubInterval.ToString();
         GoodRangeLink.EntryText = GoodRange.ToString();
 
-        if (GaugesParameter.WarningLowRange.Value != -999)
+        if (GaugesParameter.WarningLowRange.Value != App.ID.NotSet)
         {
             WarningLowRange.Value = GaugesParameter.WarningLowRange.Value;
             WarningLowValueLink.EntryText = WarningLowRange.Value.ToString();
         }
-        if (GaugesParameter.WarningHighRange.Value != -999)
+        if (GaugesParameter.WarningHighRange.Value != App.ID.NotSet)
         {
             WarningHighRange.Value = GaugesParameter.WarningHighRange.Value;
             WarningHighValueLink.EntryText = WarningHighRange.Value.ToString();
         }
-        if (GaugesParameter.DangerLowRange.Value != -999)
+        if (GaugesParameter.DangerLowRange.Value != App.ID.NotSet)
         {
             DangerLowRange.Value = GaugesParameter.DangerLowRange.Value;
             DangerLowValueLink.EntryText = DangerLowRange.Value.ToString();
         }
-        if (GaugesParameter.DangerHighRange.Value != -999)
+        if (GaugesParameter.DangerHighRange.Value != App.ID.NotSet)
         {
             DangerHighRange.Value = GaugesParameter.DangerHighRange.Value;
             DangerHighValueLink.EntryText = DangerHighRange.Value.ToString();

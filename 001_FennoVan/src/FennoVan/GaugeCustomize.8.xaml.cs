@@ -91,8 +91,8 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		}
 		// -999 is the "not set" marker used across this page. Setting the trip distance and fuel
 		// used to it hides them in the new layout.
-		TextGauge.TripMeterSetDistance = -999; //force setting to not show
-		TripMeterSetFuelUsed = -999; //force setting to not show
+		TextGauge.TripMeterSetDistance = App.ID.NotSet; //force setting to not show
+		TripMeterSetFuelUsed = App.ID.NotSet; //force setting to not show
 		await ShowGauge(false, false, true);
 	}
 
@@ -694,7 +694,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 				WarningLowValueLink.IsVisible = false;
 			}
 			//second alert for icon is done as audio only for valid value exists or is an icon gauge
-			WarningLowAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (WarningLowRange.Value != -999));
+			WarningLowAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (WarningLowRange.Value != App.ID.NotSet));
 			// The separator shows only when the value link is the last visible row.
 			WarningLowValueLink.ShowSeparator = !WarningLowAudioAlertLink.IsVisible;		
 		}
@@ -720,7 +720,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		}
 
 		//Check other ranges
-		if (RangeValue != -999)
+		if (RangeValue != App.ID.NotSet)
         {
 			string GoodWarningText = "";
 
@@ -730,7 +730,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			{
 				GoodWarningText = Language.Base.Gauges_Customize_RangeGoodLowEdit;
 			}
-			else if (DangerLowRange.Value != -999)
+			else if (DangerLowRange.Value != App.ID.NotSet)
 			{
 				if (RangeValue <= DangerLowRange.Value)
 				{
@@ -770,7 +770,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 				WarningHighValueLink.IsVisible = true;
 			}
 			//second alert for icon is done as audio only for valid value exists or is an icon gauge
-			WarningHighAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (WarningHighRange.Value != -999));
+			WarningHighAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (WarningHighRange.Value != App.ID.NotSet));
 			WarningHighValueLink.ShowSeparator = !WarningHighAudioAlertLink.IsVisible;
 		}
 	}
@@ -792,7 +792,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			return false;
 		}
 		//Check other ranges
-		if (RangeValue != -999)
+		if (RangeValue != App.ID.NotSet)
 		{
 			string GoodWarningText = "";
 
@@ -802,7 +802,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			{
 				GoodWarningText = Language.Base.Gauges_Customize_RangeGoodHighEdit;
 			}
-			else if (DangerHighRange.Value != -999)
+			else if (DangerHighRange.Value != App.ID.NotSet)
 			{
 				if (RangeValue >= DangerHighRange.Value)
 				{
@@ -840,7 +840,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 				DangerLowValueLink.IsVisible = true;
 			}
 			//second alert for icon is done as audio only for valid value exists or is an icon gauge
-			DangerLowAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (DangerLowRange.Value != -999));
+			DangerLowAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (DangerLowRange.Value != App.ID.NotSet));
 			DangerLowValueLink.ShowSeparator = !DangerLowAudioAlertLink.IsVisible;
 		}
 	}
@@ -862,7 +862,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			return false;
 		}
 		//Check other ranges
-		if (RangeValue != -999)
+		if (RangeValue != App.ID.NotSet)
 		{
 			string GoodWarningText = "";
 
@@ -871,7 +871,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			{
 				GoodWarningText = Language.Base.Gauges_Customize_RangeGoodLowEdit;
 			}
-			else if (WarningLowRange.Value != -999)
+			else if (WarningLowRange.Value != App.ID.NotSet)
 			{
 				if (RangeValue >= WarningLowRange.Value)
 				{
@@ -909,7 +909,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 				DangerHighValueLink.IsVisible = true;
 			}
 			//second alert for icon is done as audio only for valid value exists or is an icon gauge
-			DangerHighAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (DangerHighRange.Value != -999));
+			DangerHighAudioAlertLink.IsVisible = ((IsAlertIconGauge) || (DangerHighRange.Value != App.ID.NotSet));
 			DangerHighValueLink.ShowSeparator = !DangerHighAudioAlertLink.IsVisible;
 		}
 	}
@@ -931,7 +931,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			return false;
 		}
 		//Check other ranges
-		if (RangeValue != -999)
+		if (RangeValue != App.ID.NotSet)
 		{
 			string GoodWarningText = "";
 
@@ -940,7 +940,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 			{
 				GoodWarningText = Language.Base.Gauges_Customize_RangeGoodHighEdit;
 			}
-			else if (WarningHighRange.Value != -999)
+			else if (WarningHighRange.Value != App.ID.NotSet)
 			{
 				if (RangeValue <= WarningHighRange.Value)
 				{

@@ -39,7 +39,7 @@ public partial class GaugeCustomize
 	/// <summary>
 	/// The range value being edited.
 	/// </summary>
-	double RangeValue = -999;
+	double RangeValue = App.ID.NotSet;
 	/// <summary>
 	/// The X before a move, so a group moves by the same amount.
 	/// </summary>

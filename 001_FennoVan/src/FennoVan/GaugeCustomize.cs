@@ -164,7 +164,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         AbsoluteXY = AbsoluteX;
         double EntryValue = await FennoVan.Controls.EditDouble(GaugeLocationLink, GaugeAbsoluteXEntry, Language.Base.Gauges_Customize_Location + " " + Language.Base.Gauges_Customize_AbsoluteX, 
             NumberStyles.AllowLeadingSign);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         AbsoluteX = EntryValue;
         GaugeAbsoluteXEntry.Value = AbsoluteX;
 
@@ -183,7 +183,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         AbsoluteXY = AbsoluteY;
         double EntryValue = await FennoVan.Controls.EditDouble(GaugeLocationLink, GaugeAbsoluteYEntry, Language.Base.Gauges_Customize_Location + " " + Language.Base.Gauges_Customize_AbsoluteY,
             NumberStyles.AllowLeadingSign);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         AbsoluteY = EntryValue;
         if (AbsoluteY == AbsoluteXY) return true;
 
@@ -215,17 +215,17 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         // -999 marks a range that is not set, so unset ranges are skipped. When several ranges are
         // below the start point, the last one checked gives the message: danger low, then warning
         // low, then good.
-        if (GoodRange != -999 && EntryValue > GoodRange)
+        if (GoodRange != App.ID.NotSet && EntryValue > GoodRange)
         {
             edit = true;
             edit_msg = Language.Base.Gauges_Customize_StartPointRangeEdit.Replace(RangeToken, Language.Base.Gauges_Customize_GoodRange);
         }
-        if (WarningLowRange.Value != -999 && EntryValue > WarningLowRange.Value)
+        if (WarningLowRange.Value != App.ID.NotSet && EntryValue > WarningLowRange.Value)
         {
             edit = true;
             edit_msg = Language.Base.Gauges_Customize_StartPointRangeEdit.Replace(RangeToken, Language.Base.Gauges_Customize_WarningLow);
         }
-        if (DangerLowRange.Value != -999 && EntryValue > DangerLowRange.Value)
+        if (DangerLowRange.Value != App.ID.NotSet && EntryValue > DangerLowRange.Value)
         {
             edit = true;
             edit_msg = Language.Base.Gauges_Customize_StartPointRangeEdit.Replace(RangeToken, Language.Base.Gauges_Customize_DangerLow);
@@ -395,7 +395,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         // A blank good range falls back to StartPoint, so the good range always holds a value
         // after this.
-        if (EntryValue == -999)
+        if (EntryValue == App.ID.NotSet)
             GoodRange = StartPoint;
         else
             GoodRange = EntryValue;
@@ -445,13 +445,13 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     /// </summary>
     async Task<double> EditRange(LinkEntry Control, string EntryName)
     {
-        if (Control.EntryText.Trim() == "") return -999;
+        if (Control.EntryText.Trim() == "") return App.ID.NotSet;
 
         double EntryValue = await FennoVan.Controls.EditDouble(Control, EntryName, 
             NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint);
         // A parse result of -999 is taken as a failure, so -999 itself can never be entered as a
         // range value.
-        if (EntryValue == -999) return InvalidRange;
+        if (EntryValue == App.ID.NotSet) return InvalidRange;
 
         // Count-down gauges skip the StartPoint..EndPoint bounds check, so their range values are
         // not limited by the scale.
@@ -486,7 +486,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         // An unchanged value returns before the 0..360 bounds are checked.
         if (StartAngle == EntryValue) return true;
-        if (EntryValue == -999 || EntryValue < 0 || EntryValue > 360)
+        if (EntryValue == App.ID.NotSet || EntryValue < 0 || EntryValue > 360)
         {
             await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_StartAngle,
                 Language.Base.Gauges_Customize_StartAngleEdit.Replace(MinValueToken, 0.ToString()).Replace(MaxValueToken, 360.ToString()));
@@ -513,7 +513,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (EntryValue < 0) return false;
 
         if (EndAngle == EntryValue) return true;
-        if (EntryValue == -999 || EntryValue < 0 || EntryValue > 360)
+        if (EntryValue == App.ID.NotSet || EntryValue < 0 || EntryValue > 360)
         {
             await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_EndAngle,
                 Language.Base.Gauges_Customize_EndAngleEdit.Replace(MinValueToken, 0.ToString()).Replace(MaxValueToken, 360.ToString()));
@@ -543,7 +543,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (EntryValue < 0) return false;
 
         if (EntryValue == KnobRadius) return true;
-        if (EntryValue == -999 || EntryValue < 0 || EntryValue > 100)
+        if (EntryValue == App.ID.NotSet || EntryValue < 0 || EntryValue > 100)
         {
             await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_KnobRadius,
                 Language.Base.Gauges_Customize_KnobRadiusEdit.Replace(MinValueToken, 0.ToString()).Replace(MaxValueToken, 100.ToString()));
@@ -572,7 +572,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         if (EntryValue == NeedleLength) return true;
         // Needle length has a much smaller limit (0..15) than thickness or knob radius (0..100).
-        if (EntryValue == -999 || EntryValue < 0 || EntryValue > 15)
+        if (EntryValue == App.ID.NotSet || EntryValue < 0 || EntryValue > 15)
         {
             await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_NeedleLength,
                 Language.Base.Gauges_Customize_NeedleLengthEdit.Replace(MinValueToken, 0.ToString()).Replace(MaxValueToken, 15.ToString()));
@@ -600,7 +600,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (EntryValue < 0) return false;
 
         if (EntryValue == NeedleThickness) return true;
-        if (EntryValue == -999 || EntryValue < 0 || EntryValue > 100)
+        if (EntryValue == App.ID.NotSet || EntryValue < 0 || EntryValue > 100)
         {
             await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_NeedleThickness,
                 Language.Base.Gauges_Customize_NeedleThicknessEdit.Replace(MinValueToken, 0.ToString()).Replace(MaxValueToken, 100.ToString()));
@@ -630,7 +630,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         if (EntryValue == ScaleLabelFontSize) return true;
         // Only zero is rejected beyond the negative check; no upper limit is applied to the scale
         // label font size.
-        if (EntryValue == -999 || EntryValue == 0)
+        if (EntryValue == App.ID.NotSet || EntryValue == 0)
         {
             await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_ScaleLabelFontSize, Language.Base.Gauges_Customize_ScaleLabelFontSizeEdit);
             ScaleLabelFontSizeLink.Focus();
@@ -656,7 +656,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		if (EntryValue < 0) return false;
 
 		if (EntryValue == BarWidth) return true;
-		if (EntryValue == -999 || EntryValue < 1 || EntryValue > 100)
+		if (EntryValue == App.ID.NotSet || EntryValue < 1 || EntryValue > 100)
 		{
 			await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_BarWidth,
 				Language.Base.Gauges_Customize_BarWidthEdit.Replace(MinValueToken, 1.ToString()).Replace(MaxValueToken, 100.ToString()));
@@ -684,7 +684,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		if (EntryValue < 0) return false;
 
 		if (EntryValue == RimWidth) return true;
-		if (EntryValue == -999 || EntryValue < 1 || EntryValue > 20)
+		if (EntryValue == App.ID.NotSet || EntryValue < 1 || EntryValue > 20)
 		{
 			await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_RimWidth,
 				Language.Base.Gauges_Customize_RimWidthEdit.Replace(MinValueToken, 1.ToString()).Replace(MaxValueToken, 20.ToString()));
@@ -730,7 +730,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 		if (EntryValue < 0) return false;
 
 		if (EntryValue == RangeWidth) return true;
-		if (EntryValue == -999 || EntryValue < RangeWidthMin || EntryValue > RangeWidthMax)
+		if (EntryValue == App.ID.NotSet || EntryValue < RangeWidthMin || EntryValue > RangeWidthMax)
 		{
 			await FennoVan.Controls.ShowEditAlert(Language.Base.Gauges_Customize_RangeWidth,
 				Language.Base.Gauges_Customize_RangeWidthEdit.Replace(MinValueToken, RangeWidthMin.ToString()).Replace(MaxValueToken, RangeWidthMax.ToString()));
@@ -864,7 +864,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
         // entry is accepted.
         var EntryValue = await EditSpacing(MarginTop, TextSpacingLink, TopTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingTop);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         MarginTop = EntryValue;
 
         return true;
@@ -876,7 +876,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         var EntryValue = await EditSpacing(MarginLeft, TextSpacingLink, LeftTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingLeft);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         MarginLeft = EntryValue;
 
         return true;
@@ -888,7 +888,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         var EntryValue = await EditSpacing(MarginRight, TextSpacingLink, RightTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingRight);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         MarginRight = EntryValue;
 
         return true;
@@ -900,7 +900,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         var EntryValue = await EditSpacing(MarginMiddle, TextSpacingLink, MiddleTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingMiddle);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         MarginMiddle = EntryValue;
 
         // A new middle margin may have to be clamped right away against the current font sizes.
@@ -932,7 +932,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         var EntryValue = await EditSpacing(MarginBottom, TextSpacingLink, BottomTextSpacingEntry, 
             Language.Base.Gauges_Customize_TextSpacing + " " + Language.Base.Gauges_Customize_TextSpacingBottom);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         MarginBottom = EntryValue;
 
         return true;
@@ -944,7 +944,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
 
         var EntryValue = await EditSpacing(FrameMarginTop, FrameSpacingLink, TopFrameSpacingEntry, 
             Language.Base.Gauges_Customize_FrameSpacing + " " + Language.Base.Gauges_Customize_FrameSpacingTop);
-        if (EntryValue == -999) return false;
+        if (EntryValue == App.ID.NotSet) return false;
         FrameMarginTop = EntryValue;
 
         return true;

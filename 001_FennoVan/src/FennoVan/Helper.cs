@@ -950,16 +950,16 @@ namespace FennoVan
         public static double CelciusToFarenheit(double Temp)
         {
             // -999 is the not-available marker and passes through unconverted.
-            if (Temp == -999)
-                return -999;
+            if (Temp == App.ID.NotSet)
+                return App.ID.NotSet;
 
             return (Temp * (9.0 / 5.0) + 32.0);
         }
 
         public static double FarenheitToCelcius(double Temp)
         {
-            if (Temp == -999)
-                return -999;
+            if (Temp == App.ID.NotSet)
+                return App.ID.NotSet;
 
             return (Temp - 32.0) / (9.0 / 5.0);
         }
@@ -984,7 +984,7 @@ namespace FennoVan
         {
             // Rounds to one more decimal than requested, but "0.##" still shows at most two
             // decimals. Example: 3.30000001 shows "3.3". -999 means not available.
-            if (Value != -999)
+            if (Value != App.ID.NotSet)
                 //5/28 R1: Do not show numbers like 3.30000001 unnecessarily. Show 3.3. Need to show 3.35 if there. 3.330 is not required.
                 return Math.Round(Value, Decimals + 1).ToString("0.##");  //Not sure how any extra decimal positions got through
             else
@@ -1303,7 +1303,7 @@ namespace FennoVan
         public static string FormatNumber(Int32 Number, bool AddSeparators = true)
         {
             // -999 and Int32.MaxValue both mean not available.
-            if (Number == -999 || Number == Int32.MaxValue)
+            if (Number == App.ID.NotSet || Number == Int32.MaxValue)
                 return App.Settings.Data.NotAvailable;
 
             string Decimals;
@@ -1363,7 +1363,7 @@ namespace FennoVan
             //Normal Pid calculation rounding when receiving were included when data is received
 
             if (((!AllowNegavive && Number < 0))
-                || Number == -999 || Number == float.MaxValue)
+                || Number == App.ID.NotSet || Number == float.MaxValue)
                 return App.Settings.Data.NotAvailable;
 
             //MidpointRounding.AwayFromZero, MidpointRounding.ToEven, default I think
@@ -1393,7 +1393,7 @@ namespace FennoVan
         {
             //Returns nn:mm format
 
-            if (Duration == -999 || Duration < 0)
+            if (Duration == App.ID.NotSet || Duration < 0)
                 return App.Settings.Data.NotAvailable;
 
             TimeSpan NewDuration = new TimeSpan(Duration);

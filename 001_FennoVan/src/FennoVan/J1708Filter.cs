@@ -865,12 +865,12 @@ namespace FennoVan
 				}
 				// -999 marks "no reading". Intake and ambient temperatures can be negative, so the
 				// sentinel is used instead of < 0.
-				if((value == -999) || (value < IntakeTemp_Min) || (value > IntakeTemp_Max))
+				if((value == App.ID.NotSet) || (value < IntakeTemp_Min) || (value > IntakeTemp_Max))
 				{
 					IntakeTemp_Count = 0;
 					return;
 				}
-				if(J1708.Data.IntakeTemp == -999)
+				if(J1708.Data.IntakeTemp == App.ID.NotSet)
 				{
 					_IntakeTemp = value;
 					IntakeTemp_Count = 0;
@@ -910,12 +910,12 @@ namespace FennoVan
 					J1708.Data.AirInputTemp = Helper.FarenheitToCelcius(value);
 					return;
 				}
-				if((value == -999) || (value < AirInputTemp_Min) || (value > AirInputTemp_Max))
+				if((value == App.ID.NotSet) || (value < AirInputTemp_Min) || (value > AirInputTemp_Max))
 				{
 					AirInputTemp_Count = 0;
 					return;
 				}
-				if(J1708.Data.AirInputTemp == -999)
+				if(J1708.Data.AirInputTemp == App.ID.NotSet)
 				{
 					_AirInputTemp = value;
 					AirInputTemp_Count = 0;
@@ -967,12 +967,12 @@ namespace FennoVan
 				}
 				// The variance test below compares the raw value without the offset, so the two
 				// checks can disagree near the limits.
-				if((value == -999) || (Temperature < OutsideTemp_Min) || (Temperature > OutsideTemp_Max))
+				if((value == App.ID.NotSet) || (Temperature < OutsideTemp_Min) || (Temperature > OutsideTemp_Max))
 				{
 					AmbientAirTemp_Count = 0;
 					return;
 				}
-				if(J1708.Data.AmbientTemp == -999)
+				if(J1708.Data.AmbientTemp == App.ID.NotSet)
 				{
 					_AmbientAirTemp = value;
 					AmbientAirTemp_Count = 0;
@@ -1154,7 +1154,7 @@ namespace FennoVan
 					return;
 				}
 				// Negative pressures are valid here, so -999 marks "unset" instead of < 0.
-				if(J1708.Data.CrankcasePressure == -999)
+				if(J1708.Data.CrankcasePressure == App.ID.NotSet)
 				{
 					_CrankcasePressure = value;
 					CrankcasePressure_Count = 0;

@@ -12,7 +12,7 @@ namespace FennoVan
 		/// <summary>
 		/// -999 marks that no numeric value has been set; EntryText then does no number parsing.
 		/// </summary>
-		private double DoubleValue = -999;
+		private double DoubleValue = App.ID.NotSet;
 		private App.Pages EntryPage;
 		private DataEntry EntryLink;
 		private string _EntryText = "";
@@ -64,7 +64,7 @@ namespace FennoVan
 			{
 				// Text typed by the user takes precedence over the stored value.
 				if (EntryLink.Text != _EntryText) return EntryLink.Text;
-				if (DoubleValue != -999 && Double.TryParse(_EntryText, out _)) return DoubleValue.ToString();
+				if (DoubleValue != App.ID.NotSet && Double.TryParse(_EntryText, out _)) return DoubleValue.ToString();
 				return EntryLink.Text;
 			}
 			set
@@ -74,7 +74,7 @@ namespace FennoVan
 				_EntryText = value.Trim();
 				EntryLink.Text = _EntryText;
 
-				if (DoubleValue != -999)
+				if (DoubleValue != App.ID.NotSet)
 				{
 					double v = DoubleValue;
 					if (!Double.TryParse(_EntryText, out DoubleValue))
