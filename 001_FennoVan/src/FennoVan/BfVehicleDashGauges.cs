@@ -170,36 +170,36 @@ namespace FennoVan
                     // The arguments are start, end, good, warning low/high, danger low/high, US
                     // major/minor spacing, metric major/minor spacing, then the multipliers to US
                     // and to metric units.
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_OilPressure, 0, 100, 20, 10, 60, 0, 80, 20, 5, 100, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_OilPressure, 0, 100, 20, 10, 60, 0, 80, 20, 5, 100, 50, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.FuelPressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_FuelPressure, 0, 100, FuelPressure_Good, 25, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 100, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_FuelPressure, 0, 100, FuelPressure_Good, 25, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 100, 50, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.IntakePressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_IntakePressure, 0, 70, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 10, 5, 100, 20, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_IntakePressure, 0, 70, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 10, 5, 100, 20, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.CoolantPressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CoolantPressure, 0, 40, 5, 2, 20, 0, 30, 5, 0, 50, 10, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CoolantPressure, 0, 40, 5, 2, 20, 0, 30, 5, 0, 50, 10, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.CrankcasePressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CrankcasePressure, -1, 8, -1, App.ID.NotSet, 4, App.ID.NotSet, 6, 1, 0, 5, 1, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_CrankcasePressure, -1, 8, -1, App.ID.NotSet, 4, App.ID.NotSet, 6, 1, 0, 5, 1, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.BrakeAppPressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeAppPressure, 0, 120, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 20, 5, 100, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeAppPressure, 0, 120, 0, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, App.ID.NotSet, 20, 5, 100, 50, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.AirPressure1:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakePrimaryPressure, 0, 160, 60, App.ID.NotSet, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 200, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakePrimaryPressure, 0, 160, 60, App.ID.NotSet, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 200, 50, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.AirPressure2:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeSecondaryPressure, 0, 160, 60, App.ID.NotSet, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 200, 50, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BrakeSecondaryPressure, 0, 160, 60, App.ID.NotSet, App.ID.NotSet, 0, App.ID.NotSet, 20, 5, 200, 50, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.DPFIntakePressure:
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFIntakePressure, 0, 10, 0, App.ID.NotSet, 5, App.ID.NotSet, 8, 1, 0.1, 10, 1, 0.145037738, 6.89476);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_DPFIntakePressure, 0, 10, 0, App.ID.NotSet, 5, App.ID.NotSet, 8, 1, 0.1, 10, 1, Const.KpaToPsi, Const.PsiToKpa);
                     break;
                 case GaugeTypes.BarPressure:
                     // The scale start follows the danger-low mark. The two final values are the
                     // multipliers used for this gauge's units instead of the shared ones above.
-                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BarPressure, BarPressure_DangerLow, 32, BarPressure_Good, BarPressure_WarningLow, BarPressure_WarningHigh, BarPressure_DangerLow, App.ID.NotSet, 1, 0.1, 20, 5, 0.02953, 33.8639);
+                    SetPressureRanges(ref GaugeParameter, SetDefaults, SetGauge, Vehicle.Demo_BarPressure, BarPressure_DangerLow, 32, BarPressure_Good, BarPressure_WarningLow, BarPressure_WarningHigh, BarPressure_DangerLow, App.ID.NotSet, 1, 0.1, 20, 5, Const.HpaToInHg, Const.InHgToHpa);
 
                     // US values for this gauge are small numbers, so they need two decimals to
                     // show a change; metric values are shown whole.
@@ -350,7 +350,7 @@ namespace FennoVan
         /// Same flow as SetTempRanges, but it scales by Conversion toward US units and by
         /// ConversionMetric toward metric units instead of using a temperature formula.
         /// </summary>
-        private void SetPressureRanges(ref GaugesParameter GaugeParameter, bool SetDefaults, bool SetGauge, double Demo_Pressure, double Pressure_Start, double Pressure_End, double Pressure_Good, double Pressure_WarningLow, double Pressure_WarningHigh, double Pressure_DangerLow, double Pressure_DangerHigh, double Pressure_Interval, double Pressure_SubInterval, double Pressure_IntervalMetric, double Pressure_SubIntervalMetric, double Conversion = 0.145037738, double ConversionMetric = 6.89476)
+        private void SetPressureRanges(ref GaugesParameter GaugeParameter, bool SetDefaults, bool SetGauge, double Demo_Pressure, double Pressure_Start, double Pressure_End, double Pressure_Good, double Pressure_WarningLow, double Pressure_WarningHigh, double Pressure_DangerLow, double Pressure_DangerHigh, double Pressure_Interval, double Pressure_SubInterval, double Pressure_IntervalMetric, double Pressure_SubIntervalMetric, double Conversion = Const.KpaToPsi, double ConversionMetric = Const.PsiToKpa)
         {
             GaugeParameter.IsMetricGauge = true;
 
@@ -518,7 +518,7 @@ namespace FennoVan
                 return Value;
             }
 
-            Value = Math.Round(Value * 0.621371);
+            Value = Math.Round(Value * Const.KphToMph);
 
             return GetRangeValue(Value, Interval, App.ID.NotSet);
         }
@@ -533,7 +533,7 @@ namespace FennoVan
                 return Value;
             }
 
-            Value = Math.Round(Value * 1.609344);
+            Value = Math.Round(Value * Const.MphToKph);
 
             return GetRangeValue(Value, Interval, MinMaxValue, IsMaxValue);
         }
@@ -566,7 +566,7 @@ namespace FennoVan
         /// Conversion multiplies the value into the target unit before rounding and snapping; -999
         /// passes through.
         /// </summary>
-        private double GetPressureRange(double Value, double Interval = 10, double Conversion = 0.145037738)
+        private double GetPressureRange(double Value, double Interval = 10, double Conversion = Const.KpaToPsi)
         {
             if (Value == App.ID.NotSet)
             {
@@ -578,7 +578,7 @@ namespace FennoVan
             return GetRangeValue(Value, Interval, App.ID.NotSet);
         }
 
-        private double GetMetricPressureRange(double Value, double MinMaxValue, bool IsMaxValue, double Interval = 10, double Conversion = 6.89476)
+        private double GetMetricPressureRange(double Value, double MinMaxValue, bool IsMaxValue, double Interval = 10, double Conversion = Const.PsiToKpa)
         {
             if (Value == App.ID.NotSet)
             {

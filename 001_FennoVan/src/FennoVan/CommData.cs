@@ -2212,7 +2212,7 @@ public class CommData
 						{
 							// Not metric: converted to ft-lb with factor 0.73756. Example: 2000
 							// gives 1475.
-							MaxTorque = (short)Helper.Round(J1939.Data.MaxTorque * 0.73756);
+							MaxTorque = (short)Helper.Round(J1939.Data.MaxTorque * Const.NmToFtLb);
 						}
 						if (MaxTorque != App.Settings.Data.MaxTorque)
 						{

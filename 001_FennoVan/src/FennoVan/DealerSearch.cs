@@ -157,7 +157,7 @@ namespace FennoVan
         { SearchRadius = (int)(App.Settings.Data.DealerSearchRadius * 1000.0);  //Meters 
         }
         else
-        { SearchRadius = (int)(App.Settings.Data.DealerSearchRadius * 1609.344);  // 1 mile in meters
+        { SearchRadius = (int)(App.Settings.Data.DealerSearchRadius * Const.MilesToMeters);  // 1 mile in meters
         }
         SearchLatitude = App.GPS.Latitude;
         SearchLongitude = App.GPS.Longitude;  
@@ -271,7 +271,7 @@ namespace FennoVan
                 { RoadDistance /= 1000.0;
                 }
                 else
-                { RoadDistance *= 0.000621371;
+                { RoadDistance *= Const.MetersToMiles;
                 }
               }
               else  // If we couldn't get road distance use Air
@@ -283,7 +283,7 @@ namespace FennoVan
                 { AirDistance /= 1000.0;
                 }
                 else
-                { AirDistance *= 0.000621371;
+                { AirDistance *= Const.MetersToMiles;
                 }
               }
             

@@ -268,10 +268,10 @@ namespace FennoVan
                 if (FF.Source == Source && FF.SPN == SPN && FF.FMI == FMI)
                 {
                     RPM = FF.RPM;
-                    Speed = App.Vehicle.IsMetric ? FF.Speed : (short)Math.Round(FF.Speed * 0.621371);
+                    Speed = App.Vehicle.IsMetric ? FF.Speed : (short)Math.Round(FF.Speed * Const.KphToMph);
                     CoolantTemp = App.Vehicle.IsMetric ? FF.CoolantTemp : Helper.CelciusToFarenheit(FF.CoolantTemp);
                     PctLoad = FF.PctLoad;
-                    BoostPressure = App.Vehicle.IsMetric ? FF.IntakePressure : FF.IntakePressure * 0.145037738;
+                    BoostPressure = App.Vehicle.IsMetric ? FF.IntakePressure : FF.IntakePressure * Const.KpaToPsi;
                     TorqueMode = FF.TorqueMode;
                     break;
                 }

@@ -12,8 +12,8 @@ namespace FennoVan
 	{
 		public const int NoHeading = -1;
 		private const double EarthRadius = 6371.0;		// km
-		private const double FeetPerMetre = 3.28084;
-		private const double KmPerMile = 1.609344;
+		private const double FeetPerMetre = Const.MetersToFeet;
+		private const double KmPerMile = Const.MilesToKm;
 		private static readonly string[] Directions = { "N", "NE", "E", "SE", "S", "SW", "W", "NW" };
 		private static readonly string[] DirectionNames = { "North", "North East", "East", "South East", "South", "South West", "West", "North West" };
 
@@ -111,7 +111,7 @@ namespace FennoVan
 				Latitude = Location.Latitude;
 				Longitude = Location.Longitude;
 				if (Location.Altitude.HasValue) Altitude = Location.Altitude.Value;
-				if (Location.Speed.HasValue) Speed = Location.Speed.Value * 3.6;	// m/s to km/h
+				if (Location.Speed.HasValue) Speed = Location.Speed.Value * Const.MpsToKph;	// m/s to km/h
 				if (Location.Course.HasValue) Heading = (int)Math.Round(Location.Course.Value) % 360;
 				IsAvailable = true;
 				HasGPSProvider = true;

@@ -88,8 +88,8 @@ namespace FennoVan
 		/// <summary>
 		/// Speed_Max is 90 × 1.609344, which is about 144.8. The variance is about 16.1.
 		/// </summary>
-		const double Speed_Max = 90.0 * 1.609344;
-		const double Speed_Variance = 10.0 * 1.609344;
+		const double Speed_Max = 90.0 * Const.MphToKph;
+		const double Speed_Variance = 10.0 * Const.MphToKph;
 		static byte Speed_Count = 0;
 		static double _Speed = 0;
 		public static double Speed
@@ -136,8 +136,8 @@ namespace FennoVan
 		/// Distance_Max is 3000 × 1609.344. Distance_Variance is 2 × 1.609344, which is about 3.2,
 		/// so the two use different factors.
 		/// </summary>
-		const double Distance_Max = 3000.0 * 1609.344;
-		const double Distance_Variance = 2.0 * 1.609344;
+		const double Distance_Max = 3000.0 * Const.MilesToMeters;
+		const double Distance_Variance = 2.0 * Const.MilesToKm;
 		static byte Distance_Count = 0;
 		static double _Distance = 0;
 		public static double Distance
@@ -311,8 +311,8 @@ namespace FennoVan
 			}
 		}
 
-		const double TotalFuelUsed_Max = 1000000.0 * 3.785411784;
-		const double TotalFuelUsed_Variance = 2.0 * 3.785411784;
+		const double TotalFuelUsed_Max = 1000000.0 * Const.GalToLiters;
+		const double TotalFuelUsed_Variance = 2.0 * Const.GalToLiters;
 		static byte LoResFuelUsed_Count = 0;
 		static double _LoResFuelUsed = 0;
 		public static double LoResFuelUsed
@@ -355,7 +355,7 @@ namespace FennoVan
 			}
 		}
 
-		const double IdleFuelUsed_Max = 30000.0 * 3.785411784;
+		const double IdleFuelUsed_Max = 30000.0 * Const.GalToLiters;
 		const double IdleFuelUsed_Variance = 1.0 * 2.0;
 		static byte IdleFuelUsed_Count = 0;
 		static double _IdleFuelUsed = 0;
@@ -399,8 +399,8 @@ namespace FennoVan
 			}
 		}
 
-		const double FuelRate_Max = 30.0 * 3.785411784;
-		const double FuelRate_Variance = 3.0 * 3.785411784; // 3 gph variance
+		const double FuelRate_Max = 30.0 * Const.GalToLiters;
+		const double FuelRate_Variance = 3.0 * Const.GalToLiters; // 3 gph variance
 		static byte FuelRate_Count = 0;
 		static double _FuelRate = 0;
 		public static double FuelRate
@@ -1134,8 +1134,8 @@ namespace FennoVan
 		/// About 55.16 kPa. The minimum, -15 psi, is about -103.4 kPa, so vacuum readings are
 		/// allowed.
 		/// </summary>
-		const double CrankcasePressure_Max = (8 * 6.89476); // 8psi = 55.15808kPA
-		const double CrankcasePressure_Min = (-15 * 6.89476);
+		const double CrankcasePressure_Max = (8 * Const.PsiToKpa); // 8psi = 55.15808kPA
+		const double CrankcasePressure_Min = (-15 * Const.PsiToKpa);
 		const double CrankcasePressure_Variance = 68.9476; // 10psi = 68.9476kPa
 		static byte CrankcasePressure_Count = 0;
 		static double _CrankcasePressure = 0;
@@ -1228,7 +1228,7 @@ namespace FennoVan
 		/// BarPressure_Max is 108.36448 and BarPressure_Variance is 3.38639.
 		/// </summary>
 		const double BarPressure_Max = 108.36448;
-		const double BarPressure_Variance = 3.38639;
+		const double BarPressure_Variance = Const.InHgToKpa;
 		static byte BarPressure_Count = 0;
 		static double _BarPressure = 0;
 		public static double BarPressure
@@ -1439,8 +1439,8 @@ namespace FennoVan
 			}
 		}
 
-		const double BrakePressure_Max = 120.0 * 6.89476;
-		const double BrakePressure_Variance = 10.0 * 6.89476;
+		const double BrakePressure_Max = 120.0 * Const.PsiToKpa;
+		const double BrakePressure_Variance = 10.0 * Const.PsiToKpa;
 		static byte BrakeAppPressure_Count = 0;
 		static double _BrakeAppPressure = 0;
 		public static double BrakeApplicationPressure
@@ -1483,8 +1483,8 @@ namespace FennoVan
 			}
 		}
 
-		const double BrakePrimaryPressure_Max = 160.0 * 6.89476;
-		const double BrakePrimaryPressure_Variance = 5.0 * 6.89476;
+		const double BrakePrimaryPressure_Max = 160.0 * Const.PsiToKpa;
+		const double BrakePrimaryPressure_Variance = 5.0 * Const.PsiToKpa;
 		static byte Brake1AirPressure_Count = 0;
 		static double _Brake1AirPressure = 0;
 		public static double Brake1AirPressure
@@ -1527,8 +1527,8 @@ namespace FennoVan
 			}
 		}
 
-		const double BrakeSecondaryPressure_Max = 160.0 * 6.89476;
-		const double BrakeSecondaryPressure_Variance = 5.0 * 6.89476;
+		const double BrakeSecondaryPressure_Max = 160.0 * Const.PsiToKpa;
+		const double BrakeSecondaryPressure_Variance = 5.0 * Const.PsiToKpa;
 		static byte Brake2AirPressure_Count = 0;
 		static double _Brake2AirPressure = 0;
 		public static double Brake2AirPressure

@@ -179,10 +179,10 @@ namespace FennoVan
                 // Demo constants are in miles and US gallons; this converts them to km and litres.
                 // For example, 3558 miles becomes about 5726 km, and 621 gallons becomes about
                 // 2351 L.
-                Demo_TripDistance *= 1.609344;
-                Demo_TripDefUsed *= 3.785411784;
-                Demo_TripFuelUsed *= 3.785411784;
-                Demo_TripIdleFuelUsed *= 3.785411784;
+                Demo_TripDistance *= Const.MilesToKm;
+                Demo_TripDefUsed *= Const.GalToLiters;
+                Demo_TripFuelUsed *= Const.GalToLiters;
+                Demo_TripIdleFuelUsed *= Const.GalToLiters;
             }
 
             // Demo trip names get this prefix, so GetTripName can keep them apart from real trips
@@ -501,7 +501,7 @@ namespace FennoVan
             // miles becomes 80.47 km when metric.
             double MinDistance = App.Settings.Data.FuelEconDistance;
             if (App.Vehicle.IsMetric)
-                MinDistance *= 1.609344;
+                MinDistance *= Const.MilesToKm;
             return (TripDistance >= MinDistance);
         }
         private double _FuelEconomy = 0;
@@ -663,7 +663,7 @@ namespace FennoVan
                 return true;
             double MinTripDistance = 1;
             if (App.Vehicle.IsMetric)
-                MinTripDistance = 1.609344;
+                MinTripDistance = Const.MilesToKm;
             if (TripDistance > MinTripDistance)
                 return true;
             return false;

@@ -1474,7 +1474,7 @@ public class Vehicle
 			if (App.Settings.Data.ShowSpeedInKnots)
 			{
 				// A km/h value is converted to knots with the factor 0.539957.
-				return _Speed * 0.539957; //m/s
+				return _Speed * Const.KphToKnt; //m/s
 			}
 		}
 		else
@@ -1491,7 +1491,7 @@ public class Vehicle
 		{
 			// Imperial conversion runs after rounding, so it rounds twice. For example, 98 km/h
 			// becomes 60.89 mph, which rounds to 61.
-			return Math.Round(_Speed * 0.621371);
+			return Math.Round(_Speed * Const.KphToMph);
 		}
 	}
 
@@ -1558,7 +1558,7 @@ public class Vehicle
 			}
 			else
 			{
-				return (short)Math.Round(_LoResMaxSpeed * 0.621371);
+				return (short)Math.Round(_LoResMaxSpeed * Const.KphToMph);
 			}
 		}
 	}
@@ -1578,7 +1578,7 @@ public class Vehicle
 			}
 			else
 			{
-				return (short)Math.Round(_HiResMaxSpeed * 0.621371);
+				return (short)Math.Round(_HiResMaxSpeed * Const.KphToMph);
 			}
 		}
 	}
@@ -1668,7 +1668,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _LoResDistance * 0.621371;
+				return _LoResDistance * Const.KmToMiles;
 			}
 		}
 	}
@@ -1691,7 +1691,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _HiResDistance * 0.000621371;
+				return _HiResDistance * Const.MetersToMiles;
 			}
 		}
 	}
@@ -1821,7 +1821,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _LoResOdometer * 0.621371;
+				return _LoResOdometer * Const.KmToMiles;
 			}
 		}
 	}
@@ -1842,7 +1842,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _HiResOdometer * 0.000621371;
+				return _HiResOdometer * Const.MetersToMiles;
 			}
 		}
 	}
@@ -2007,7 +2007,7 @@ public class Vehicle
 			{
 				// N·m is converted to lb·ft with the factor 0.73756. For example, 1355 N·m gives
 				// 999 lb·ft, which matches Demo_MaxTorque_Imperial of 1000.
-				return (short)Helper.Round(_MaxTorque * 0.73756, 0);
+				return (short)Helper.Round(_MaxTorque * Const.NmToFtLb, 0);
 			}
 		}
 	}
@@ -2081,7 +2081,7 @@ public class Vehicle
 			}
 			else
 			{
-				return (short)Math.Round(_CruiseSpeed * 0.621371);
+				return (short)Math.Round(_CruiseSpeed * Const.KphToMph);
 			}
 		}
 	}
@@ -2293,7 +2293,7 @@ public class Vehicle
 
 			if (!IsMetric)
 			{
-				_IdleFuelUsed = _IdleFuelUsed * 0.264172051;
+				_IdleFuelUsed = _IdleFuelUsed * Const.LitersToGal;
 			}
 
 			return _IdleFuelUsed;
@@ -2324,7 +2324,7 @@ public class Vehicle
 
 			if (!IsMetric)
 			{
-				_LoResFuelUsed = _LoResFuelUsed * 0.264172051;
+				_LoResFuelUsed = _LoResFuelUsed * Const.LitersToGal;
 			}
 
 			return _LoResFuelUsed;
@@ -2343,7 +2343,7 @@ public class Vehicle
 			}
 			else if (!IsMetric)
 			{
-				_HiResFuelUsed = _HiResFuelUsed * 0.264172051;
+				_HiResFuelUsed = _HiResFuelUsed * Const.LitersToGal;
 			}
 
 			return _HiResFuelUsed;
@@ -2363,7 +2363,7 @@ public class Vehicle
 			else if (!IsMetric)
 			{
 				// Gaseous fuel is a mass, so it converts kg to lb rather than litres to gallons.
-				_GaseousFuelUsed = _GaseousFuelUsed * 2.20462262;
+				_GaseousFuelUsed = _GaseousFuelUsed * Const.KgToLbs;
 			}
 
 			return _GaseousFuelUsed;
@@ -2649,7 +2649,7 @@ public class Vehicle
 			{
 				// km/L is converted to US mpg with the factor 2.35214584. For example, 2.436 km/L
 				// gives 5.73 mpg, which matches the demo constants.
-				return _ECMAvgFuelEcon * 2.35214584;
+				return _ECMAvgFuelEcon * Const.KplToMpg;
 			}
 		}
 	}
@@ -2714,7 +2714,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _ECMInstFuelEcon * 2.35214584;
+				return _ECMInstFuelEcon * Const.KplToMpg;
 			}
 		}
 	}
@@ -2749,7 +2749,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _FuelRate * 0.264172051;
+				return _FuelRate * Const.LphToGph;
 			}
 		}
 	}
@@ -3252,7 +3252,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _OilPressure * 0.145037738;
+				return _OilPressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3285,7 +3285,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _FuelPressure * 0.145037738;
+				return _FuelPressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3318,7 +3318,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _CoolantPressure * 0.145037738;
+				return _CoolantPressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3351,7 +3351,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _CrankcasePressure * 0.145037738;
+				return _CrankcasePressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3384,7 +3384,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _IntakePressure * 0.145037738;
+				return _IntakePressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3423,11 +3423,11 @@ public class Vehicle
 			{
 				// The ×10 is applied only in metric. It suggests the source value is not in the
 				// same unit as the other pressures, which are returned as is.
-				return _BarPressure * 10;
+				return _BarPressure * Const.KpaToHpa;
 			}
 			else
 			{
-				return _BarPressure * 0.2953;
+				return _BarPressure * Const.KpaToInHg;
 			}
 		}
 	}
@@ -3625,7 +3625,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _BrakeAppPressure * 0.145037738;
+				return _BrakeAppPressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3658,7 +3658,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _BrakePrimaryPressure * 0.145037738;
+				return _BrakePrimaryPressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -3691,7 +3691,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _BrakeSecondaryPressure * 0.145037738;
+				return _BrakeSecondaryPressure * Const.KpaToPsi;
 			}
 		}
 	}
@@ -4140,7 +4140,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _DefUsed * 0.264172051;
+				return _DefUsed * Const.LitersToGal;
 			}
 		}
 	}
@@ -4436,7 +4436,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _DPFIntakePressureLoRes * 0.145037738;
+				return _DPFIntakePressureLoRes * Const.KpaToPsi;
 			}
 		}
 	}
@@ -4457,7 +4457,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _DPFIntakePressureHiRes * 0.145037738;
+				return _DPFIntakePressureHiRes * Const.KpaToPsi;
 			}
 		}
 	}
@@ -4539,7 +4539,7 @@ public class Vehicle
 			}
 			else
 			{
-				return _RegenDistance * 0.621371;
+				return _RegenDistance * Const.KmToMiles;
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace FennoVan
           if ((App.Vehicle.IsMetric)) return _Pressure;
 
           // Metric-to-psi factor, e.g. 690 kPa reads as about 100.1 psi.
-          return (_Pressure * 0.145037738);
+          return (_Pressure * Const.KpaToPsi);
         }
         set { _Pressure = value; }
       }
@@ -57,7 +57,7 @@ namespace FennoVan
           if (_LeakageRate == App.ID.NotSet) return App.ID.NotSet;
           if ((App.Vehicle.IsMetric)) return _LeakageRate;
           // Scales the stored rate by 0.000145038 when not metric, e.g. 10000 becomes about 1.45.
-          return (_LeakageRate * 0.000145038);
+          return (_LeakageRate * Const.PaToPsi);
         }
         set { _LeakageRate = value; }
       }
@@ -390,7 +390,7 @@ namespace FennoVan
       if (DefLevel != App.ID.NotSet) DefLevel = App.Settings.Data.LastDefLevel;
       // The saved average economy is multiplied by 0.425143706, e.g. a saved 10 becomes about
       // 4.25.
-      if (AvgFuelEcon != App.ID.NotSet) AvgFuelEcon = (App.Settings.Data.LastAvgFuelEcon * 0.425143706);
+      if (AvgFuelEcon != App.ID.NotSet) AvgFuelEcon = (App.Settings.Data.LastAvgFuelEcon * Const.MpgToKpl);
       if (InstFuelEcon != App.ID.NotSet) InstFuelEcon = 0.0;
       if (FuelRate != App.ID.NotSet) FuelRate = 0.0;
       if (CoolantLevel != App.ID.NotSet) CoolantLevel = 0;
@@ -512,10 +512,10 @@ namespace FennoVan
       Item.PctLoad = 54;
       Item.TorqueMode = TorqueModes.AccelPedal;
       // Multiplies by 1.609344, miles to kilometres, and truncates to short, e.g. 65 becomes 104.
-      Item.Speed = (short)(Vehicle.Demo_Speed * 1.609344);
+      Item.Speed = (short)(Vehicle.Demo_Speed * Const.MphToKph);
       Item.CoolantTemp = Helper.FarenheitToCelcius(Vehicle.Demo_CoolantTemp);
       // Multiplies by 6.89476, psi to kPa, and truncates to short, e.g. 30 becomes 206.
-      Item.IntakePressure = (short)(Vehicle.Demo_IntakePressure * 6.89476);
+      Item.IntakePressure = (short)(Vehicle.Demo_IntakePressure * Const.PsiToKpa);
 
       this.FreezeFrames.Items.Add(Item);
     }
