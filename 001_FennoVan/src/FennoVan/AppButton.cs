@@ -16,7 +16,7 @@ public class AppButton : Button
         CornerRadius = 8;
         // -1 clears the width request so the button sizes to its content until WidthPercent is
         // set.
-        WidthRequest = -1;
+        WidthRequest = Const.LayoutAutoSize;
         HeightRequest = Controls.GetButtonHeight();
 
         FontSize = Controls.GetTextSize(TextSizes.TextButton);

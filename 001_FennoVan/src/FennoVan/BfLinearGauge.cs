@@ -44,7 +44,7 @@ public class BfLinearGauge : Gauge
 		}
 		else
 		{
-			base.HeightRequest = -1;
+			base.HeightRequest = Const.LayoutAutoSize;
 		}
 		Value = 0.0;
 		ShowNameLabel = Name != "" && ShowName;

@@ -71,12 +71,12 @@ namespace FennoVan
             if (FrameWidth > 0)
                 WidthRequest = FrameWidth;
             else
-                WidthRequest = -1;
+                WidthRequest = Const.LayoutAutoSize;
 
             if (FrameHeight > 0)
                 HeightRequest = FrameHeight;
             else
-                HeightRequest = -1;
+                HeightRequest = Const.LayoutAutoSize;
 
             Value = 0;
             ValueText = "";

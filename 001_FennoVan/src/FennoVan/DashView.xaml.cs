@@ -2899,10 +2899,10 @@ public partial class DashView : BasePage, IQueryAttributable {
 		// A zero size request is turned into -1 so the gauge sizes itself instead of collapsing to
 		// nothing.
 		if (BFGauge.WidthRequest == 0) {
-			BFGauge.WidthRequest = -1;
+			BFGauge.WidthRequest = Const.LayoutAutoSize;
 		}
 		if (BFGauge.HeightRequest == 0) {
-			BFGauge.HeightRequest = -1;
+			BFGauge.HeightRequest = Const.LayoutAutoSize;
 		}
 		Rect FinalRect = new(BFGauge.AbsoluteX + App.FullScreenOffsetX, BFGauge.AbsoluteY + App.FullScreenOffsetY, BFGauge.WidthRequest, BFGauge.HeightRequest);
 		if (BFGauge.Bounds == FinalRect) {
@@ -2932,10 +2932,10 @@ public partial class DashView : BasePage, IQueryAttributable {
 			BFGauge.HeightRequest = HeightRequest;
 		}
 		if (BFGauge.WidthRequest == 0) {
-			BFGauge.WidthRequest = -1;
+			BFGauge.WidthRequest = Const.LayoutAutoSize;
 		}
 		if (BFGauge.HeightRequest == 0) {
-			BFGauge.HeightRequest = -1;
+			BFGauge.HeightRequest = Const.LayoutAutoSize;
 		}
 
 		AbsoluteLayout.SetLayoutFlags(BFGauge, AbsoluteLayoutFlags.None);

@@ -61,8 +61,8 @@ public partial class Gauge : ContentView
     /// <summary>
     /// -1 leaves the request unset. Where a frame applies, SetGauge copies it to ContentGrid.
     /// </summary>
-    public double WidthRequest = -1;
-    public double HeightRequest = -1;
+    public double WidthRequest = Const.LayoutAutoSize;
+    public double HeightRequest = Const.LayoutAutoSize;
     /// <summary>
     /// -999 marks "no frame". HasFrame needs both sides above zero.
     /// </summary>

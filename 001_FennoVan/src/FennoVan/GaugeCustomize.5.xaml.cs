@@ -337,8 +337,8 @@ public partial class GaugeCustomize
                     break;
             }
             // show what gauge is selected
-            LeftGaugeLayout.WidthRequest = -1;
-            RightGaugeLayout.HeightRequest = -1;
+            LeftGaugeLayout.WidthRequest = Const.LayoutAutoSize;
+            RightGaugeLayout.HeightRequest = Const.LayoutAutoSize;
             LeftGaugeLayout.Children.Clear();
             LeftGaugeLayout.Children.Add(TextGauge);
             // A gauge without a positive HeightRequest leaves the layout height as it was.
@@ -402,8 +402,8 @@ public partial class GaugeCustomize
             }
             // Sizes and padding from the previous gauge, including the graphic text split padding,
             // are cleared before a graphic gauge is shown.
-            RightGaugeLayout.WidthRequest = -1;
-            RightGaugeLayout.HeightRequest = -1;
+            RightGaugeLayout.WidthRequest = Const.LayoutAutoSize;
+            RightGaugeLayout.HeightRequest = Const.LayoutAutoSize;
             RightGaugeLayout.Padding = new Thickness(0, 0, 0, 0);
             if (IsLinearGauge)
             {

@@ -197,8 +197,8 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable {
         RightGaugeLayout.IsVisible = true;
         // A value of -1 returns the size to automatic. This drops the height that
         // ShowCircularGauge set from the first gauge.
-        RightGaugeLayout.WidthRequest = -1;
-        RightGaugeLayout.HeightRequest = -1;
+        RightGaugeLayout.WidthRequest = Const.LayoutAutoSize;
+        RightGaugeLayout.HeightRequest = Const.LayoutAutoSize;
 
         //create rest of the gauge
         CircularGauge.SizeChanged += GraphicGauge_SizeChanged;
@@ -212,8 +212,8 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable {
         // shown alone.
         LeftGaugeLayout.Children.Add(CircularGauge);
         LeftGaugeLayout.IsVisible = true;
-        LeftGaugeLayout.WidthRequest = -1;
-        LeftGaugeLayout.HeightRequest = -1;
+        LeftGaugeLayout.WidthRequest = Const.LayoutAutoSize;
+        LeftGaugeLayout.HeightRequest = Const.LayoutAutoSize;
     }
 
     /// <summary>
