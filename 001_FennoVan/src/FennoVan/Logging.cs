@@ -1083,7 +1083,7 @@ namespace FennoVan
 			if (AutoEmailTimer == null)
 				AutoEmailTimer = new Timer(AutoEmail);
 			// The setting is in minutes. For example, the default 5 gives 300000 ms.
-			Helper.StartTimer(ref AutoEmailTimer, App.Settings.Data.LoggingEmailInterval * 60000);
+			Helper.StartTimer(ref AutoEmailTimer, App.Settings.Data.LoggingEmailInterval * Const.OneMinute);
 		}
 
 		private void StopAutoEmailTimer()

@@ -1873,7 +1873,7 @@ public class Vehicle
 
 		if (_Speed > 0)
 		{
-			double Kilometers = (_Speed * Milliseconds) / 3600000;
+			double Kilometers = (_Speed * Milliseconds) / Const.MillisecondsPerHour;
 			TimeDistance += Kilometers;
 		}
 	}
@@ -1893,7 +1893,7 @@ public class Vehicle
 
 		if (_Speed > 0)
 		{
-			double Kilometers = (_Speed * Milliseconds) / 3600000;
+			double Kilometers = (_Speed * Milliseconds) / Const.MillisecondsPerHour;
 			TimeOdometer += Kilometers;
 		}
 	}
