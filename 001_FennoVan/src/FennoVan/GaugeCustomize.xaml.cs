@@ -34,7 +34,7 @@ public partial class GaugeCustomize : BasePage, IQueryAttributable
     private int SelectedButtonGaugeIndex = -1;
     private int SelectedGraphicGaugeIndex = -1;
 
-#if GAUGELIST_REPEAT // repeats GaugeList in GaugeCustomize.9.xaml.cs, whose shape the callers use
+#if GAUGELIST_REPEAT // repeats GaugeList in GaugeCustomize.GaugeList.cs, whose shape the callers use
     private class GaugeList
     {
         public GaugeList(BfVehicleDash.GaugeTypes Type, string Id, string Name, int Index)
