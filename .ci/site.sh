@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Installs and starts what the Razor Pages site (001_FennoVan/src/apps) needs on this machine:
+# Installs and starts what the Razor Pages site (src/apps) needs on this machine:
 # MariaDB with the databases and user its development settings name, and a mail catcher on
 # 127.0.0.1:2525 that writes each message it receives into the Maildir /tmp/site-mail (new/); the
 # app's mail, through the servers its database names, goes there too.

@@ -1,5 +1,5 @@
 // Stands in for the Syncfusion maps control's SfMaps (the map view) and its internal IMaps. Only the
-// members the app and the shipped MapArea.cs (002_SyncfusionMauiMaps/src) call; MapArea is the real
+// members the app and the shipped MapArea.cs (src/Syncfusion.Maui.Maps) call; MapArea is the real
 // piece: SfMaps shows a MapArea, which holds the MapPlotArea that draws the layer's markers.
 namespace Syncfusion.Maui.Maps
 {

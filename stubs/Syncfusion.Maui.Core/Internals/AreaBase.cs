@@ -1,5 +1,5 @@
 // Stands in for Syncfusion.Maui.Core's AreaBase (the layout that holds a control's plot area). Only
-// the members the shipped MapArea.cs (002_SyncfusionMauiMaps) uses or overrides: PlotArea and
+// the members the shipped MapArea.cs (src/Syncfusion.Maui.Maps) uses or overrides: PlotArea and
 // UpdateAreaCore. As an AbsoluteLayout it lays the plot area out by its layout bounds, and it asks the
 // derived area to update whenever a child is added or its size changes, once per batch.
 namespace Syncfusion.Maui.Core.Internals

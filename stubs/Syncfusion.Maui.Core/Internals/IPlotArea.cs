@@ -1,5 +1,5 @@
 // Stands in for Syncfusion.Maui.Core's IPlotArea (the plot area an AreaBase holds). Only what the
-// shipped MapArea.cs (002_SyncfusionMauiMaps) uses: it returns its plot area through this type and
+// shipped MapArea.cs (src/Syncfusion.Maui.Maps) uses: it returns its plot area through this type and
 // calls no member on it.
 namespace Syncfusion.Maui.Core.Internals
 {
