@@ -270,7 +270,7 @@ namespace FennoVan
 					case GaugeTypes.DefRemaining:
 						return App.Vehicle.DefRemaining;
 					case GaugeTypes.DefDistRemaining:
-						return App.Vehicle.DefRemaining;
+						return App.Vehicle.DefDistRemaining;
 					case GaugeTypes.DPFIntakeTemp:
 						return App.Vehicle.DPFIntakeTemp;
 					case GaugeTypes.DPFExhaustTemp:

@@ -707,7 +707,7 @@ namespace FennoVan
             ScaleLabelFontSizeLink.Value = ScaleLabelFontSize;
 
             BarWidth *= ResizeFactor;
-            RimWidthEntry.Value = BarWidth;
+            BarWidthLink.Value = BarWidth;
             RimWidth *= ResizeFactor;
             RimWidthEntry.Value = RimWidth;
 
