@@ -174,6 +174,11 @@ namespace FennoVan
                 Demo_VehicleNo = "";
                 Demo_TripNotes = "Visiting all National Parks.";
             }
+            // Each call starts again from the demo constants, so a second call converts once.
+            Demo_TripDistance = Demo_TripMiles;
+            Demo_TripDefUsed = Demo_TripDefGallons;
+            Demo_TripFuelUsed = Demo_TripFuelGallons;
+            Demo_TripIdleFuelUsed = Demo_TripIdleFuelGallons;
             if (App.Vehicle.IsMetric)
             {
                 // Demo constants are in miles and US gallons; this converts them to km and litres.
@@ -194,13 +199,14 @@ namespace FennoVan
         public bool Demo_IsStarted = false;
         private string Demo_VehicleNo = "";
         private string Demo_TripNotes = "";
-        public double Demo_TripDistance = 3558; // Miles
-        public double Demo_TripDefUsed = 14; // Gallons
-        public double Demo_TripFuelUsed = 621; // Gallons
+        private const double Demo_TripMiles = 3558, Demo_TripDefGallons = 14, Demo_TripFuelGallons = 621, Demo_TripIdleFuelGallons = 54;
+        public double Demo_TripDistance = Demo_TripMiles; // Miles
+        public double Demo_TripDefUsed = Demo_TripDefGallons; // Gallons
+        public double Demo_TripFuelUsed = Demo_TripFuelGallons; // Gallons
         private const double Demo_TripTotalHours = 35;
         private const double Demo_TripIdleHours = 12;
         private const double Demo_TripNonEngineFuelUsed = 15;
-        private double Demo_TripIdleFuelUsed = 54;
+        private double Demo_TripIdleFuelUsed = Demo_TripIdleFuelGallons;
         /// <summary>
         /// 5040000000000 ticks of 100 ns is 504000 seconds, so the demo trip starts 140 hours
         /// before the moment this object was created.
@@ -517,12 +523,12 @@ namespace FennoVan
                     _FuelEconomy = App.ID.NotSet;
                 else
                 {
-                    // With AverageFuelEconomy and the key on, the new ratio is averaged with the
+                    // With AverageFuelEconomy and the key on, the new ratio is averaged with a
                     // previous result. For example, a previous 6.0 and a new 7.0 give 6.5. Each
                     // call moves the value halfway toward the latest ratio, so repeated polling
-                    // smooths it.
+                    // smooths it. The first ratio, or one after -999, is taken as it is.
                     double CalculatedFuelEconomy = TripDistance / TripFuelUsed;
-                    if (AverageFuelEconomy && App.Vehicle.IsKeyOn)
+                    if (AverageFuelEconomy && App.Vehicle.IsKeyOn && _FuelEconomy > 0)
                         _FuelEconomy = (_FuelEconomy + CalculatedFuelEconomy) / 2;
                     else
                         _FuelEconomy = CalculatedFuelEconomy;
@@ -899,11 +905,15 @@ namespace FennoVan
 
                 Data.EndFuelEconomy = Data.LastAvgFuelEcon;
                 Data.EndDefEconomy = Data.LastDefEconomy;
-                Data.EndCity = App.GPS.City;
-                Data.EndState = App.GPS.State;
-                Data.EndCountry = App.GPS.CountryName;
-                Data.EndLatitude = App.GPS.Latitude;
-                Data.EndLongitude = App.GPS.Longitude;
+                // A user-entered or ignored end location keeps what it has.
+                if (!IgnoreGPSEndLocation)
+                {
+                    Data.EndCity = App.GPS.City;
+                    Data.EndState = App.GPS.State;
+                    Data.EndCountry = App.GPS.CountryName;
+                    Data.EndLatitude = App.GPS.Latitude;
+                    Data.EndLongitude = App.GPS.Longitude;
+                }
             }
 
             if (!await SaveTrip())
@@ -1190,7 +1200,7 @@ namespace FennoVan
             if (TripNames.Length == 0)
                 return false;
 
-            IsShowingCurrentTrip = await GetTrip(TripNames[0] + ".xml");
+            IsShowingCurrentTrip = await GetTrip(TripNames[0]);
             return IsShowingCurrentTrip;
         }
 

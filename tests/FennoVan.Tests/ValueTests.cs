@@ -96,6 +96,20 @@ public class ValueTests
         // The parent trip is named by its start time; the side trip adds "-ST" and the time.
         Assert.Matches(new Regex("#TripNameEntry \"\\d{8}-\\d{4}-ST\\d{4}\""), shown[1]);
     }
+
+    [Fact]
+    public void AnEndLocationTypedDuringATripStaysWhenTheTripEnds()
+    {
+        string data = HostRun.Installed();
+
+        // GPS finds Seattle; the driver types Boise as the end location, then ends the trip.
+        string[] shown = HostRun.Shown(HostRun.Run(data, ["--lat", "47.6", "--lon", "-122.3", "--place", "Seattle, WA, United States"],
+            "wait 3", "tap trip.png", "wait 3", "tap Button1", "wait 2", "tap Start Trip", "wait 3", "tap Button1", "wait 3", "tap Button2", "wait 3",
+            "type CurrentLocationEntry Boise, ID", "wait 2", "tap End Trip", "wait 3", "tap Button1", "wait 2", "show"));
+
+        Assert.Contains("entry in #TripFromEntry \"Seattle, WA\"", shown[0]);
+        Assert.Contains("entry in #TripToEntry \"Boise, ID\"", shown[0]);
+    }
 }
 
 /// <summary>
@@ -142,6 +156,49 @@ public class VehicleFigureTests
         finally
         {
             (App.AppPath, App.Settings, App.Vehicle) = (SavedPath, SavedSettings, SavedVehicle);
+            (J1939.Data, J1708.Data, OBD2.Data) = (SavedJ1939, SavedJ1708, SavedOBD2);
+        }
+    }
+
+    [Fact]
+    public async Task TripFuelEconomyStartsAtItsFirstRatioDemoTripConvertsOnceAndDefRangeGaugeShowsDistance()
+    {
+        (string SavedPath, SettingsXml SavedSettings, Vehicle SavedVehicle, Trip SavedTrip) = (App.AppPath, App.Settings, App.Vehicle, App.Trip);
+        (VehicleData SavedJ1939, VehicleData SavedJ1708, VehicleData SavedOBD2) = (J1939.Data, J1708.Data, OBD2.Data);
+        App.AppPath = HostRun.NewDataFolder();
+        try
+        {
+            App.Settings = new SettingsXml();
+            await App.Settings.Initialize();
+            App.SetLanguage(Languages.English);
+            App.Vehicle = new Vehicle();
+            (J1939.Data, J1708.Data, OBD2.Data) = (new VehicleData(), new VehicleData(), new VehicleData());
+            App.Settings.Data.Metric = true;
+
+            // A running trip, key on, of 100 km on 40 L: 2.5 km/L at once, not halved with nothing.
+            App.Trip = new Trip();
+            App.Trip.Data.StartDate = 1;
+            App.Trip.Data.StartOdometer = 1000;
+            App.Trip.Data.StartFuelUsed = 500;
+            J1939.Data.HiResOdometer = 1100000;
+            J1939.Data.HiResFuelUsed = 540;
+            App.Vehicle.KeyState = KeyStates.On;
+            Assert.Equal(2.5, App.Trip.FuelEconomy(), 2);
+
+            // The demo trip set up twice (the Trip page shown again): 3558 miles are 5726 km once.
+            App.Trip.InitializeDemoData();
+            App.Trip.InitializeDemoData();
+            Assert.Equal(5726, App.Trip.Demo_TripDistance, 0);
+
+            // Half of a 40 L DEF tank at 1100 km on 110 L of DEF: 20 L left, 200 km to go.
+            App.Settings.Data.DefCapacity = 40;
+            J1939.Data.DefLevel = 50;
+            J1939.Data.DefUsed = 110;
+            Assert.Equal(200, new BfVehicleDash().GetGaugeData(0, BfVehicleDash.GaugeTypes.DefDistRemaining), 1);
+        }
+        finally
+        {
+            (App.AppPath, App.Settings, App.Vehicle, App.Trip) = (SavedPath, SavedSettings, SavedVehicle, SavedTrip);
             (J1939.Data, J1708.Data, OBD2.Data) = (SavedJ1939, SavedJ1708, SavedOBD2);
         }
     }
