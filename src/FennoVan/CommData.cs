@@ -3658,33 +3658,35 @@ public class CommData
 
 		bool FaultsFound = false;
 		J1708.ClearFaultsResponse = 0;
-		// FaultsFound is not reset for each MID, so once any MID has an active fault, later MIDs
-		// skip the inactive check.
+		// MIDFaultsFound is reset for each MID, so a MID with only inactive faults is cleared
+		// too; FaultsFound tells whether any MID was.
 		foreach (J1708.MIDs MID in Enum.GetValues(typeof(J1708.MIDs)))
 		{
 			if (MID > J1708.MIDs.Global)
 			{
+				bool MIDFaultsFound = false;
 				foreach (FaultItems Fault in J1708.Data.ActiveFaults.Items)
 				{
 					if (MID == (J1708.MIDs)Fault.Source)
 					{
-						FaultsFound = true;
+						MIDFaultsFound = true;
 						await ClearJ1708Faults((byte)MID);
 						break;
 					}
 				}
-				if (FaultsFound == false)
+				if (MIDFaultsFound == false)
 				{
 					foreach (FaultItems Fault in J1708.Data.InActiveFaults.Items)
 					{
 						if (MID == (J1708.MIDs)Fault.Source)
 						{
-							FaultsFound = true;
+							MIDFaultsFound = true;
 							await ClearJ1708Faults((byte)MID);
 							break;
 						}
 					}
 				}
+				FaultsFound |= MIDFaultsFound;
 			}
 		}
 		if (FaultsFound)
@@ -4875,7 +4877,7 @@ public class CommData
 		//Wait until the J1708 PIDs are removed
 		while (IsRemovingJ1708PID)
 		{
-			Helper.Sleep(10);
+			await Helper.SleepAsync(10);
 		}
 
 		if (CheckOptimizeDataRetrieval(PID)) return (true);
