@@ -146,9 +146,9 @@ public class DataList : StackLayout
 				{
 					if (ListItem.Text == value)
 					{
-						// A match is only highlighted when nothing is selected yet. Null event
+						// A match replaces any earlier selection and its highlight. Null event
 						// data keeps ItemTapped from firing.
-						if ((PrevListItem is null) && !IgnorePrevious)
+						if (!IgnorePrevious)
 						{
 							DataList_ItemTapped(ListItem, null);
 						}
