@@ -162,9 +162,12 @@ namespace apps.Pages
             _context = context;
         }
 
-        [Authorize(Roles = AuthorizationConstants.ADMIN_ROLE_NAME)]
-        public void OnGet()
+        // Razor Pages applies no [Authorize] on a handler method, so the admin role is checked here.
+        public IActionResult OnGet()
         {
+            if (!User.IsInRole(AuthorizationConstants.ADMIN_ROLE_NAME))
+                return User.Identity.IsAuthenticated ? Forbid() : Challenge();
+            return Page();
         }
 
         public async Task<IActionResult> OnPost()
