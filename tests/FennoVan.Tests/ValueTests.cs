@@ -119,49 +119,8 @@ public class ValueTests
 [Collection("App")]
 public class VehicleFigureTests
 {
-    [Fact]
-    public async Task MetricHorsepowerTwoTankFuelLevelAndDemoDataOfAThreeTyreAxle()
-    {
-        (string SavedPath, SettingsXml SavedSettings, Vehicle SavedVehicle) = (App.AppPath, App.Settings, App.Vehicle);
-        (VehicleData SavedJ1939, VehicleData SavedJ1708, VehicleData SavedOBD2) = (J1939.Data, J1708.Data, OBD2.Data);
-        App.AppPath = HostRun.NewDataFolder();
-        try
-        {
-            App.Settings = new SettingsXml();
-            await App.Settings.Initialize();
-            App.Vehicle = new Vehicle();
-            (J1939.Data, J1708.Data, OBD2.Data) = (new VehicleData(), new VehicleData(), new VehicleData());
-            App.Settings.Data.Metric = true;
-
-            // 50% of 2000 N·m (737.56 lb·ft) at 1500 rpm.
-            App.Settings.Data.MaxTorque = 2000;
-            J1939.Data.EngineTorque = 50;
-            J1939.Data.RPM = 1500;
-            Assert.Equal(210.7, App.Vehicle.Horsepower, 1);
-
-            // 150 L used since the fill, from tanks of 400 L and 200 L: 450 of 600 L left.
-            App.Settings.Data.CalculateFuelLevel = true;
-            App.Settings.Data.PrimaryFuelCapacity = 400;
-            App.Settings.Data.SecondaryFuelCapacity = 200;
-            App.Settings.Data.LastTankFuelUsed = 1000;
-            J1939.Data.HiResFuelUsed = 1150;
-            Assert.Equal(75, App.Vehicle.FuelLevel, 1);
-
-            // Demo data for a single axle of three tyres.
-            App.Settings.Data.TPMSAxles[0].Tires = 3;
-            J1939.Data = new VehicleData();
-            App.Vehicle.InitializeDemoData();
-            Assert.Equal(TireStatuses.OK, J1939.Data.Tires[2].Status);
-        }
-        finally
-        {
-            (App.AppPath, App.Settings, App.Vehicle) = (SavedPath, SavedSettings, SavedVehicle);
-            (J1939.Data, J1708.Data, OBD2.Data) = (SavedJ1939, SavedJ1708, SavedOBD2);
-        }
-    }
-
-    [Fact]
-    public async Task TripFuelEconomyStartsAtItsFirstRatioDemoTripConvertsOnceAndDefRangeGaugeShowsDistance()
+    // Runs Check on fresh metric settings, vehicle and vehicle data, then puts the old ones back.
+    static async Task WithFreshFigures(Action Check)
     {
         (string SavedPath, SettingsXml SavedSettings, Vehicle SavedVehicle, Trip SavedTrip) = (App.AppPath, App.Settings, App.Vehicle, App.Trip);
         (VehicleData SavedJ1939, VehicleData SavedJ1708, VehicleData SavedOBD2) = (J1939.Data, J1708.Data, OBD2.Data);
@@ -170,31 +129,10 @@ public class VehicleFigureTests
         {
             App.Settings = new SettingsXml();
             await App.Settings.Initialize();
-            App.SetLanguage(Languages.English);
             App.Vehicle = new Vehicle();
             (J1939.Data, J1708.Data, OBD2.Data) = (new VehicleData(), new VehicleData(), new VehicleData());
             App.Settings.Data.Metric = true;
-
-            // A running trip, key on, of 100 km on 40 L: 2.5 km/L at once, not halved with nothing.
-            App.Trip = new Trip();
-            App.Trip.Data.StartDate = 1;
-            App.Trip.Data.StartOdometer = 1000;
-            App.Trip.Data.StartFuelUsed = 500;
-            J1939.Data.HiResOdometer = 1100000;
-            J1939.Data.HiResFuelUsed = 540;
-            App.Vehicle.KeyState = KeyStates.On;
-            Assert.Equal(2.5, App.Trip.FuelEconomy(), 2);
-
-            // The demo trip set up twice (the Trip page shown again): 3558 miles are 5726 km once.
-            App.Trip.InitializeDemoData();
-            App.Trip.InitializeDemoData();
-            Assert.Equal(5726, App.Trip.Demo_TripDistance, 0);
-
-            // Half of a 40 L DEF tank at 1100 km on 110 L of DEF: 20 L left, 200 km to go.
-            App.Settings.Data.DefCapacity = 40;
-            J1939.Data.DefLevel = 50;
-            J1939.Data.DefUsed = 110;
-            Assert.Equal(200, new BfVehicleDash().GetGaugeData(0, BfVehicleDash.GaugeTypes.DefDistRemaining), 1);
+            Check();
         }
         finally
         {
@@ -202,4 +140,55 @@ public class VehicleFigureTests
             (J1939.Data, J1708.Data, OBD2.Data) = (SavedJ1939, SavedJ1708, SavedOBD2);
         }
     }
+
+    [Fact]
+    public Task MetricHorsepowerTwoTankFuelLevelAndDemoDataOfAThreeTyreAxle() => WithFreshFigures(() =>
+    {
+        // 50% of 2000 N·m (737.56 lb·ft) at 1500 rpm.
+        App.Settings.Data.MaxTorque = 2000;
+        J1939.Data.EngineTorque = 50;
+        J1939.Data.RPM = 1500;
+        Assert.Equal(210.7, App.Vehicle.Horsepower, 1);
+
+        // 150 L used since the fill, from tanks of 400 L and 200 L: 450 of 600 L left.
+        App.Settings.Data.CalculateFuelLevel = true;
+        App.Settings.Data.PrimaryFuelCapacity = 400;
+        App.Settings.Data.SecondaryFuelCapacity = 200;
+        App.Settings.Data.LastTankFuelUsed = 1000;
+        J1939.Data.HiResFuelUsed = 1150;
+        Assert.Equal(75, App.Vehicle.FuelLevel, 1);
+
+        // Demo data for a single axle of three tyres.
+        App.Settings.Data.TPMSAxles[0].Tires = 3;
+        J1939.Data = new VehicleData();
+        App.Vehicle.InitializeDemoData();
+        Assert.Equal(TireStatuses.OK, J1939.Data.Tires[2].Status);
+    });
+
+    [Fact]
+    public Task TripFuelEconomyStartsAtItsFirstRatioDemoTripConvertsOnceAndDefRangeGaugeShowsDistance() => WithFreshFigures(() =>
+    {
+        App.SetLanguage(Languages.English);
+
+        // A running trip, key on, of 100 km on 40 L: 2.5 km/L at once, not halved with nothing.
+        App.Trip = new Trip();
+        App.Trip.Data.StartDate = 1;
+        App.Trip.Data.StartOdometer = 1000;
+        App.Trip.Data.StartFuelUsed = 500;
+        J1939.Data.HiResOdometer = 1100000;
+        J1939.Data.HiResFuelUsed = 540;
+        App.Vehicle.KeyState = KeyStates.On;
+        Assert.Equal(2.5, App.Trip.FuelEconomy(), 2);
+
+        // The demo trip set up twice (the Trip page shown again): 3558 miles are 5726 km once.
+        App.Trip.InitializeDemoData();
+        App.Trip.InitializeDemoData();
+        Assert.Equal(5726, App.Trip.Demo_TripDistance, 0);
+
+        // Half of a 40 L DEF tank at 1100 km on 110 L of DEF: 20 L left, 200 km to go.
+        App.Settings.Data.DefCapacity = 40;
+        J1939.Data.DefLevel = 50;
+        J1939.Data.DefUsed = 110;
+        Assert.Equal(200, new BfVehicleDash().GetGaugeData(0, BfVehicleDash.GaugeTypes.DefDistRemaining), 1);
+    });
 }
